@@ -1,0 +1,11 @@
+using ProtoBuf;
+using Dalrilin.Domain.DTOs;
+using Dalrilin.Exceptions;
+
+namespace Dalrilin.Data.Network.DTO {
+    [ProtoContract]
+    public class ErrorResponseProto : ResponseProto {
+        [ProtoMember(1)]
+        public StatusCode StatusCode { get; set; }
+    }
+}

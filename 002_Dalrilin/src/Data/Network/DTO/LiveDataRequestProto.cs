@@ -1,0 +1,7 @@
+using ProtoBuf;
+
+namespace Dalrilin.Data.Network.DTO {
+    [ProtoContract]
+    public class LiveDataRequestProto : RequestProto {
+    }
+}

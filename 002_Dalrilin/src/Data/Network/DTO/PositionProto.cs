@@ -1,0 +1,14 @@
+using ProtoBuf;
+using Dalrilin.Domain.Geo;
+
+namespace Dalrilin.Data.Network.DTO {
+    [ProtoContract]
+    public class PositionProto {
+        [ProtoMember(1)]
+        public double Longitude { get; set; }
+        [ProtoMember(2)]
+        public double Latitude { get; set; }
+        [ProtoMember(3)]
+        public double Altitude { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+using ProtoBuf;
+using Dalrilin.Domain.DTOs;
+using Dalrilin.Domain.DTOs.LiveData;
+
+namespace Dalrilin.Data.Network.DTO {
+    [ProtoContract]
+    public class TemperatureEventProto : ResponseProto, IEventDataProto {
+        [ProtoMember(1)]
+        public int Time { get; set; }
+        [ProtoMember(2)]
+        public long EquipmentId { get; set; }
+        [ProtoMember(3)]
+        public byte Number { get; set; }
+        [ProtoMember(4)]
+        public float Value { get; set; }
+    }
+}

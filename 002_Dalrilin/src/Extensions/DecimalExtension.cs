@@ -1,0 +1,22 @@
+using System;
+using System.Globalization;
+using System.Windows.Forms;
+
+namespace Dalrilin.Extensions
+{
+    public static class DecimalExtension
+    {
+        /// <summary>
+        /// Keeps only the decimals the value needs, up to 3, and uses the given culture's
+        /// separators. For example, 1234.5 with a comma group separator gives "1,234.5", and 2.0
+        /// gives "2".
+        /// </summary>
+        public static string Format(this decimal d, NumberFormatInfo numberFormatInfo)
+        {
+            var r = d.ToString("0.###", CultureInfo.InvariantCulture);
+            int separator = r.IndexOf('.');
+            var e = separator == -1 ? 0 : r.Length - separator - 1;
+            return d.ToString(string.Format("N{0}", Math.Min(e, 3)), numberFormatInfo);
+        }
+    }
+}

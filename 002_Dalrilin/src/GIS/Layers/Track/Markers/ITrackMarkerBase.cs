@@ -1,0 +1,20 @@
+using System;
+using System.Drawing;
+using GeoAPI.Geometries;
+
+namespace Dalrilin.GIS.Layers.Track.Markers
+{
+    /// <summary>
+    /// Marker drawn on a track; Location is in metres and ScreenLocation in pixels.
+    /// </summary>
+    public interface ITrackMarkerBase
+    {
+        DateTime Time { get; }
+        Image Image { get; }
+        bool Print { get; set; }
+        string Text { get; }
+        IPoint Location { get; }   // Метр
+        Point ScreenLocation { get; set; }   // Пиксел
+        void Draw(Graphics g);
+    }
+}

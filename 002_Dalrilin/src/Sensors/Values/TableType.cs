@@ -1,0 +1,12 @@
+namespace Dalrilin.Sensors.Values
+{
+    /// <summary>
+    /// None is the default value.
+    /// </summary>
+    public enum TableType
+    {
+        None,
+        Adc,
+        LLs
+    }
+}

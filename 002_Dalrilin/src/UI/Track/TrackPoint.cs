@@ -1,0 +1,122 @@
+using GeoAPI.Geometries;
+using System;
+using System.Globalization;
+
+namespace Dalrilin.UI.Track
+{
+    /// <summary>
+    /// Display model for one recorded track point; only latitude and longitude change after
+    /// construction, so only they raise change events.
+    /// </summary>
+    internal class TrackPoint
+    {
+        private readonly IPoint _location;
+
+        private string _latitude;
+        private string _longitude;
+
+        public TrackPoint(int number, DateTime time, IPoint location, double speed, short direction, double race, short satellite)
+        {
+            Number = number;
+            Time = time;
+            _location = location;
+
+            // Must run before Altitude is read only by convention; it needs _location and the
+            // current format, both available here.
+            UpdatePositionData();
+
+            // Z is truncated toward zero into a short, e.g. 152.9 becomes 152.
+            Altitude = (short)_location.Z;
+            Speed = speed;
+            Direction = direction;
+            // Race is taken in metres and shown in kilometres with one decimal, e.g. 12345 becomes
+            // "12.3 км".
+            Race = string.Format(CultureInfo.InvariantCulture, "{0:F1} км", race / 1000.0);
+            Satellite = satellite;
+
+            // The point subscribes to the application context, so the context keeps every point
+            // reachable while subscribed.
+            DalrilinApplicationContext.Instance.PositionDataFormatChanged += DalrilinApplicationContext_PositionDataFormatChanged;
+        }
+
+        public event EventHandler LatitudeChanged;
+        public event EventHandler LongitudeChanged;
+
+        public int Number { get; }
+        public DateTime Time { get; }
+
+        public string Latitude { get => _latitude; private set { _latitude = value; OnLatitudeChanged(EventArgs.Empty); } }
+        public string Longitude { get => _longitude; private set { _longitude = value; OnLongitudeChanged(EventArgs.Empty); } }
+        public short Altitude { get; }
+        public double Speed { get; }
+        public short Direction { get; }
+        public string Race { get; }
+        public short Satellite { get; }
+
+        private void UpdatePositionData()
+        {
+            var latitude = _location.Y;
+            // Fractions keep the sign of the coordinate, e.g. -33.5 gives -30 minutes; Math.Abs
+            // below strips it for display.
+            var latitudeMinutes = (latitude - (int)latitude) * 60.0;
+            var latitudeSeconds = (latitudeMinutes - (int)latitudeMinutes) * 60.0;
+
+            var longitude = _location.X;
+            var longitudeMinutes = (longitude - (int)longitude) * 60.0;
+            var longitudeSeconds = (longitudeMinutes - (int)longitudeMinutes) * 60.0;
+
+            // Fixes the decimal point to "." whatever the current culture uses.
+            var format = new NumberFormatInfo { NumberDecimalSeparator = "." };
+
+            // Zero counts as south and west because the test is strictly greater than zero.
+            var latitudeSuffix = latitude > 0.0 ? "с.ш." : "ю.ш.";
+            var longitudeSuffix = longitude > 0.0 ? "в.д." : "з.д.";
+
+            // A format value not listed leaves Latitude and Longitude unchanged, and null on the
+            // first call.
+            switch (DalrilinApplicationContext.Instance.PositionDataFormat)
+            {
+                case PositionDataFormat.Degrees:
+                    Latitude = string.Format(format, "{0:F5}°", latitude);
+                    Longitude = string.Format(format, "{0:F5}°", longitude);
+                    break;
+
+                case PositionDataFormat.DegreesHemisphere:
+                    Latitude = string.Format(format, "{0:F5}°" + latitudeSuffix, Math.Abs(latitude));
+                    Longitude = string.Format(format, "{0:F5}°" + longitudeSuffix, Math.Abs(longitude));
+                    break;
+
+                case PositionDataFormat.DegreesMinutes:
+                    Latitude = string.Format(format, "{0}°{1:00.000}'" + latitudeSuffix,
+                        Math.Abs((int)latitude), Math.Abs(latitudeMinutes));
+                    Longitude = string.Format(format, "{0}°{1:00.000}'" + longitudeSuffix,
+                        Math.Abs((int)longitude), Math.Abs(longitudeMinutes));
+                    break;
+
+                case PositionDataFormat.DegreesMinutesSeconds:
+                    // Minutes are truncated and seconds keep the remainder, e.g. 55.7512° gives
+                    // 55°45'04.3".
+                    Latitude = string.Format(format, "{0}°{1:00}'{2:00.0}\"" + latitudeSuffix,
+                        Math.Abs((int)latitude), Math.Abs((int)latitudeMinutes), Math.Abs(latitudeSeconds));
+                    Longitude = string.Format(format, "{0}°{1:00}'{2:00.0}\"" + longitudeSuffix,
+                        Math.Abs((int)longitude), Math.Abs((int)longitudeMinutes), Math.Abs(longitudeSeconds));
+                    break;
+            }
+        }
+
+        private void DalrilinApplicationContext_PositionDataFormatChanged(object sender, EventArgs e)
+        {
+            UpdatePositionData();
+        }
+
+        private void OnLatitudeChanged(EventArgs e)
+        {
+            LatitudeChanged?.Invoke(this, e);
+        }
+
+        private void OnLongitudeChanged(EventArgs e)
+        {
+            LongitudeChanged?.Invoke(this, e);
+        }
+    }
+}

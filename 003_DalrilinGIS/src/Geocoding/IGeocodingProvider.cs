@@ -1,0 +1,13 @@
+using System;
+using GeoAPI.Geometries;
+
+namespace Dalrilin.GIS.Geocoding
+{
+    public interface IGeocodingProvider
+    {
+        /// <summary>
+        /// Returns false when no address is found; address is only meaningful on true.
+        /// </summary>
+        Boolean ReverseGeocoding(IPoint position, ref String address);
+    }
+}

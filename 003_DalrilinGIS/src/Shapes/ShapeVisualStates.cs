@@ -1,0 +1,19 @@
+using System;
+
+namespace Dalrilin.GIS.Shapes
+{
+    /// <summary>
+    /// Flags values are powers of two so several states can combine; Inactive is zero.
+    /// </summary>
+    [Flags]
+    public enum ShapeVisualStates
+    {
+        Inactive = 0,
+        Selected = 1,
+        Move = 2,
+        RadiusChange = 4,
+        NodeMotion = 8,
+        CreatePolygon = 16,
+        CreatePolyline = 32
+    }
+}
