@@ -1,5 +1,5 @@
 using Devart.Data.PostgreSql;
-using GeoAPI.Geometries;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.IO;
 

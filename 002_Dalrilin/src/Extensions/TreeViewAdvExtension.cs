@@ -1,6 +1,5 @@
 using Aga.Controls.Tree;
 using Aga.Controls.Tree.NodeControls;
-using Dalrilin.Common;
 using Dalrilin.Domain.Model;
 using NPOI.HSSF.UserModel;
 using NPOI.XSSF.UserModel;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Dalrilin.GIS.Controls;
 using Dalrilin.GIS.Layers;
-using GeoAPI.Geometries;
+using Envelope = NetTopologySuite.Geometries.Envelope;
 using Dalrilin.GIS.Tools;
 
 namespace Dalrilin.GIS

@@ -6,7 +6,9 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Xml;
-using GeoAPI.Geometries;
+using IPoint = NetTopologySuite.Geometries.Point;
+using IPolygon = NetTopologySuite.Geometries.Polygon;
+using ILineString = NetTopologySuite.Geometries.LineString;
 using Dalrilin.Domain.Repository;
 using Dalrilin.GIS.Shapes;
 

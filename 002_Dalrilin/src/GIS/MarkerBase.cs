@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using GeoAPI.Geometries;
+using IPoint = NetTopologySuite.Geometries.Point;
 
 namespace Dalrilin.GIS
 {

@@ -1,5 +1,5 @@
 using System;
-using GeoAPI.Geometries;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
 
 namespace Dalrilin.Reports
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using GeoAPI.Geometries;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
 using Devart.Data.PostgreSql;
 using Dalrilin.Domain.Model;
 using Dalrilin.Domain.Repository;

@@ -1,6 +1,6 @@
 using System;
 using System.ComponentModel;
-using GeoAPI.Geometries;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
 using Dalrilin.Domain.Model;
 
 namespace Dalrilin.Reports

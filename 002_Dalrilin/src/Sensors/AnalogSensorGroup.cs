@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using Newtonsoft.Json;
-using Dalrilin.Sensors.ViewModels;
 
 namespace Dalrilin.Sensors
 {

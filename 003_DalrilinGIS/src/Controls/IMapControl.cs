@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Net;
 using System.Windows.Forms;
-using GeoAPI.Geometries;
+using IPoint = NetTopologySuite.Geometries.Point;
+using ILineString = NetTopologySuite.Geometries.LineString;
+using Envelope = NetTopologySuite.Geometries.Envelope;
 using Dalrilin.GIS.Layers;
 using Dalrilin.GIS.Tools;
 

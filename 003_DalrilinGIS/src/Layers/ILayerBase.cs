@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
-using GeoAPI.Geometries;
+using Envelope = NetTopologySuite.Geometries.Envelope;
 using Dalrilin.GIS.Controls;
 
 namespace Dalrilin.GIS.Layers

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
-using GeoAPI.Geometries;
+using IPoint = NetTopologySuite.Geometries.Point;
+using ILineString = NetTopologySuite.Geometries.LineString;
 
 namespace Dalrilin.GIS.Routing
 {

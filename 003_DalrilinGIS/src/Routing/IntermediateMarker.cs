@@ -1,6 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
-using GeoAPI.Geometries;
+using IPoint = NetTopologySuite.Geometries.Point;
 using Dalrilin.GIS.Shapes;
 
 namespace Dalrilin.GIS.Routing

@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using GeoAPI.Geometries;
+using IPoint = NetTopologySuite.Geometries.Point;
 using Dalrilin.GIS.Controls;
 
 namespace Dalrilin.GIS.Shapes

@@ -1,7 +1,8 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using GeoAPI.Geometries;
+using IPoint = NetTopologySuite.Geometries.Point;
+using ILineString = NetTopologySuite.Geometries.LineString;
 using NetTopologySuite.Geometries;
 using Dalrilin.GIS.Controls;
 

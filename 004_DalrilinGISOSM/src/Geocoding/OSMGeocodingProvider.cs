@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 
-using GeoAPI.Geometries;
+using IPoint = NetTopologySuite.Geometries.Point;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Dalrilin.GIS.Geocoding;

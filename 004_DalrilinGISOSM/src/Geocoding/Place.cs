@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 
-using GeoAPI.Geometries;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
 using NetTopologySuite.IO;
 
 namespace Dalrilin.GIS.OSM.Geocoding

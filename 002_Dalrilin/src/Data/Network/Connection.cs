@@ -9,8 +9,6 @@ using System.Timers;
 using Newtonsoft.Json;
 using ProtoBuf;
 using Dalrilin.Data.Network.DTO;
-using Dalrilin.Domain.DTOs;
-using Dalrilin.Domain.DTOs.LiveData;
 using Dalrilin.Domain.Model;
 using Dalrilin.Exceptions;
 using NLog;

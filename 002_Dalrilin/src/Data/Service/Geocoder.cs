@@ -1,7 +1,8 @@
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using GeoAPI.Geometries;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
+using Coordinate = NetTopologySuite.Geometries.Coordinate;
 using Dalrilin.Domain.Service;
 using Dalrilin.GIS.Geocoding;
 

@@ -1,5 +1,5 @@
 using System;
-using GeoAPI.Geometries;
+using IPoint = NetTopologySuite.Geometries.Point;
 
 namespace Dalrilin.Domain.Model
 {

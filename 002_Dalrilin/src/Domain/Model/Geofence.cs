@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
-using GeoAPI.Geometries;
+using IPoint = NetTopologySuite.Geometries.Point;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
+using IPolygon = NetTopologySuite.Geometries.Polygon;
+using ILineString = NetTopologySuite.Geometries.LineString;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

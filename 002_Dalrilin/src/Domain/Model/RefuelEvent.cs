@@ -1,5 +1,4 @@
 using System;
-using Dalrilin.Shared;
 
 namespace Dalrilin.Domain.Model
 {

@@ -2,6 +2,9 @@ using System;
 
 namespace Dalrilin.Domain.Repository
 {
+    /// <summary>
+    /// Zones and zone groups as a single unit of work, able to check and discard unsaved changes.
+    /// </summary>
     public interface IGeofenceUnitOfWork
     {
         IGeofenceRepository GeofenceRepository { get; }

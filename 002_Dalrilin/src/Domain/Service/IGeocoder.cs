@@ -1,4 +1,4 @@
-using GeoAPI.Geometries;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
 
 namespace Dalrilin.Domain.Service
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading;
-using GeoAPI.Geometries;
+using IPoint = NetTopologySuite.Geometries.Point;
 using Dalrilin.Domain.Model;
 using Dalrilin.Domain.Repository;
 using DigitalValue = Dalrilin.Domain.Model.Range<System.DateTime>;

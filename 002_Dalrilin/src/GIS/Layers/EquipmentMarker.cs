@@ -1,5 +1,5 @@
 using System.Drawing;
-using GeoAPI.Geometries;
+using IPoint = NetTopologySuite.Geometries.Point;
 
 namespace Dalrilin.GIS.Layers
 {

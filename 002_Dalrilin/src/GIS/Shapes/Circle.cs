@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using GeoAPI.Geometries;
+using IPolygon = NetTopologySuite.Geometries.Polygon;
 using Dalrilin.Domain.Model;
 using Dalrilin.GIS.Controls;
 

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Dalrilin.Properties;
 using Dalrilin.GIS.Shapes;
-using GeoAPI.Geometries;
+using IPolygon = NetTopologySuite.Geometries.Polygon;
 using Dalrilin.GIS.Layers;
 using Point = System.Drawing.Point;
 

@@ -1,7 +1,6 @@
 using Newtonsoft.Json.Linq;
 using NLog;
 using Dalrilin.Domain.Model;
-using Dalrilin.Domain.Model.Documents;
 using Dalrilin.Domain.Repository;
 using Dalrilin.GIS.Layers;
 using Dalrilin.GIS.Layers.Track.Views;

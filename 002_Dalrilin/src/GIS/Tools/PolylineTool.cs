@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Dalrilin.Properties;
 using Dalrilin.GIS.Shapes;
 using System.Linq;
-using GeoAPI.Geometries;
 using Dalrilin.UI.Administration;
 using Dalrilin.GIS.Layers;
 using Dalrilin.UI;

@@ -63,7 +63,7 @@ namespace Dalrilin.GIS.Tools {
 				if (!isSelectIntersect) {
 					// Among overlapping unselected polygons, the one with the smallest outer-ring
 					// area wins, so a small zone inside a large one can still be picked.
-					var selectedShape = layer.Where(s => s.DataState != ShapeDataStates.Deleted && s.Geofence.Type == GeofenceType.Polygon && s.VisualState != ShapeVisualStates.Selected && s.HitTest(e)).OrderBy(s => CalculateArea(((GeoAPI.Geometries.IPolygon)s.Geofence.Geometry).ExteriorRing)).ToArray().FirstOrDefault();
+					var selectedShape = layer.Where(s => s.DataState != ShapeDataStates.Deleted && s.Geofence.Type == GeofenceType.Polygon && s.VisualState != ShapeVisualStates.Selected && s.HitTest(e)).OrderBy(s => CalculateArea(((NetTopologySuite.Geometries.Polygon)s.Geofence.Geometry).ExteriorRing)).ToArray().FirstOrDefault();
 					if (selectedShape != null) {
 						selectedShape.MouseDown(e);
 						isSelectIntersect = true;

@@ -1,4 +1,3 @@
-using GeoAPI.Geometries;
 
 namespace Dalrilin.Reports.Counters
 {

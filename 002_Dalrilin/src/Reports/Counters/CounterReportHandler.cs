@@ -62,7 +62,7 @@ namespace Dalrilin.Reports.Counters
             var equipmentId = equipment.Id;
 
             // Позиции
-            var positions = new List<(DateTime time, GeoAPI.Geometries.IGeometry position, double speed, double mileage)>();
+            var positions = new List<(DateTime time, NetTopologySuite.Geometries.Geometry position, double speed, double mileage)>();
             
             // Назначения водителя на ТС
             var driverAssignments = new List<DriverAssignmentBase>();

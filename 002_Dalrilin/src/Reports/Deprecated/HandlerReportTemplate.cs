@@ -6,7 +6,6 @@ using Devart.Data.PostgreSql;
 using Stimulsoft.Report;
 using Dalrilin.Data.Database;
 using Dalrilin.Domain.Model;
-using Dalrilin.Data.Interfaces;
 using Dalrilin.Data.Repository;
 using Dalrilin.Extensions;
 using Dalrilin.Sensors;

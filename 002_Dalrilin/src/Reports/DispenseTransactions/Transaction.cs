@@ -1,5 +1,4 @@
 using System;
-using Dalrilin.Domain.Services;
 using Dalrilin.Domain.Model;
 
 namespace Dalrilin.Reports.DispenseTransactions

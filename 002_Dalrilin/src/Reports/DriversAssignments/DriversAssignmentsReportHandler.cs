@@ -9,7 +9,6 @@ using Dalrilin.Domain.Model;
 using Dalrilin.Extensions;
 using Dalrilin.Sensors;
 using Dalrilin.Sensors.Values;
-using Dalrilin.Domain.Extensions;
 
 namespace Dalrilin.Reports.DriversAssignments
 {

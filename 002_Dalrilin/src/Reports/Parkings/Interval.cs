@@ -1,6 +1,6 @@
 using Dalrilin.Domain.Model;
 using System;
-using GeoAPI.Geometries;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
 using System.ComponentModel;
 
 namespace Dalrilin.Reports.Parkings

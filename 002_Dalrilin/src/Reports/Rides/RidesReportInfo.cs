@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Castle.Core.Internal;
 using MathNet.Numerics;
-using Dalrilin.Data.Repositories;
 using Dalrilin.Domain.Model;
 using Dalrilin.Extensions;
 using Dalrilin.Reports.UI;

@@ -1,6 +1,6 @@
 using System;
 using System.ComponentModel;
-using GeoAPI.Geometries;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
 
 namespace Dalrilin.Reports.Speeding
 {

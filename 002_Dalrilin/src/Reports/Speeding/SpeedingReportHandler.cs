@@ -1,5 +1,7 @@
 using Devart.Data.PostgreSql;
-using GeoAPI.Geometries;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
+using ILineString = NetTopologySuite.Geometries.LineString;
+using IMultiLineString = NetTopologySuite.Geometries.MultiLineString;
 using NetTopologySuite.Geometries;
 using Dalrilin.Domain.Model;
 using Dalrilin.Extensions;

@@ -6,7 +6,6 @@ using System.Data;
 using Devart.Data.PostgreSql;
 using Dalrilin.Data.Repository;
 using Dalrilin.Domain.Model;
-using Dalrilin.Domain.Services.Geocoder;
 using Dalrilin.Extensions;
 using Dalrilin.Sensors;
 using Dalrilin.Sensors.Values;

@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 
-using GeoAPI.Geometries;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
 
-using Dalrilin.Domain.GpsService;
 
 namespace Dalrilin.Reports.Trips
 {

@@ -4,7 +4,7 @@ using System.Data;
 using System.Data.Common;
 using System.Linq;
 using Devart.Data.PostgreSql;
-using GeoAPI.Geometries;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
 using Dalrilin.Data.Database;
 using Dalrilin.Data.Repository;
 using Dalrilin.Domain;

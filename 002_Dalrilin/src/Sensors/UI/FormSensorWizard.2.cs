@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using NLog;
 using Dalrilin.Domain.Repository;
-using Dalrilin.Sensors.Domain.FSM;
 using Stimulsoft.Controls.Win.DotNetBar;
 using Stimulsoft.Controls.Win.Editors;
 

@@ -3,14 +3,8 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using Dalrilin.Domain.Repository;
-using Dalrilin.Sensors.Task;
-using Dalrilin.Resources;
 using Dalrilin.Domain.Model;
 using Dalrilin.GIS;
-using Dalrilin.Sensors.Core.Model;
-using Dalrilin.Sensors.Core.Repository;
-using Dalrilin.Sensors.Core.UI.Helper;
-using Dalrilin.Sensors.Core.UI.Shared;
 using Stimulsoft.Controls.Win.DotNetBar;
 using Stimulsoft.Controls.Win.DotNetBar.Controls;
 
@@ -20,10 +14,14 @@ namespace Dalrilin.Sensors.UI
     {
         #region Enums that are related to the form.
 
+        /// <summary>
+        /// Chooses whether the wizard creates a new sensor or edits an existing one.
+        /// </summary>
         public enum Mode
         {
-            New,
-            Edit
+            Add,
+            Edit,
+            New = Add
         }
 
         #endregion

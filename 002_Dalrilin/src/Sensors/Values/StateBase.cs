@@ -1,5 +1,5 @@
 using Dalrilin.Domain.Model;
-using GeoAPI.Geometries;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
 using System;
 
 namespace Dalrilin.Sensors.Values

@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Microsoft.Runtime.CompilerServices;
 using NPOI.HSSF.Util;
 using NPOI.SS.UserModel;
 using Dalrilin.Domain.Model;

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Microsoft.Runtime.CompilerServices;
 using Dalrilin.Domain.Model;
 using Dalrilin.Domain.Service;
 using Dalrilin.Extensions;

@@ -6,11 +6,9 @@ using System.Windows.Forms;
 using Stimulsoft.Controls.Win.DotNetBar;
 using Stimulsoft.Controls.Win.DotNetBar.Controls;
 using Dalrilin.Extensions;
-using Dalrilin.Domain.Crud;
 using Dalrilin.Domain.Model;
 using Dalrilin.UI.Formatters;
 using Dalrilin.UI.Models.FuelEvents;
-using Dalrilin.UI.Notifications;
 
 namespace Dalrilin.UI.Administration {
     /// <summary>

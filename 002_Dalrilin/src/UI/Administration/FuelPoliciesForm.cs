@@ -1,4 +1,3 @@
-using Microsoft.Runtime.CompilerServices;
 using Dalrilin.Domain.Model;
 using Dalrilin.Domain.Repository;
 using Dalrilin.Domain.Service;

@@ -5,23 +5,13 @@ namespace Dalrilin.UI.Converters
     public static class ValueSmartConverter
     {
         /// <summary>
-        /// Picks the Russian plural form: 1, 21, 31 → form 1; 2–4, 22–24 → form 2; else form 3.
+        /// Picks the Russian plural form: 1, 21, 31 → form 1; 2–4, 22–24 → form 2; else form 3 (11–14, 111–114 too).
         /// Zero and negatives give an empty string.
         /// </summary>
         public static string Convert(int value, string dimensionAttribute1, string dimensionAttribute2, string dimensionAttribute3)
         {
             if (value > 0)
-            {
-                // 11–14 fall to form 3 only because the second conditions start at 21 and 22; 111
-                // still matches here and gets form 1.
-                if (value == 1 || (value >= 21 && (value - 1) % 10 == 0))
-                    return string.Format("{0} {1}", value, dimensionAttribute1);
-
-                if ((value >= 2 && value <= 4) || ((value >= 22 && ((value - 2) % 10 == 0 || (value - 3) % 10 == 0 || ((value - 4) % 10 == 0)))))
-                    return string.Format("{0} {1}", value, dimensionAttribute2);
-
-                return string.Format("{0} {1}", value, dimensionAttribute3);
-            }
+                return string.Format("{0} {1}", value, Case(value, dimensionAttribute1, dimensionAttribute2, dimensionAttribute3));
             return string.Empty;
         }
 

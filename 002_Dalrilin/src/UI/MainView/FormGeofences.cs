@@ -1,5 +1,4 @@
 using System.IO;
-using Microsoft.Runtime.CompilerServices;
 using NLog;
 using Dalrilin.Domain.Model;
 using Dalrilin.Domain.Repository;
@@ -13,7 +12,6 @@ using Dalrilin.Reports.UI;
 using Dalrilin.UI.Administration;
 using Dalrilin.UI.Controls;
 using Dalrilin.UI.Converters;
-using Dalrilin.UI.DialogForms;
 using Dalrilin.UI.Mappers;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using GeoAPI.Geometries;
 using NetTopologySuite.Geometries;
 using Dalrilin.Domain.Model;
 using Dalrilin.EventBus;

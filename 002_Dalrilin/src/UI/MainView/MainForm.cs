@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 using System.Drawing;
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
-using GeoAPI.Geometries;
+using IPoint = NetTopologySuite.Geometries.Point;
 using Dalrilin.Data.Network;
 using Dalrilin.Notifications.UI;
 using Dalrilin.Domain.Repository;

@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using GeoAPI.Geometries;
+using IEnvelope = NetTopologySuite.Geometries.Envelope;
 using NetTopologySuite.Geometries;
 using Dalrilin.Domain.Model;
 using Dalrilin.GIS;

@@ -349,15 +349,15 @@ namespace Dalrilin.UI.Track
                 else
                 {
 
-                    ((GeoAPI.Geometries.IEnvelope)envelope).Zoom(110);
+                    ((NetTopologySuite.Geometries.Envelope)envelope).Zoom(110);
                     mapControlManager.SetNewArea(envelope);
                 }
             }
         }
 
-        public void ZoomToEnvelope(GeoAPI.Geometries.Envelope envelope)
+        public void ZoomToEnvelope(NetTopologySuite.Geometries.Envelope envelope)
         {
-            ((GeoAPI.Geometries.IEnvelope)envelope).Zoom(110);
+            ((NetTopologySuite.Geometries.Envelope)envelope).Zoom(110);
             mapControlManager.SetNewArea(envelope);
         }
 

@@ -1,4 +1,4 @@
-using GeoAPI.Geometries;
+using IPoint = NetTopologySuite.Geometries.Point;
 using System;
 using System.Globalization;
 

@@ -1,6 +1,5 @@
 using System.Resources;
 using ProtoBuf;
-using Dalrilin.Domain.DTOs;
 
 namespace Dalrilin.Data.Network.DTO {
     [ProtoContract]

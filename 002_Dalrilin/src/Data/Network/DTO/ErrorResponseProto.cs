@@ -1,5 +1,4 @@
 using ProtoBuf;
-using Dalrilin.Domain.DTOs;
 using Dalrilin.Exceptions;
 
 namespace Dalrilin.Data.Network.DTO {

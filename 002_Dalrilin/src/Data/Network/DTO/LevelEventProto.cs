@@ -1,6 +1,4 @@
 using ProtoBuf;
-using Dalrilin.Domain.DTOs;
-using Dalrilin.Domain.DTOs.LiveData;
 
 namespace Dalrilin.Data.Network.DTO {
     [ProtoContract]

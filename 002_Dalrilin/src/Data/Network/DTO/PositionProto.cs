@@ -1,5 +1,4 @@
 using ProtoBuf;
-using Dalrilin.Domain.Geo;
 
 namespace Dalrilin.Data.Network.DTO {
     [ProtoContract]

@@ -1,5 +1,4 @@
 using ProtoBuf;
-using Dalrilin.Domain.DTOs.LiveData;
 
 namespace Dalrilin.Data.Network.DTO {
     [ProtoContract]

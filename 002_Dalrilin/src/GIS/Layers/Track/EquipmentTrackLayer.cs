@@ -12,10 +12,7 @@ using Devart.Data.PostgreSql;
 
 using Dalrilin.Data.Database;
 
-using Dalrilin.Domain.Entities.Geo;
-using Dalrilin.Domain.Entities.Equipment;
 
-using Dalrilin.Domain.Entities.Geo.Cartographic;
 using Dalrilin.Domain.Repository;
 
 using Dalrilin.Sensors;
@@ -25,7 +22,6 @@ using Dalrilin.Reports;
 
 using Dalrilin.Extensions;
 
-using Dalrilin.GIS.Drawing;
 
 using Dalrilin.GIS.Layers.Track.States;
 using Dalrilin.GIS.Layers.Track.Markers;

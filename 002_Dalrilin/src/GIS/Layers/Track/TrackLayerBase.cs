@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Linq;
 using Devart.Data.PostgreSql;
-using GeoAPI.Geometries;
+using IPoint = NetTopologySuite.Geometries.Point;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.IO;
 using Dalrilin;

@@ -5,15 +5,12 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Windows.Forms;
 using Devart.Data.PostgreSql;
-using GeoAPI;
-using GeoAPI.Geometries;
 using Newtonsoft.Json.Linq;
 using Dalrilin.Data.Database;
 using Dalrilin.Domain.Model;
 using Dalrilin.GIS.Layers.Track.Markers;
 using Dalrilin.GIS.Layers.Track.States;
 using Dalrilin.GIS.Layers.Track.Views;
-using Dalrilin.GIS.Layers.Track.Views.TrackColorMap;
 using Dalrilin.Sensors;
 using Dalrilin.UI;
 

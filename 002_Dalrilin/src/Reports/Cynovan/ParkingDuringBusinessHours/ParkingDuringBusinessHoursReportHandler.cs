@@ -3,11 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Devart.Data.PostgreSql;
 using Dalrilin.Domain.Model;
-using Dalrilin.Domain.Model.Messages;
-using Dalrilin.Domain.ServiceLocator;
-using Dalrilin.Domain.Subsystems.Messages;
 using Dalrilin.Extensions;
-using GeoAPI.Geometries;
 using Dalrilin.Domain.Service;
 using System.Data;
 

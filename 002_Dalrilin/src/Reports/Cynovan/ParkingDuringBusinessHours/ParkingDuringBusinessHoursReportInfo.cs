@@ -4,7 +4,6 @@ using System.Linq;
 using Castle.Core.Internal;
 using Dalrilin.Domain.Model;
 using Dalrilin.Domain.Service;
-using Dalrilin.Domain.Subsystems.Messages;
 using Dalrilin.Reports.UI.Pages;
 using Dalrilin.UI.Controls;
 

@@ -1,5 +1,5 @@
 using System.ComponentModel;
-using GeoAPI.Geometries;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
 
 namespace Dalrilin.Reports.Cynovan.ParkingDuringBusinessHours
 {

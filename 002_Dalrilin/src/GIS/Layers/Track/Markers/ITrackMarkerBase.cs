@@ -1,6 +1,6 @@
 using System;
 using System.Drawing;
-using GeoAPI.Geometries;
+using IPoint = NetTopologySuite.Geometries.Point;
 
 namespace Dalrilin.GIS.Layers.Track.Markers
 {

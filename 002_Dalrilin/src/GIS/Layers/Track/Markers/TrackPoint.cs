@@ -72,7 +72,7 @@ namespace Dalrilin.GIS.Layers.Track.Markers
     /// <summary>
     /// Every point shares the same static bitmap.
     /// </summary>
-    public TrackPoint(int index, DateTime time, short direction, double speed, double race, short satellite, GeoAPI.Geometries.IPoint location, bool print) : base(time, location, print)
+    public TrackPoint(int index, DateTime time, short direction, double speed, double race, short satellite, NetTopologySuite.Geometries.Point location, bool print) : base(time, location, print)
     {
       Index      = index;
       Direction  = direction;

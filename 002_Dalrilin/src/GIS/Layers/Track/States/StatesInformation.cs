@@ -114,7 +114,7 @@ namespace Dalrilin.GIS.Layers.Track.States
       get { return State == EMotionState.Start; }
     }
 
-    public MotionState(EMotionState state, DateTime time, GeoAPI.Geometries.IPoint location) : base(time, location)
+    public MotionState(EMotionState state, DateTime time, NetTopologySuite.Geometries.Point location) : base(time, location)
     {
       State = state;
     }
@@ -184,7 +184,7 @@ namespace Dalrilin.GIS.Layers.Track.States
       get { return State == EGPSState.Recovery; }
     }
 
-    public GPSState(EGPSState state, DateTime time, GeoAPI.Geometries.IPoint location) : base(time, location)
+    public GPSState(EGPSState state, DateTime time, NetTopologySuite.Geometries.Point location) : base(time, location)
     {
       State = state;
     }
@@ -238,7 +238,7 @@ namespace Dalrilin.GIS.Layers.Track.States
       get { return State == EPowerSupplyState.MainsSupplyRecovery; }
     }
 
-    public PowerSupplyState(EPowerSupplyState state, DateTime time, GeoAPI.Geometries.IPoint location) : base(time, location)
+    public PowerSupplyState(EPowerSupplyState state, DateTime time, NetTopologySuite.Geometries.Point location) : base(time, location)
     {
       State = state;
     }
@@ -288,7 +288,7 @@ namespace Dalrilin.GIS.Layers.Track.States
       get { return State == EConnectionState.Recovery; }
     }
 
-    public ConnectionState(EConnectionState state, DateTime time, GeoAPI.Geometries.IPoint location) : base(time, location)
+    public ConnectionState(EConnectionState state, DateTime time, NetTopologySuite.Geometries.Point location) : base(time, location)
     {
       State = state;
     }
@@ -327,7 +327,7 @@ namespace Dalrilin.GIS.Layers.Track.States
     /// <summary>
     /// Местоположение
     /// </summary>
-    public GeoAPI.Geometries.IPoint Location { get; }
+    public NetTopologySuite.Geometries.Point Location { get; }
 
     public bool HasLocation
     {
@@ -338,7 +338,7 @@ namespace Dalrilin.GIS.Layers.Track.States
 
     public abstract bool IsComplete { get; }
 
-    protected StateBase(DateTime time, GeoAPI.Geometries.IPoint location)
+    protected StateBase(DateTime time, NetTopologySuite.Geometries.Point location)
     {
       Time     = time;
       Location = location;

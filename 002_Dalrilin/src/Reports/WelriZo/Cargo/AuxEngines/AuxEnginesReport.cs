@@ -4,7 +4,6 @@ using System.Linq;
 
 using Castle.Core.Internal;
 
-using Dalrilin.Server.Agregates.PgSql;
 using Dalrilin.Domain.Model;
 using Dalrilin.UI.Controls;
 using Dalrilin.Reports.UI.Pages;

@@ -1,6 +1,5 @@
 using AutoMapper.Internal;
 using Devart.Data.PostgreSql;
-using Dalrilin.Domain.Extensions;
 using Dalrilin.Domain.Repository;
 using Dalrilin.Extensions;
 using Dalrilin.Sensors;

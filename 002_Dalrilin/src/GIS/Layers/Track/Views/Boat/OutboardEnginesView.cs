@@ -1,5 +1,4 @@
 using Devart.Data.PostgreSql;
-using Dalrilin.Domain.Extensions;
 using Dalrilin.Domain.Model;
 using Dalrilin.Domain.Repository;
 using Dalrilin.Extensions;

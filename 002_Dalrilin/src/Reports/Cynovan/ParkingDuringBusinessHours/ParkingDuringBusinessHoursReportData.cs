@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using Dalrilin.Domain.Model;
 using Dalrilin.Extensions;
 using Range = Dalrilin.Domain.Model.Range<System.DateTime>;
