@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Reflection;
 using AutoMapper;
-using AutoMapper.Mappers;
 using Autofac;
 
 namespace Dalrilin.Installers
@@ -11,11 +10,9 @@ namespace Dalrilin.Installers
     {
         public void InstallServices(ContainerBuilder builder)
         {
-            // A single store for the whole container; profiles are added once, when it is first
-            // activated.
-            builder.Register(ctx => new ConfigurationStore(new TypeMapFactory(), MapperRegistry.Mappers))
-                .AsImplementedInterfaces()
-                .SingleInstance().OnActivating(x =>
+            // A single configuration for the whole container; profiles are added once, when it is
+            // first resolved.
+            builder.Register(ctx => new MapperConfiguration(x =>
                 {
                     var types = Assembly.GetAssembly(typeof (Program)).GetTypes()
                         .Where(t => !t.IsAbstract);
@@ -26,11 +23,13 @@ namespace Dalrilin.Installers
                         if (type.BaseType != typeof (Profile))
                             continue;
                         var parameterBase = (Profile) Activator.CreateInstance(type);
-                        x.Instance.AddProfile(parameterBase);
+                        x.AddProfile(parameterBase);
                     }
-                });
+                }))
+                .AsSelf()
+                .SingleInstance();
 
-            builder.RegisterType<MappingEngine>().As<IMappingEngine>();
+            builder.Register(ctx => ctx.Resolve<MapperConfiguration>().CreateMapper()).As<IMapper>().SingleInstance();
         }
     }
 }

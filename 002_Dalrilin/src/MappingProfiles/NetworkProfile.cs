@@ -9,7 +9,7 @@ namespace Dalrilin.MappingProfiles
 {
     public class NetworkProfile : Profile
     {
-        protected override void Configure()
+        public NetworkProfile()
         {
             CreateMap<EquipmentDataProto, EquipmentData>()
                 .ForMember(dest => dest.AccessTime, opt => opt.MapFrom(src => ConvertTimestampToDateTime(src.AccessTime)))
@@ -17,8 +17,8 @@ namespace Dalrilin.MappingProfiles
                 .ForMember(dest => dest.LastPositionTime, opt => opt.MapFrom(src => ConvertTimestampToDateTime(src.LastPositionTime)))
                 .ForMember(dest => dest.PositionTime, opt => opt.MapFrom(src => ConvertTimestampToDateTime(src.PositionTime)));
             // Point takes x, y, z, so longitude goes first, then latitude, then altitude.
-            CreateMap<PositionProto, IPoint>()
-                .ConstructUsing(proto => new Point(proto.Longitude, proto.Latitude, proto.Altitude));
+            CreateMap<PositionProto, Point>()
+                .ConvertUsing(proto => new Point(proto.Longitude, proto.Latitude, proto.Altitude));
             CreateMap<DriverDataProto, DriverData>()
                 .ForMember(dest => dest.LinkedTime, opt => opt.MapFrom(src => ConvertTimestampToDateTime(src.LinkedTime)));
             CreateMap<TrailerDataProto, TrailerData>()

@@ -16,11 +16,11 @@ namespace Dalrilin.Data.Repository
     public class DriverDataRepository : IDriverDataRepository
     {
         private readonly IEventAggregator _eventAggregator;
-        private readonly IMappingEngine _mapper;
+        private readonly IMapper _mapper;
         private readonly Dictionary<long, DriverData> _liveData = new Dictionary<long, DriverData>();
         private readonly object _sync = new object();
 
-        public DriverDataRepository(IEventAggregator eventAggregator, IMappingEngine mapper)
+        public DriverDataRepository(IEventAggregator eventAggregator, IMapper mapper)
         {
             _eventAggregator = eventAggregator;
             _mapper = mapper;

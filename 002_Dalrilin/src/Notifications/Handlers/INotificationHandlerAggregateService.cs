@@ -15,6 +15,6 @@ namespace Dalrilin.Notifications.Handlers
         IGeofenceRepository GeofenceRepository { get; }
         ITelegramTokenProvider TelegramTokenProvider { get; }
         IMessageParameterAggregateService MessageParameterAggregateService { get; }
-        IMappingEngine Mapper { get; }
+        IMapper Mapper { get; }
     }
 }

@@ -6,7 +6,7 @@ namespace Dalrilin.Reports.Deprecated
   /// OptIn means only members marked JsonProperty are serialized.
   /// </summary>
   [JsonObjectAttribute(MemberSerialization.OptIn)]
-  public abstract class ReportParametersBase
+  public abstract class ReportParametersBase : ParametersBase
   {
     protected ReportParametersBase()
     {

@@ -129,7 +129,7 @@ namespace Dalrilin.Reports.Speeding
                 {
                     var array = intervalSpeeding
                         .OrderBy(v => v.Time)
-                        .Select((v, i) => new Coordinate(v.Location.Coordinate.X, v.Location.Coordinate.Y, i))
+                        .Select((v, i) => new CoordinateZ(v.Location.Coordinate.X, v.Location.Coordinate.Y, i))
                         .ToArray();
 
                     var track = new LineString(array);

@@ -12,9 +12,9 @@ namespace Dalrilin.Sensors.Events
 	public class EventService
 	{
 		private readonly IEventAggregator _eventAggregator;
-		private readonly IMappingEngine _mapper;
+		private readonly IMapper _mapper;
 
-		public EventService(IEventAggregator eventAggregator, IMappingEngine mapper)
+		public EventService(IEventAggregator eventAggregator, IMapper mapper)
 		{
 			_eventAggregator = eventAggregator;
 			_mapper = mapper;

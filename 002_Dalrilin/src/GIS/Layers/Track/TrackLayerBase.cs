@@ -8,6 +8,7 @@ using Devart.Data.PostgreSql;
 using IPoint = NetTopologySuite.Geometries.Point;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.IO;
+using Point = System.Drawing.Point;
 using Dalrilin;
 using Dalrilin.Extensions;
 using Dalrilin.GIS.Layers.Track.Markers;
