@@ -32,8 +32,8 @@ namespace Aga.Controls.Tree
         public Image Image { get => _image; set { if (_image == value) return; _image = value; Changed(); } }
         public CheckState CheckState { get => _checkState; set { if (_checkState == value) return; _checkState = value; Changed(); } }
 
-        internal TreeModel Model { get { var n = this; while (n._parent != null) n = n._parent; return n._model; } }
-        private void Changed() => Model?.NodesChanged?.Invoke(this);
+        internal TreeModel FindModel() { var n = this; while (n._parent != null) n = n._parent; return n._model; }
+        private void Changed() => FindModel()?.NodesChanged?.Invoke(this);
 
         private class NodeCollection : Collection<Node>
         {
@@ -49,7 +49,7 @@ namespace Aga.Controls.Tree
                 }
                 base.InsertItem(index, item);
                 item._parent = _owner;
-                _owner.Model?.NodesInserted?.Invoke(_owner, index, item);
+                _owner.FindModel()?.NodesInserted?.Invoke(_owner, index, item);
             }
 
             protected override void RemoveItem(int index)
@@ -57,7 +57,7 @@ namespace Aga.Controls.Tree
                 var item = this[index];
                 base.RemoveItem(index);
                 item._parent = null;
-                _owner.Model?.NodesRemoved?.Invoke(_owner, item);
+                _owner.FindModel()?.NodesRemoved?.Invoke(_owner, item);
             }
 
             protected override void SetItem(int index, Node item) { RemoveItem(index); InsertItem(index, item); }

@@ -143,6 +143,11 @@ namespace Dalrilin.Extensions
             return values.Aggregate((double?)null, (sum, value) => value != null ? (sum ?? 0) + value : sum);
         }
 
+        public static double? NullableSum(double? first, double? second)
+        {
+            return new[] { first, second }.NullableSum();
+        }
+
         public static TimeSpan? Sum<TSource>(this IEnumerable<TSource> source, Func<TSource, TimeSpan?> selector)
         {
             // Null while nothing non-null has been seen, so an empty input or an all-null input

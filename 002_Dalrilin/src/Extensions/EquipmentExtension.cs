@@ -10,7 +10,7 @@ namespace Dalrilin.Extensions
 {
     public static class EquipmentExtension
     {
-        public static IFuelVolumeSensor GetFuelVolumeSensor(List<SensorBase> sensors)
+        public static IFuelVolumeSensor GetFuelVolumeSensor(this List<SensorBase> sensors)
         {
             // The vehicle's own fuel sensor is the first total-volume sensor whose name,
             // lowercased, does not contain "цистерна".
@@ -40,7 +40,7 @@ namespace Dalrilin.Extensions
         /// A tank total sensor wins; otherwise any fuel-volume sensor whose name contains
         /// "цистерна" is used. Returns null if none match.
         /// </summary>
-        public static IFuelVolumeSensor GetTankSensor(List<SensorBase> sensors)
+        public static IFuelVolumeSensor GetTankSensor(this List<SensorBase> sensors)
         {
             var tankSensor = sensors.OfType<TotalVolumeOfFuelSensor>().FirstOrDefault(s => s.Name.ToLower().Contains("цистерна"))
                     ?? (IFuelVolumeSensor)sensors.OfType<IFuelVolumeSensor>().FirstOrDefault(s => s.Name.ToLower().Contains("цистерна"));
@@ -48,7 +48,7 @@ namespace Dalrilin.Extensions
             return tankSensor;
         }
 
-        public static FuelConsumptionSensor GetMeFlowMeter(List<SensorBase> sensors)
+        public static FuelConsumptionSensor GetMeFlowMeter(this List<SensorBase> sensors)
         {
             // The first consumption sensor whose name does not contain "топливораздача" is taken;
             // returns null if none match.

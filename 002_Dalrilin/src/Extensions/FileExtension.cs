@@ -11,7 +11,7 @@ namespace Dalrilin.Extensions
         /// FileShare.ReadWrite lets the file be opened while another process still has it open for
         /// writing; the lines read are the content present at that time.
         /// </summary>
-        public static string[] WriteSafeReadAllLines(string path, Encoding encoding)
+        public static string[] WriteSafeReadAllLines(this string path, Encoding encoding)
         {
             using (var csv = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             using (var sr = new StreamReader(csv, encoding))

@@ -15,6 +15,7 @@ using NPOI.HPSF;
 using NPOI.POIFS.FileSystem;
 using System.Reflection;
 using Castle.Core.Internal;
+using HorizontalAlignment = NPOI.SS.UserModel.HorizontalAlignment;
 
 namespace Dalrilin.Extensions
 {

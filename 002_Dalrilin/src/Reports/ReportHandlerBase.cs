@@ -33,7 +33,7 @@ namespace Dalrilin.Reports
 			{
 				// Undefined intervals are dropped; the rest are taken in begin-time order, so
 				// operations are listed chronologically before refuelings are merged in.
-				foreach (var ii in intervals.Where(ii => ii.IntervalType != IntervalType.Undefined).OrderBy(ii => ii.BeginTime))
+				foreach (var ii in intervals.Where(ii => ii.IntervalType != IntervalMonotonicity.EIntervalType.Undefined).OrderBy(ii => ii.BeginTime))
 				{
 					var op = new Operation
 					{

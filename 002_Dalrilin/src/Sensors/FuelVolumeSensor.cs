@@ -237,7 +237,7 @@ namespace Dalrilin.Sensors
             {
                 switch (DataSource)
                 {
-                    case EFuelVolumeSensorDataSource.FuelLevelSensor:
+                    case EFuelVolumeSensorDataSource.DigitalInterface:
                         if (FuelLevel.HasValue)
                         {
                             var fuelLevel = FuelLevel.Value;
@@ -281,7 +281,7 @@ namespace Dalrilin.Sensors
                         return
                             string.Format(_numberFormatInfo, numberFormatString, Volume.Value);
                 }
-                else if (DataSource == EFuelVolumeSensorDataSource.FuelLevelSensor)
+                else if (DataSource == EFuelVolumeSensorDataSource.DigitalInterface)
                 {
                     if (FuelLevel.HasValue)
                     {
@@ -398,7 +398,7 @@ namespace Dalrilin.Sensors
         {
             switch (DataSource)
             {
-                case EFuelVolumeSensorDataSource.FuelLevelSensor:
+                case EFuelVolumeSensorDataSource.DigitalInterface:
                     var levelEvent = eventData as LevelEvent;
                     // Events for other sensor addresses are ignored, because several level sensors
                     // can share one object.

@@ -9,5 +9,11 @@ namespace Dalrilin.GIS.Controls
         /// </summary>
         [Description("Интернет-карты (Google, Yandex, OSM, Yahoo)")]
         Internet,
+        [Description("Открытые карты")]
+        Open,
+        [Description("Google")]
+        Google,
+        [Description("OpenStreetMap")]
+        OSM,
     }
 }

@@ -112,7 +112,7 @@ namespace Dalrilin.GIS.OSM.Controls
             object mapType = this.checkedListBoxMapList.SelectedItem;
             if (mapType is MapTypeSettings)
             {
-                MapTypeSettings settings = mapType as MapTypeSettings;
+                MapTypeSettings settings = (MapTypeSettings)mapType;
                 // Only entries with a non-blank UrlFormat can be deleted; the others stay, and the
                 // Delete button remains disabled for them.
                 if (!string.IsNullOrWhiteSpace(settings.UrlFormat))
@@ -140,7 +140,7 @@ namespace Dalrilin.GIS.OSM.Controls
             object mapType = this.checkedListBoxMapList.SelectedItem;
             if (mapType is MapTypeSettings)
             {
-                MapTypeSettings settings = mapType as MapTypeSettings;
+                MapTypeSettings settings = (MapTypeSettings)mapType;
                 if (!string.IsNullOrWhiteSpace(settings.UrlFormat))
                 {
                     this.toolStripButtonDel.Enabled = true;

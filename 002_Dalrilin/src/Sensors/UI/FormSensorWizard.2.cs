@@ -174,7 +174,7 @@ namespace Dalrilin.Sensors.UI {
             var binding = integerInputFuelVolumeSensorAddress.DataBindings["ValueObject"];
             sensor.DataSource = (EFuelVolumeSensorDataSource)comboBoxFuelVolumeSensorDataSource.SelectedValue;
             switch (sensor.DataSource) {
-                case EFuelVolumeSensorDataSource.Fms:
+                case EFuelVolumeSensorDataSource.DigitalInterface:
                     labelFuelVolumeSensorAddress.Text = "Номер датчика (считая с 0): <font color=\"#ED1C24\">*</font>";
                     // The address is cleared on every source switch, so a number entered for one
                     // source is never carried over to the other; the Next button stays off until a

@@ -12,7 +12,7 @@ namespace Dalrilin.Sensors.Values
 	{
 		#region Enums
 
-		public enum EIntervalType { Consumption, Filling, Theft }
+		public enum EIntervalType { Consumption, Filling, Theft, Undefined, NonMonotone = Undefined }
 
 		#endregion
 

@@ -7,6 +7,9 @@ namespace Dalrilin.Sensors.Values
     {
         None,
         Adc,
-        LLs
+        LLs,
+        Analog = Adc,
+        Digital = LLs,
+        Discrete = LLs
     }
 }

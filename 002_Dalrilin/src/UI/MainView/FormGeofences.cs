@@ -864,7 +864,7 @@ namespace Dalrilin.UI.MainView
                 var hasSameParent = first.Select(n => n.Parent).GroupBy(n => n).Count() == 1;
                 if (hasSameParent &&
                     MessageBox.Show(
-                        $"Вы действительно хотите удалить {nodeCount} {nodeCount.Case("группу", "группы", "групп")} геозон?",
+                        $"Вы действительно хотите удалить {nodeCount} {nodeCount.GrammaticalNumber("группу", "группы", "групп")} геозон?",
                         "Удалить группы геозон",
                         MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) ==
                     DialogResult.OK)
@@ -896,7 +896,7 @@ namespace Dalrilin.UI.MainView
             }
             else if (first.Key == typeof(LeafNode) &&
                      MessageBox.Show(
-                         $"Вы действительно хотите удалить {nodeCount} {nodeCount.Case("геозону", "геозоны", "геозон")}?",
+                         $"Вы действительно хотите удалить {nodeCount} {nodeCount.GrammaticalNumber("геозону", "геозоны", "геозон")}?",
                          "Удалить геозоны", MessageBoxButtons.OKCancel, MessageBoxIcon.Question,
                          MessageBoxDefaultButton.Button2) == DialogResult.OK)
             {
