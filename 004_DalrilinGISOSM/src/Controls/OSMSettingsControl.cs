@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using GMap.NET;
 
 using Dalrilin.GIS.Controls;
+using Dalrilin.UI;
 
 namespace Dalrilin.GIS.OSM.Controls
 {
