@@ -9,9 +9,9 @@ namespace Dalrilin.Reports
     public enum PeriodFlags
     {
         /// <summary>
-        /// Zero means no flag is set; HasFlag(Specified) is always true.
+        /// The period is given by From and Till.
         /// </summary>
-        Specified = 0,
+        Specified = 64, // 2^6
         Current = 1, // 2^0, текущее время
         Previous = 2, // 2^1
         Number = 4, // 2^2

@@ -11,11 +11,11 @@ namespace Dalrilin.Reports
 
         public int? Number { get; set; }
 
-        public PeriodFlags Flags { get; set; }
+        public PeriodFlags Flags { get; set; } = PeriodFlags.Specified;
 
         /// <summary>
-        /// Specified wins over other flags; then Day, Week, Month in that order. Specified requires
-        /// From to be set.
+        /// Specified wins over other flags; then Day, Week, Month in that order. Specified, the default
+        /// when only From and Till are given, requires From to be set.
         /// </summary>
         public DateTime GetFromTime()
         {

@@ -371,7 +371,7 @@ namespace Dalrilin.Reports.Deprecated
     private List<Trip> GetTrips(PgSqlConnection connection, Equipment equipment, DateTime from, DateTime till, List<long> departurePoints, List<long> arrivalPoints, TimeSpan? stopTime)
     {
       List<Trip> trips = new List<Trip>();
-      using (var command = new PgSqlCommand("report_on_trips", connection) { CommandType = CommandType.StoredProcedure, CommandTimeout = this.CommandTimeout })
+      using (var command = new PgSqlCommand("report_on_trips", connection) { CommandType = CommandType.StoredProcedure, CommandTimeout = CommandTimeout })
       {
         command.Parameters.Add("p_vehicle_id", PgSqlType.Int).Value = equipment.Id;
         // A one-dimensional array whose length is the list count. The long ids are boxed as

@@ -90,7 +90,7 @@ namespace Dalrilin.Reports.Parkings
                 using (var cmd = new PgSqlCommand("get_ignition_states", connection))
                 {
                     cmd.CommandType = CommandType.StoredProcedure;
-                    cmd.CommandTimeout = this.CommandTimeout;
+                    cmd.CommandTimeout = CommandTimeout;
                     cmd.Parameters.Add("p_unit_id", PgSqlType.Int).Value = equipment.Id;
                     cmd.Parameters.Add("p_from", PgSqlType.TimeStampTZ).Value = parameters.Interval.GetFromTime();
                     cmd.Parameters.Add("p_till", PgSqlType.TimeStampTZ).Value = parameters.Interval.GetTillTime();
@@ -129,7 +129,7 @@ namespace Dalrilin.Reports.Parkings
                 using (var cmd = new PgSqlCommand("report_about_parkings", connection))
                 {
                     cmd.CommandType = CommandType.StoredProcedure;
-                    cmd.CommandTimeout = this.CommandTimeout;
+                    cmd.CommandTimeout = CommandTimeout;
                     cmd.Parameters.Add("objectId", PgSqlType.Int).Value = equipment.Id;
                     cmd.Parameters.Add("beginTime", PgSqlType.TimeStampTZ).Value = parameters.Interval.GetFromTime();
                     cmd.Parameters.Add("endTime", PgSqlType.TimeStampTZ).Value = parameters.Interval.GetTillTime();

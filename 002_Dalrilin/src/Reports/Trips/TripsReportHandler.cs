@@ -11,6 +11,7 @@ using Dalrilin.Domain;
 using Dalrilin.Domain.Model;
 using Dalrilin.Domain.Service;
 using Dalrilin.Extensions;
+using Dalrilin.Sensors;
 using Dalrilin.Sensors.Values;
 using Range = Dalrilin.Domain.Model.Range<System.DateTime>;
 

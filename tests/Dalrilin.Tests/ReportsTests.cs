@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Dalrilin.Domain.Model;
+using Dalrilin.Domain.Repository;
+using Dalrilin.Domain.Service;
+using Dalrilin.Extensions;
+using Dalrilin.Reports;
+using Dalrilin.Reports.Parkings;
+using Dalrilin.Reports.UI.Pages;
+using NetTopologySuite.Geometries;
+using Xunit;
+
+namespace Dalrilin.Tests
+{
+    public class ReportsTests
+    {
+        // Parkings: a vehicle that stops for half an hour between two drives; the report lists that stop.
+        [Fact]
+        public void Parkings_ListsTheStopMade()
+        {
+            var user = new TestUser();
+            var day = DateTime.Today.AddDays(-2);
+            var id = long.Parse(TestDatabase.Admin(
+                $"INSERT INTO equipment (account_id, equipment_name, equipment_label) VALUES ({user.AccountId}, 'КАМАЗ', 'А123ВС') RETURNING equipment_id"));
+            var rows = Enumerable.Range(0, 60).Select(m =>
+            {
+                var moving = m < 10 || m >= 40;
+                return $"({id}, '{new DateTimeOffset(day.AddHours(10).AddMinutes(m)):o}', {37.6 + (moving ? m * 0.001 : 0.01)}, 55.7, {(moving ? 40 : 0)})";
+            });
+            TestDatabase.Admin("INSERT INTO positions (equipment_id, record_time, lon, lat, speed) VALUES " + string.Join(",", rows));
+
+            var services = new HandlerServices(user, new Equipment { Id = id, Name = "КАМАЗ", Label = "А123ВС" });
+            var data = (ParkingReportData)new ReportDispatcher(services).Dispatch(new ParkingReportParameters
+            {
+                UnitIds = new[] { id },
+                Interval = new ReportInterval { From = day.AddHours(9), Till = day.AddHours(12) }
+            });
+
+            var parking = Assert.Single(Assert.Single(data.Units).Intervals);
+            Assert.Equal(day.AddHours(10).AddMinutes(10), parking.Beginning);
+            Assert.Equal(day.AddHours(10).AddMinutes(40), parking.End);
+            var page = Assert.Single(new ReportRenderer().Render(data).RenderedPages);
+            Assert.Contains("А123ВС", page.Text);
+        }
+
+        // The period page: a relative choice leaves Specified out, so the report infos keep the flags,
+        // and the flags alone give the period's bounds; an explicit range keeps its dates.
+        [Theory]
+        [InlineData("Предыдущий день", PeriodFlags.Previous | PeriodFlags.Day)]
+        [InlineData("Текущая неделя", PeriodFlags.Current | PeriodFlags.Week)]
+        [InlineData("Предыдущий месяц", PeriodFlags.Previous | PeriodFlags.Month)]
+        public void PeriodPage_RelativeFlagsSurvive(string choice, PeriodFlags expected)
+        {
+            using (var page = new WizardPagePeriod(null))
+            {
+                Assert.True(page.Flags.HasFlag(PeriodFlags.Specified));
+                var specified = new ReportInterval { From = page.From, Till = page.Till };
+                Assert.Equal(page.From, specified.GetFromTime());
+
+                All(page).OfType<RadioButton>().Single(r => r.Text == choice).Checked = true;
+
+                Assert.Equal(expected, page.Flags);
+                Assert.False(page.Flags.HasFlag(PeriodFlags.Specified));
+                var interval = new ReportInterval { Flags = page.Flags };
+                Assert.Equal(page.From, interval.GetFromTime());
+                Assert.True(interval.GetFromTime() <= interval.GetTillTime());
+            }
+        }
+
+        private static IEnumerable<Control> All(Control control) =>
+            control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+
+        private sealed class HandlerServices : IReportHandlerAggregateService, IConnectionStringProvider, IGeocoder
+        {
+            private readonly TestUser _user;
+
+            public HandlerServices(TestUser user, Equipment equipment)
+            {
+                _user = user;
+                EquipmentRepository = new Equipments(equipment);
+            }
+
+            public string ConnectionString => _user.ConnectionString;
+            public IConnectionStringProvider ConnectionStringProvider => this;
+            public IEquipmentRepository EquipmentRepository { get; }
+            public IGeofenceRepository GeofenceRepository => null;
+            public IDriverRepository DriverRepository => null;
+            public ITrailerRepository TrailerRepository => null;
+            public IFuelEventsRepository FuelEventsRepository => null;
+            public ISensorDbContextFactory DbContextFactory => null;
+            public IGeocoder Geocoder => this;
+            public IUserSettingsRepository UserSettingsRepository => null;
+
+            public string DefaultReverseGeocoding(Geometry position) => position?.ToString();
+            public string ReverseGeocoding(Geometry position) => position?.ToString();
+            public string[] ReverseGeocoding(Geometry[] positions) => positions.Select(p => p?.ToString()).ToArray();
+        }
+
+        private sealed class Equipments : IEquipmentRepository
+        {
+            private readonly Equipment _equipment;
+            public Equipments(Equipment equipment) { _equipment = equipment; }
+            public event EventHandler Changed { add { } remove { } }
+            public void PerformChanged() { }
+            public void Add(Equipment entity) => throw new NotSupportedException();
+            public void Edit(Equipment entity) => throw new NotSupportedException();
+            public void Delete(Equipment entity) => throw new NotSupportedException();
+            public IEnumerable<Equipment> GetAll() => new[] { _equipment };
+            public Equipment GetById(long? id) => id == _equipment.Id ? _equipment : null;
+            public void SetCounters(Equipment entity, double mileage, double engineHours) => throw new NotSupportedException();
+        }
+    }
+}
