@@ -153,5 +153,23 @@ namespace Dalrilin.Data.Repository
                 command.ExecuteNonQuery();
             }
         }
+
+        /// <summary>
+        /// A null delta clears the override; the expiry is passed through unchanged.
+        /// </summary>
+        public void SetOverride(int fuelCardId, int? overrideDeltaX100, DateTime? overrideExpiresAt)
+        {
+            using (PgSqlConnection connection = _connectionFactory.OpenConnection())
+            using (PgSqlCommand command = new PgSqlCommand(
+                "set_fuel_card_override", connection))
+            {
+                command.CommandType = System.Data.CommandType.StoredProcedure;
+                command.Parameters.Add("p_card_id", PgSqlType.Int).Value = fuelCardId;
+                command.Parameters.Add("p_override_delta_x100", PgSqlType.Int).Value = overrideDeltaX100;
+                command.Parameters.Add("p_override_expires_at", PgSqlType.TimeStampTZ).Value = overrideExpiresAt;
+
+                command.ExecuteNonQuery();
+            }
+        }
     }
 }

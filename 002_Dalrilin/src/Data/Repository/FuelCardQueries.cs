@@ -62,7 +62,7 @@ namespace Dalrilin.Data.Repository
                             policyId: reader.GetNullableValue<int?>(policyIdOrdinal),
                             equipmentId: reader.GetNullableValue<int?>(equipmentIdOrdinal),
                             driverId: reader.GetNullableValue<int?>(driverIdOrdinal),
-                            provider: reader.GetNullableValue<string>(providerTypeOrdinal),
+                            rawProviderType: reader.GetNullableValue<string>(providerTypeOrdinal),
                             number: reader.GetString(cardNumberOrdinal),
                             description: reader.GetNullableValue<string>(descriptionOrdinal),
                             features: reader.GetInt16(featuresOrdinal),

@@ -327,14 +327,14 @@ namespace Dalrilin.UI.Administration
                         // A block time blocks every card in the group, while null for both
                         // unblocks them. Local counts change only after the server call succeeds.
                         await TaskRunner.Run(() => _cardCommands
-                            .SetBlockByGroup(group.Id, blocked: DateTime.Now, unblocked: null));
+                            .SetBlockByGroup(group.Id, blockedAt: DateTime.Now, blockedUntil: null));
 
                         group.ApplyBlockAll();
                     }
                     else if (group.CardsBlocked > 0 && group.CardsActive == 0)
                     {
                         await TaskRunner.Run(() => _cardCommands
-                            .SetBlockByGroup(group.Id, blocked: null, unblocked: null));
+                            .SetBlockByGroup(group.Id, blockedAt: null, blockedUntil: null));
 
                         group.ApplyUnblockAll();
                     }
@@ -348,13 +348,13 @@ namespace Dalrilin.UI.Administration
                             {
                                 case DialogResult.Yes:
                                     await TaskRunner.Run(() => _cardCommands
-                                        .SetBlockByGroup(group.Id, blocked: DateTime.Now, unblocked: null));
+                                        .SetBlockByGroup(group.Id, blockedAt: DateTime.Now, blockedUntil: null));
                                     group.ApplyBlockAll();
                                     break;
 
                                 case DialogResult.No:
                                     await TaskRunner.Run(() => _cardCommands
-                                        .SetBlockByGroup(group.Id, blocked: null, unblocked: null));
+                                        .SetBlockByGroup(group.Id, blockedAt: null, blockedUntil: null));
                                     group.ApplyUnblockAll();
                                     break;
                             }
