@@ -12,7 +12,7 @@ namespace Dalrilin.UI
     /// </summary>
     public class FormGroupProperties : Form
     {
-        private readonly IList<GroupBase> _groups;
+        private readonly IList<ObjectGroup> _groups;
         private int? _parentId;
 
         private System.ComponentModel.IContainer components;
@@ -76,7 +76,7 @@ namespace Dalrilin.UI
         /// Used when a parent can be chosen. The setter of ParentId looks the id up in this list,
         /// so it must not be null when ParentId is set.
         /// </summary>
-        public FormGroupProperties(IList<GroupBase> groups)
+        public FormGroupProperties(IList<ObjectGroup> groups)
         {
             _groups = groups;
             InitializeComponent();
@@ -107,7 +107,7 @@ namespace Dalrilin.UI
             // Right clicks are handled in llbGroup_MouseUp instead.
             if (e.Button == MouseButtons.Left)
             {
-                var form = new FormSelectGroup(_groups.ToList())
+                var form = new ObjectGroupSelectForm(_groups.ToList())
                 {
                     Multiselect = false
                 };

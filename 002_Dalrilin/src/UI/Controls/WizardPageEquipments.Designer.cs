@@ -34,7 +34,7 @@ namespace Dalrilin.UI.Controls
             this.nodeCheckBox = new Aga.Controls.Tree.NodeControls.NodeCheckBox();
             this.nodeIcon = new Aga.Controls.Tree.NodeControls.NodeIcon();
             this.nodeTextBox = new Aga.Controls.Tree.NodeControls.NodeTextBox();
-            this.tSTextBoxNameFilter = new Dalrilin.UI.CueToolStripTextBox();
+            this.tSTextBoxNameFilter = new Dalrilin.UI.Controls.CueToolStripTextBox();
             this.tSButtonRemoveNameFilter = new System.Windows.Forms.ToolStripButton();
             this.tSButtonExpandCollapse = new System.Windows.Forms.ToolStripButton();
             this.toolStrip.SuspendLayout();

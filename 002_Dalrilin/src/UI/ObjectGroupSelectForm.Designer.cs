@@ -8,7 +8,7 @@ using System.Windows.Forms.VisualStyles;
 
 namespace Dalrilin.UI 
 {
-	partial class FormSelectGroup {
+	partial class ObjectGroupSelectForm {
 		/// <summary>
 		/// Required designer variable.
 		/// </summary>
@@ -135,13 +135,13 @@ namespace Dalrilin.UI
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
 			this.MinimumSize = new System.Drawing.Size(500, 400);
-			this.Name = "FormSelectGroup";
+			this.Name = "ObjectGroupSelectForm";
 			this.ShowIcon = false;
 			this.ShowInTaskbar = false;
 			this.SizeGripStyle = SizeGripStyle.Show;
 			this.StartPosition = FormStartPosition.CenterParent;
 			this.Text = "Выбор группы";
-			this.Load += new System.EventHandler(this.FormSelectGroup_Load);
+			this.Load += new System.EventHandler(this.ObjectGroupSelectForm_Load);
 			this.toolStrip.ResumeLayout(false);
 			this.toolStrip.PerformLayout();
 			this.ResumeLayout(false);
@@ -178,5 +178,5 @@ namespace Dalrilin.UI
 		private ToolStripButton tSButtonRemoveFilter;
 		private CueToolStripTextBox tSTextBoxFilter;
 		private ToolStripSeparator toolStripSeparator1;
-	} //class FormSelectGroup
+	} //class ObjectGroupSelectForm
 } //namespace Dalrilin.UI

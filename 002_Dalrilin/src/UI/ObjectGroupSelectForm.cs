@@ -12,9 +12,9 @@ using Dalrilin.UI.Controls;
 
 namespace Dalrilin.UI 
 {
-	public partial class FormSelectGroup : Form 
+	public partial class ObjectGroupSelectForm : Form 
 	{
-		private readonly IList<GroupBase> _groups;
+		private readonly IList<ObjectGroup> _groups;
 
 		[Browsable(false)]
 		public bool Multiselect 
@@ -40,14 +40,14 @@ namespace Dalrilin.UI
 			return result;
 		}
 
-		public FormSelectGroup(IList<GroupBase> groups)
+		public ObjectGroupSelectForm(IList<ObjectGroup> groups)
 		{
 			_groups = groups ?? throw new System.ArgumentNullException(nameof(groups));
 			InitializeComponent();
 			toolStrip.Renderer = new ToolstripRenderer();
 		}
 
-		private void FormSelectGroup_Load(object sender, System.EventArgs e)
+		private void ObjectGroupSelectForm_Load(object sender, System.EventArgs e)
 		{
 			UpdateView();
 		}
@@ -63,7 +63,7 @@ namespace Dalrilin.UI
 			tSButtonExpandCollapse.Tag = true;
 		}
 
-		private TreeModel GetTreeModel(System.Func<GroupBase, bool> filter)
+		private TreeModel GetTreeModel(System.Func<ObjectGroup, bool> filter)
 		{
 			var result = new TreeModel();
 			var groupNodes = new Dictionary<int, GroupNode>();
@@ -92,7 +92,7 @@ namespace Dalrilin.UI
 			return result;
 		}
 
-		private void AddChildNodes(IList<GroupBase> groups, GroupNode parentNode, IDictionary<int, GroupNode> groupNodes)
+		private void AddChildNodes(IList<ObjectGroup> groups, GroupNode parentNode, IDictionary<int, GroupNode> groupNodes)
 		{
 			foreach (var node in groups.Where(g => g.ParentId == parentNode.Id).OrderBy(g => g.Name).Select(g => new GroupNode(g.Id, g.Name)))
 			{
@@ -102,7 +102,7 @@ namespace Dalrilin.UI
 			}
 		}
 
-		private bool Filter(string query, GroupBase group)
+		private bool Filter(string query, ObjectGroup group)
 		{
 			return query.Filter(new[] { group.Name?.Comparable() });
 		}
@@ -168,5 +168,5 @@ namespace Dalrilin.UI
 			if (!e.Node.Children.Any())
 				DialogResult = DialogResult.OK;
 		}
-	} //class FormSelectGroup
+	} //class ObjectGroupSelectForm
 } //namespace Dalrilin.UI
