@@ -99,11 +99,11 @@ namespace Dalrilin.GIS.Tools
                 }
             );
 
-            tSMenuItemFollow.Image = Properties.Resources.follow;
+            tSMenuItemFollow.Image = Dalrilin.Properties.Resources.follow;
             tSMenuItemFollow.Text = "Следовать за выбранными";
             tSMenuItemFollow.Click += tSMenuItemFollow_Click;
 
-            tSMenuItemShowInNewMap.Image = Properties.Resources.map_new;
+            tSMenuItemShowInNewMap.Image = Dalrilin.Properties.Resources.map_new;
             tSMenuItemShowInNewMap.Text = "Показать в новом окне";
             tSMenuItemShowInNewMap.Click += tSMenuItemShowInNewMap_Click;
 
@@ -112,7 +112,7 @@ namespace Dalrilin.GIS.Tools
             tSMenuItemReportOnTheHistoryOfDisplacement.Text = "Отчет об истории перемещений";
             tSMenuItemReportOnTheHistoryOfDisplacement.Click += reportTSMenuItem_Click;
 
-            tSMenuItemShowTrack.Image = Properties.Resources.navigation_icon;
+            tSMenuItemShowTrack.Image = Dalrilin.Properties.Resources.navigation_icon;
             tSMenuItemShowTrack.Text = "Построить трек";
             tSMenuItemShowTrack.Click += tSMenuItemShowTrack_Click;
         }
@@ -455,9 +455,8 @@ namespace Dalrilin.GIS.Tools
                         _wizardPageAggregateService,
                         _reportDispatcher,
                         _reportHandlerAggregateService,
-                        equipmentGroupName: form.GroupName,
-                        equipmentIds: new List<long> { _equipmentLayer.SelectedEquipment.Value },
-                        isConfigurableColor: true);
+                        name: form.GroupName,
+                        equipmentIDs: new List<long> { _equipmentLayer.SelectedEquipment.Value });
                     formLocation.Show(_formMain.DockPanel);
                 }
             }
@@ -531,8 +530,8 @@ namespace Dalrilin.GIS.Tools
                         _uiAggregateService,
                         _reportDispatcher,
                         _reportHandlerAggregateService,
-                        vessel: equipment,
-                        viewList: viewList.OrderBy(v => viewGds.IndexOf(v.Id)).ToList()
+                        equipment: equipment,
+                        views: viewList.OrderBy(v => viewGds.IndexOf(v.Id)).ToList()
                     );
                 }
                 else

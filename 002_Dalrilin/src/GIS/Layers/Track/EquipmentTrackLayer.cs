@@ -25,6 +25,7 @@ using Dalrilin.Extensions;
 
 using Dalrilin.GIS.Layers.Track.States;
 using Dalrilin.GIS.Layers.Track.Markers;
+using ConnectionState = Dalrilin.GIS.Layers.Track.States.ConnectionState;
 using System.Data.Entity;
 
 namespace Dalrilin.GIS.Layers.Track

@@ -9,6 +9,7 @@ using IPoint = NetTopologySuite.Geometries.Point;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.IO;
 using Point = System.Drawing.Point;
+using ConnectionState = Dalrilin.GIS.Layers.Track.States.ConnectionState;
 using Dalrilin;
 using Dalrilin.Extensions;
 using Dalrilin.GIS.Layers.Track.Markers;

@@ -47,14 +47,14 @@ namespace Dalrilin.GIS.Layers.Track.Markers
       using (var g = Graphics.FromImage(_faultImage))
       {
         g.Clear(Color.Transparent);
-        g.DrawImage(Properties.Resources.satteliteFault, 0, 0, 24, 24);
+        g.DrawImage(Dalrilin.Properties.Resources.satteliteFault, 0, 0, 24, 24);
       }
 
       _recoveryImage = new Bitmap(24, 24);
       using (var g = Graphics.FromImage(_recoveryImage))
       {
         g.Clear(Color.Transparent);
-        g.DrawImage(Properties.Resources.satteliteGood, 0, 0, 24, 24);
+        g.DrawImage(Dalrilin.Properties.Resources.satteliteGood, 0, 0, 24, 24);
       }
     }
 

@@ -94,7 +94,7 @@ namespace Dalrilin.GIS.Layers.Track.Markers
       using (var g = Graphics.FromImage(_image))
       {
         g.Clear(Color.Transparent);
-        g.DrawImage(Properties.Resources.map_Parking, 0, 0, 24, 24);
+        g.DrawImage(Dalrilin.Properties.Resources.map_Parking, 0, 0, 24, 24);
       }
     }
 

@@ -40,21 +40,21 @@ namespace Dalrilin.GIS.Layers.Track.Markers
       using (var g = Graphics.FromImage(_faultImage))
       {
         g.Clear(Color.Transparent);
-        g.DrawImage(Properties.Resources.battery, 0, 0, 24, 24);
+        g.DrawImage(Dalrilin.Properties.Resources.battery, 0, 0, 24, 24);
       }
 
       _recoveryImage = new Bitmap(24, 24);
       using (var g = Graphics.FromImage(_recoveryImage))
       {
         g.Clear(Color.Transparent);
-        g.DrawImage(Properties.Resources.plug, 0, 0, 24, 24);
+        g.DrawImage(Dalrilin.Properties.Resources.plug, 0, 0, 24, 24);
       }
 
       _cutOffImage = new Bitmap(24, 24);
       using (var g = Graphics.FromImage(_cutOffImage))
       {
         g.Clear(Color.Transparent);
-        g.DrawImage(Properties.Resources.battery_caution, 0, 0, 24, 24);
+        g.DrawImage(Dalrilin.Properties.Resources.battery_caution, 0, 0, 24, 24);
       }
     }
 

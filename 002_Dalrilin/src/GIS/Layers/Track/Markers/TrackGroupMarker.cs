@@ -19,7 +19,7 @@ namespace Dalrilin.GIS.Layers.Track.Markers
 
       using (var g = Graphics.FromImage(_image)) {
         g.Clear(Color.Transparent);
-        g.DrawImage(Properties.Resources.information16x16, 0, 0, IMAGE_SIZE, IMAGE_SIZE);
+        g.DrawImage(Dalrilin.Properties.Resources.information16x16, 0, 0, IMAGE_SIZE, IMAGE_SIZE);
       }
     }
 

@@ -1,6 +1,7 @@
 using Devart.Data.PostgreSql;
 using Dalrilin.Domain.Repository;
 using Dalrilin.Sensors;
+using Dalrilin.Sensors.Values;
 using System;
 using System.Drawing;
 using System.Linq;
