@@ -1,0 +1,86 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Castle.DynamicProxy;
+using Dalrilin.Domain.Repository;
+using Dalrilin.Domain.Service;
+using Dalrilin.GIS.Layers.Track.Views;
+using Dalrilin.Reports;
+using Dalrilin.Reports.TrackSegment;
+using Dalrilin.Sensors;
+using Devart.Data.PostgreSql;
+using Xunit;
+
+namespace Dalrilin.Tests
+{
+    public class TrackTests
+    {
+        /// <summary>An interface whose members answer through the given function (null: default value).</summary>
+        private static T Fake<T>(Func<string, object> answer = null) where T : class =>
+            new ProxyGenerator().CreateInterfaceProxyWithoutTarget<T>(new Answer(answer ?? (_ => null)));
+
+        private sealed class Answer : IInterceptor
+        {
+            private readonly Func<string, object> _answer;
+            public Answer(Func<string, object> answer) { _answer = answer; }
+            public void Intercept(IInvocation invocation)
+            {
+                var type = invocation.Method.ReturnType;
+                invocation.ReturnValue = _answer(invocation.Method.Name) ?? (type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null);
+            }
+        }
+
+        [Fact]
+        public void UniversalViewBuildsSpeedAndPowerIndicatorsFromReadings()
+        {
+            var user = new TestUser();
+            var t0 = new DateTime(2024, 3, 1, 10, 0, 0, DateTimeKind.Local);
+            var id = long.Parse(TestDatabase.Admin($"INSERT INTO equipment (account_id, equipment_name) VALUES ({user.AccountId}, 'v') RETURNING equipment_id"));
+            TestDatabase.Admin($@"INSERT INTO positions (equipment_id, record_time, lon, lat, speed) VALUES
+                ({id}, '{t0.AddMinutes(1):s}', 37.6, 55.7, 12), ({id}, '{t0.AddMinutes(2):s}', 37.61, 55.7, 40), ({id}, '{t0.AddHours(2):s}', 37.62, 55.7, 99);
+                INSERT INTO power_supply (equipment_id, record_time, supply_voltage) VALUES ({id}, '{t0.AddMinutes(1):s}', 12500), ({id}, '{t0.AddMinutes(3):s}', 24000);");
+            var sensorId = int.Parse(TestDatabase.Admin($"INSERT INTO sensors (sensor_type, object_id, name) VALUES ('ExternalPower', {id}, 'p') RETURNING sensor_id"));
+            var sensors = new List<SensorBase> { new ExternalPowerSensor { SensorId = sensorId } };
+            var repository = Fake<ISensorRepository>(m => m == nameof(ISensorRepository.GetLocal) ? sensors : null);
+            var unitOfWork = Fake<ISensorUnitOfWork>(m => m == "get_SensorRepository" ? repository : null);
+
+            var view = new UniversalView(id);
+            using (var connection = new PgSqlConnection(user.ConnectionString))
+            {
+                connection.Open();
+                view.LoadInterval(unitOfWork, connection, t0, t0.AddHours(1));
+            }
+
+            var lines = view.Indicators.OfType<LineIndicator>().ToDictionary(i => i.Name);
+            Assert.Equal(new[] { "Скорость", "Сеть" }, lines.Keys);
+            Assert.Equal(new[] { (t0.AddMinutes(1), 12.0), (t0.AddMinutes(2), 40.0) }, lines["Скорость"].Values.Select(v => (v.Time, v.Value)));
+            Assert.Equal(new[] { 12.5, 24.0 }, lines["Сеть"].Values.Select(v => v.Value));
+        }
+
+        [Fact]
+        public void TrackSegmentReportGivesTheTripsBetweenTwoPoints()
+        {
+            var t0 = new DateTime(2024, 3, 1, 10, 0, 0);
+            var aggregate = Fake<IReportHandlerAggregateService>(m =>
+                m == "get_EquipmentRepository" ? Fake<IEquipmentRepository>() :
+                m == "get_Geocoder" ? (object)Fake<IGeocoder>(g => g == nameof(IGeocoder.ReverseGeocoding) ? "адрес" : null) : null);
+            var parameters = new TrackSegmentReportParameters
+            {
+                EquipmentId = 1,
+                // (time, speed, mileage): stand, move 10 minutes over 3.5 km, stand
+                Points = new List<(DateTime, double, double)>
+                {
+                    (t0, 0, 0), (t0.AddMinutes(5), 40, 1.2), (t0.AddMinutes(10), 50, 2.0), (t0.AddMinutes(15), 0, 0.3), (t0.AddMinutes(30), 0, 0)
+                }
+            };
+
+            var data = (TrackSegmentReportData)new TrackSegmentReportHandler(aggregate).Execute(parameters);
+
+            Assert.Equal((t0, t0.AddMinutes(30)), (data.From, data.Till));
+            Assert.Equal((t0.AddMinutes(5), t0.AddMinutes(15)), (data.Start.Value, data.Stop.Value));
+            Assert.Equal(TimeSpan.FromMinutes(10), data.MoveTime);
+            Assert.Equal(3.5, data.Mileage, 6);
+            Assert.Equal("адрес", data.InitialLocation);
+        }
+    }
+}
