@@ -207,11 +207,11 @@ namespace Dalrilin.GIS
                             break;
                         case IPoint _:
                             type = GeofenceType.Circle;
-                            if(isWialon)
                             {
-                                // The vendor variant keeps circle width and colour as attributes
-                                // of the description element; they are read by reflection from the
-                                // non-public "attributes" field of its base type.
+                                // The vendor variant, and this program's export, keep circle width
+                                // and colour as attributes of the description element; they are
+                                // read by reflection from the non-public "attributes" field of its
+                                // base type.
                                 var attributes =
                                         ((placemark.Description)?.GetType()?.BaseType)?.GetField("attributes",
                                                                                                  System.Reflection.
@@ -241,15 +241,14 @@ namespace Dalrilin.GIS
                                         }
                                     }
                                 }
-                                // A vendor circle without a readable width is skipped entirely.
+                                // A vendor circle without a readable width is skipped entirely;
+                                // another gets the default width.
                                 if(!wide.HasValue)
                                 {
-                                    continue;
+                                    if(isWialon)
+                                        continue;
+                                    wide = defaultWide;
                                 }
-                            }
-                            else
-                            {
-                                wide = defaultWide;
                             }
                             break;
                         case IPolygon _:

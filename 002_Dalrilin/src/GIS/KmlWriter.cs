@@ -79,13 +79,13 @@ namespace Dalrilin.GIS
                             writer.WriteElementString("description", geofence.Description);
                             writer.WriteStartElement("Style");
                             writer.WriteStartElement("LineStyle");
-                            // Colours are written as eight hex digits of the ARGB value.
-                            writer.WriteElementString("color", geofenceBorderColor.ToArgb().ToString("X8"));
+                            // Colours are written as KML wants them, aabbggrr in hex.
+                            writer.WriteElementString("color", ToKmlColor(geofenceBorderColor));
                             writer.WriteElementString("width", "1");
                             writer.WriteEndElement(); //end LineStyle tag
 
                             writer.WriteStartElement("PolyStyle");
-                            writer.WriteElementString("color", geofenceColor.ToArgb().ToString("X8"));
+                            writer.WriteElementString("color", ToKmlColor(geofenceColor));
                             writer.WriteEndElement(); //end PolyStyle tag
                             writer.WriteEndElement(); //end Style tag
 
@@ -105,7 +105,7 @@ namespace Dalrilin.GIS
                         // attributes on description, since a Point takes no line style.
                         case Domain.Model.GeofenceType.Circle:
                             writer.WriteStartElement("description");
-                            writer.WriteAttributeString("color", geofenceColor.ToArgb().ToString("X8"));
+                            writer.WriteAttributeString("color", ToKmlColor(geofenceColor));
                             // The width uses the current culture, not the invariant number format.
                             writer.WriteAttributeString("width", geofence.Wide.ToString());
                             writer.WriteString(geofence.Description);
@@ -123,7 +123,7 @@ namespace Dalrilin.GIS
                             writer.WriteElementString("description", geofence.Description);
                             writer.WriteStartElement("Style");
                             writer.WriteStartElement("LineStyle");
-                            writer.WriteElementString("color", geofenceColor.ToArgb().ToString("X8"));
+                            writer.WriteElementString("color", ToKmlColor(geofenceColor));
                             writer.WriteElementString("width", geofence.Wide.ToString());
                             writer.WriteEndElement(); //end LineStyle tag
                             writer.WriteEndElement(); //end Style tag
@@ -142,6 +142,11 @@ namespace Dalrilin.GIS
             }
         }
 
+
+        private static string ToKmlColor(Color color)
+        {
+            return $"{color.A:X2}{color.B:X2}{color.G:X2}{color.R:X2}";
+        }
 
         /// <summary>
         /// Writes all points as space-separated "x,y" pairs; the trailing space is trimmed, e.g.

@@ -110,11 +110,25 @@ namespace Dalrilin.GIS.Controls
         }
 
         /// <summary>
-        /// Plug-ins are the concrete IMapControl types with a parameterless constructor in the
-        /// Dalrilin assemblies; the OSM plug-in's assembly is loaded first, as nothing else may have
-        /// loaded it yet. The first plug-in whose MapInfo lists the map type is used.
+        /// The first plug-in whose MapInfo lists the map type is used.
         /// </summary>
         private static IMapControl CreateMapControl(MapTypes mapType)
+        {
+            foreach (var map in CreateMapControls())
+            {
+                if (map.MapInfo.MapTypes.Contains(mapType)) return map;
+                map.Control.Dispose();
+            }
+
+            throw new InvalidOperationException("Не найден модуль карты для типа " + mapType);
+        }
+
+        /// <summary>
+        /// Plug-ins are the concrete IMapControl types with a parameterless constructor in the
+        /// Dalrilin assemblies; the OSM plug-in's assembly is loaded first, as nothing else may have
+        /// loaded it yet. Each is created as the sequence is walked.
+        /// </summary>
+        public static IEnumerable<IMapControl> CreateMapControls()
         {
             try
             {
@@ -139,14 +153,7 @@ namespace Dalrilin.GIS.Controls
                 })
                 .Where(t => typeof(IMapControl).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null);
 
-            foreach (var type in types)
-            {
-                var map = (IMapControl)Activator.CreateInstance(type);
-                if (map.MapInfo.MapTypes.Contains(mapType)) return map;
-                map.Control.Dispose();
-            }
-
-            throw new InvalidOperationException("Не найден модуль карты для типа " + mapType);
+            return types.Select(type => (IMapControl)Activator.CreateInstance(type));
         }
     }
 }

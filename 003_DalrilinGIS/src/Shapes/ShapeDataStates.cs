@@ -8,6 +8,8 @@ namespace Dalrilin.GIS.Shapes
         Unchanged = 0,
         Added = 1,
         Deleted = 2,
-        Modified = 3
+        Modified = 3,
+        Clean = Unchanged,
+        New = Added
     }
 }

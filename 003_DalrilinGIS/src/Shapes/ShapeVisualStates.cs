@@ -14,6 +14,15 @@ namespace Dalrilin.GIS.Shapes
         RadiusChange = 4,
         NodeMotion = 8,
         CreatePolygon = 16,
-        CreatePolyline = 32
+        CreatePolyline = 32,
+        Common = Inactive,
+        None = Inactive,
+        Focused = Selected,
+        Passive = Selected,
+        Active = Move,
+        SelectedScaling = RadiusChange,
+        VertexMoving = NodeMotion,
+        Creating = CreatePolygon,
+        EditPoints = CreatePolygon
     }
 }

@@ -74,7 +74,7 @@ namespace Dalrilin.GIS.Tools
 			var s1 = Math.Sin(latB);
 			var s2 = Math.Sin(lonB - lonA);
 
-			return 6372795 * Math.Atan(Math.Sqrt(Math.Pow(c1 * s2, 2) + Math.Pow(c0 * s1 - s0 * c1 * c2, 2)) / (s0 * s1 + c0 * c1 * c2));
+			return 6372795 * Math.Atan2(Math.Sqrt(Math.Pow(c1 * s2, 2) + Math.Pow(c0 * s1 - s0 * c1 * c2, 2)), s0 * s1 + c0 * c1 * c2);
 		}
 
 		/// <summary>

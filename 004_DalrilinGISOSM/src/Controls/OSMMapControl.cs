@@ -52,6 +52,8 @@ namespace Dalrilin.GIS.OSM.Controls
 		private MapToolBase _tool;
 		private List<ToolStripItem> _items;
 		private SettingsControl _settingsControl;
+		private bool _refreshing;
+		private Envelope _loadedEnvelope;
 
 		public OSMMapControl()
 		{
@@ -273,13 +275,34 @@ namespace Dalrilin.GIS.OSM.Controls
 			return bitmap;
 		}
 
+		/// <summary>
+		/// Tools call Refresh after each mouse step; that repaint keeps the layers' loaded data
+		/// unless the view moved, as reloading rebuilds the geofence shapes and drops the one being
+		/// selected or dragged.
+		/// </summary>
+		public override void Refresh()
+		{
+			_refreshing = true;
+			try
+			{
+				base.Refresh();
+			}
+			finally
+			{
+				_refreshing = false;
+			}
+		}
+
 		private void Draw(Graphics g)
 		{
 			g.Clear(BackColor);
 			DrawTiles(g);
+			var envelope = Envelope;
+			var load = !_refreshing || !envelope.Equals(_loadedEnvelope);
+			_loadedEnvelope = envelope;
 			foreach (var layer in Layers.Where(l => l.Enabled).ToList())
 			{
-				layer.LoadIntersectingLayerData(Envelope);
+				if (load) layer.LoadIntersectingLayerData(envelope);
 				layer.Render(g);
 			}
 		}

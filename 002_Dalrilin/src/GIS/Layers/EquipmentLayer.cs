@@ -73,7 +73,7 @@ namespace Dalrilin.GIS.Layers
             {
                 g.SmoothingMode = SmoothingMode.AntiAlias;
                 g.Clear(Color.Transparent);
-                g.DrawImage(Properties.Resources.map_Inaccessible, 0, 0, MapIconSize, MapIconSize);
+                g.DrawImage(Dalrilin.Properties.Resources.map_Inaccessible, 0, 0, MapIconSize, MapIconSize);
             }
 
             MapIconSignalLost = new Bitmap(MapIconSize, MapIconSize);
@@ -81,7 +81,7 @@ namespace Dalrilin.GIS.Layers
             {
                 g.SmoothingMode = SmoothingMode.AntiAlias;
                 g.Clear(Color.Transparent);
-                g.DrawImage(Properties.Resources.map_NotAvailableGPSData, 0, 0, MapIconSize, MapIconSize);
+                g.DrawImage(Dalrilin.Properties.Resources.map_NotAvailableGPSData, 0, 0, MapIconSize, MapIconSize);
             }
 
             MapIconStationary = new Bitmap(MapIconSize, MapIconSize);
@@ -89,7 +89,7 @@ namespace Dalrilin.GIS.Layers
             {
                 g.SmoothingMode = SmoothingMode.AntiAlias;
                 g.Clear(Color.Transparent);
-                g.DrawImage(Properties.Resources.map_Parking, 0, 0, MapIconSize, MapIconSize);
+                g.DrawImage(Dalrilin.Properties.Resources.map_Parking, 0, 0, MapIconSize, MapIconSize);
             }
 
             // The bound is inclusive, so 361 icons are built for headings 0 to 360; a course of
@@ -124,7 +124,7 @@ namespace Dalrilin.GIS.Layers
                             path.Transform(transform);
                         }
 
-                        g.DrawImage(Properties.Resources.map_Moving, path.PathPoints);
+                        g.DrawImage(Dalrilin.Properties.Resources.map_Moving, path.PathPoints);
                     }
                 }
                 // Keys are the heading in whole degrees; CreateMarker indexes this by data.Course
@@ -456,7 +456,7 @@ namespace Dalrilin.GIS.Layers
                     case ShapeDataStates.Deleted:
                         _geofenceRepository.Delete(shape.Geofence);
                         break;
-                    case ShapeDataStates.Dirty:
+                    case ShapeDataStates.Modified:
                         _geofenceRepository.Edit(shape.Geofence);
                         break;
                 }

@@ -67,7 +67,7 @@ namespace Dalrilin.GIS.Shapes
                     // A click inside an unfocused circle starts a drag.
                     if (Length(center, e.Location) <= radius)
                     {
-                        VisualState = ShapeVisualStates.Selected;
+                        VisualState = ShapeVisualStates.Move;
                         return true;
                     }
                     break;
@@ -84,7 +84,7 @@ namespace Dalrilin.GIS.Shapes
                     }
                     if (Length(center, e.Location) <= radius)
                     {
-                        VisualState = ShapeVisualStates.Selected;
+                        VisualState = ShapeVisualStates.Move;
                         return true;
                     }
                     // A click outside a focused circle removes focus and is not consumed.
@@ -98,7 +98,7 @@ namespace Dalrilin.GIS.Shapes
         {
             switch (VisualState)
             {
-                case ShapeVisualStates.Selected:
+                case ShapeVisualStates.Move:
                     // Moves the circle by the mouse delta since the last event. This relies on
                     // _lastMouseLocation being updated at the end of every move.
                     Shift(e.X - _lastMouseLocation.X, e.Y - _lastMouseLocation.Y);
@@ -138,7 +138,7 @@ namespace Dalrilin.GIS.Shapes
         {
             switch (VisualState)
             {
-                case ShapeVisualStates.Selected:
+                case ShapeVisualStates.Move:
                 case ShapeVisualStates.SelectedScaling:
                     VisualState = ShapeVisualStates.Focused;
                     break;
@@ -147,7 +147,7 @@ namespace Dalrilin.GIS.Shapes
             // Any release that leaves the circle focused marks an unchanged geofence as changed,
             // even a click with no movement. New and deleted states are kept.
             if (VisualState == ShapeVisualStates.Focused && DataState == ShapeDataStates.Unchanged)
-                DataState = ShapeDataStates.Changed;
+                DataState = ShapeDataStates.Modified;
         }
 
         protected override void Shift(int dx, int dy)
@@ -181,7 +181,7 @@ namespace Dalrilin.GIS.Shapes
 
                     switch (VisualState)
                     {
-                        case ShapeVisualStates.Selected:
+                        case ShapeVisualStates.Move:
                         case ShapeVisualStates.SelectedScaling:
                         case ShapeVisualStates.Focused:
                             DrawSelection(g, path);

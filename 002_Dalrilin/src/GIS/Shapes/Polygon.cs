@@ -335,9 +335,9 @@ namespace Dalrilin.GIS.Shapes
                 if (geometry.IsValid)
                 {
                     Geofence.Geometry = geometry;
-                    // The first valid save marks a shape that had no stored data as New.
-                    if (DataState == ShapeDataStates.NotPresent)
-                        DataState = ShapeDataStates.New;
+                    // A valid move or reshape marks a loaded shape as modified, so it is saved.
+                    if (DataState == ShapeDataStates.Unchanged)
+                        DataState = ShapeDataStates.Modified;
                 }
             }
         }

@@ -58,9 +58,9 @@ namespace Dalrilin.GIS.Tools
                 // state sends the move to the polygon.
                 switch (_polygon?.VisualState)
                 {
-                    case ShapeVisualStates.Hide:
-                    case ShapeVisualStates.Drawn:
-                    case ShapeVisualStates.Location:
+                    case ShapeVisualStates.NodeMotion:
+                    case ShapeVisualStates.Selected:
+                    case ShapeVisualStates.Move:
                     case ShapeVisualStates.EditPoints:
                         _polygon.MouseMove(e);
                         break;

@@ -105,7 +105,7 @@ namespace Dalrilin.GIS.Tools {
 
 		public override void DoubleClick(System.EventArgs e) {
 			foreach (var layer in _layers.Where(l=>l.Enabled)) {
-				foreach (var shape in layer.Where(s=>s.VisualState != ShapeVisualStates.Normal)) {
+				foreach (var shape in layer.Where(s=>s.VisualState != ShapeVisualStates.Inactive)) {
 					var geofence = shape.Geofence;
 					var userSettingsRepository = _uiAggregateService.EquipmentMarkerAggregateService.UserSettings;
 					var groups = _uiAggregateService.GeofenceUnitOfWork.GeofenceGroupRepository.GetAll().ToList();
@@ -146,7 +146,7 @@ namespace Dalrilin.GIS.Tools {
 							geofence.ParentId = form.GroupId;
 							// Only unchanged shapes become Modified, so New or Deleted states are
 							// kept.
-							if(shape.DataState == ShapeDataStates.Normal)
+							if(shape.DataState == ShapeDataStates.Unchanged)
 								shape.DataState = ShapeDataStates.Modified;
 						} else {
 							geofence.Color = zoneColorSave;
