@@ -3,7 +3,6 @@ using Dalrilin.Data.Network.DTO;
 using Dalrilin.Domain.Model;
 using Dalrilin.Extensions;
 using Dalrilin.Notifications.Targets;
-using Message = Dalrilin.Domain.Model.Message;
 
 namespace Dalrilin.Notifications.Handlers
 {
@@ -17,7 +16,7 @@ namespace Dalrilin.Notifications.Handlers
             : base(aggregateService)
         { }
 
-        protected override void Process(Domain.Model.Notification notification, ConnectionOutageTarget target, ResponseProto responseProto)
+        protected override void Process(Notification notification, ConnectionOutageTarget target, ResponseProto responseProto)
         {
             if (!(responseProto is LiveDataResponseProto)) return;
 

@@ -1,5 +1,4 @@
 using Dalrilin.Notifications.Targets;
-using Message = Dalrilin.Domain.Model.Message;
 using Dalrilin.Data.Network.DTO;
 using Dalrilin.Domain.Model;
 using Dalrilin.Extensions;
@@ -16,7 +15,7 @@ namespace Dalrilin.Notifications.Handlers
         public IdleNotificationHandler(INotificationHandlerAggregateService aggregateService)
             : base(aggregateService) { }
 
-        protected override void Process(Domain.Model.Notification notification, IdleTarget target, ResponseProto responseProto)
+        protected override void Process(Notification notification, IdleTarget target, ResponseProto responseProto)
         {
             if (!(responseProto is LiveDataResponseProto)) return;
 

@@ -1,6 +1,5 @@
 using System.Linq;
 using Dalrilin.Notifications.Targets;
-using Message = Dalrilin.Domain.Model.Message;
 using Dalrilin.Data.Network.DTO;
 using Dalrilin.Domain.Model;
 using Dalrilin.Extensions;
@@ -16,7 +15,7 @@ namespace Dalrilin.Notifications.Handlers
         public SpeedNotificationHandler(INotificationHandlerAggregateService aggregateService)
             : base(aggregateService) { }
 
-        protected override void Process(Domain.Model.Notification notification, SpeedTarget target, ResponseProto responseProto)
+        protected override void Process(Notification notification, SpeedTarget target, ResponseProto responseProto)
         {
             // Only live position updates are evaluated; other responses leave existing notices
             // untouched.

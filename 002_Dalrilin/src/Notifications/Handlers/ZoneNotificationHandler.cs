@@ -14,7 +14,7 @@ namespace Dalrilin.Notifications.Handlers
         public ZoneNotificationHandler(INotificationHandlerAggregateService aggregateService)
             : base(aggregateService) { }
 
-        protected override void Process(Domain.Model.Notification notification, ZoneTarget target, ResponseProto responseProto)
+        protected override void Process(Notification notification, ZoneTarget target, ResponseProto responseProto)
         {
             if (!(responseProto is LiveDataResponseProto)) return;
 
