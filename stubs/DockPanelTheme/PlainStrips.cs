@@ -69,6 +69,16 @@ namespace WeifenLuo.WinFormsUI.Docking.Themes
 
         private int ActiveIndex => Tabs.IndexOf(DockPane.ActiveContent);
 
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            var panel = DockPane.DockPanel;
+            base.OnMouseDown(e);
+            // Mono has no Win32 focus hooks, so DockPanel.ActiveDocument (and ActiveDocumentChanged) would not follow
+            // a tab click; resuming the panel's focus tracking refreshes it.
+            panel.SuspendLayout(true);
+            panel.ResumeLayout(true, true);
+        }
+
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);

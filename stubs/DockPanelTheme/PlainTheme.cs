@@ -33,9 +33,9 @@ namespace WeifenLuo.WinFormsUI.Docking.Themes
             public DockPaneStripBase CreateDockPaneStrip(DockPane pane) => new PlainPaneStrip(pane);
             public DockPaneCaptionBase CreateDockPaneCaption(DockPane pane) => new PlainPaneCaption(pane);
             public AutoHideStripBase CreateAutoHideStrip(DockPanel panel) => new PlainAutoHideStrip(panel);
-            public DockPanel.AutoHideWindowControl CreateAutoHideWindow(DockPanel panel) => new DockPanel.AutoHideWindowControl(panel);
+            public DockPanel.AutoHideWindowControl CreateAutoHideWindow(DockPanel panel) => new PlainAutoHideWindow(panel);
             public DockWindow CreateDockWindow(DockPanel dockPanel, DockState dockState) => new PlainDockWindow(dockPanel, dockState);
-            public SplitterBase CreateSplitterControl(ISplitterHost host) => new SplitterBase();
+            public SplitterBase CreateSplitterControl(ISplitterHost host) => new PlainSplitter(host);
             public DockPane.SplitterControlBase CreateSplitterControl(DockPane pane) => new DockPane.SplitterControlBase(pane);
             public DockPanel.IPaneIndicator CreatePaneIndicator(ThemeBase theme) => new PaneIndicator();
             public DockPanel.IPanelIndicator CreatePanelIndicator(DockStyle style, ThemeBase theme) => new PanelIndicator(style);
@@ -46,6 +46,31 @@ namespace WeifenLuo.WinFormsUI.Docking.Themes
         private sealed class PlainDockWindow : DockWindow
         {
             public PlainDockWindow(DockPanel dockPanel, DockState dockState) : base(dockPanel, dockState) { }
+        }
+
+        /// <summary>Splitter of a dock window or of the auto-hide window; dragging it resizes the host.</summary>
+        private sealed class PlainSplitter : SplitterBase
+        {
+            private readonly ISplitterHost _host;
+            public PlainSplitter(ISplitterHost host) { _host = host; }
+            protected override int SplitterSize => _host.IsDockWindow ? _host.DockPanel.Theme.Measures.SplitterSize : _host.DockPanel.Theme.Measures.AutoHideSplitterSize;
+            protected override void StartDrag() => _host.DockPanel.BeginDrag(_host, Parent.RectangleToScreen(Bounds));
+        }
+
+        /// <summary>The window an auto-hidden pane slides out in: its splitter on the side away from the strip, the pane in the rest.</summary>
+        private sealed class PlainAutoHideWindow : DockPanel.AutoHideWindowControl
+        {
+            public PlainAutoHideWindow(DockPanel dockPanel) : base(dockPanel) { }
+
+            protected override void OnLayout(LayoutEventArgs levent)
+            {
+                var state = DockState;
+                m_splitter.Dock = state == DockState.DockLeftAutoHide ? DockStyle.Right : state == DockState.DockRightAutoHide ? DockStyle.Left
+                    : state == DockState.DockTopAutoHide ? DockStyle.Bottom : DockStyle.Top;
+                base.OnLayout(levent);
+                if (ActivePane != null)
+                    ActivePane.Bounds = DisplayingRectangle;
+            }
         }
 
         private const int Cell = 32;
