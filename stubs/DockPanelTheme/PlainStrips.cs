@@ -35,7 +35,7 @@ namespace WeifenLuo.WinFormsUI.Docking.Themes
 
         protected override void OnRefreshChanges() => Invalidate();
 
-        private Rectangle[] Layout()
+        private Rectangle[] TabRects()
         {
             var widths = Tabs.Select(t => TextRenderer.MeasureText(t.Content.DockHandler.TabText ?? "", Font).Width + 12
                 + (ShowIcon ? 18 : 0) + (IsDocument && t.Content.DockHandler.CloseButtonVisible ? 16 : 0)).ToArray();
@@ -53,15 +53,15 @@ namespace WeifenLuo.WinFormsUI.Docking.Themes
         protected override Rectangle GetTabBounds(Tab tab)
         {
             int i = Tabs.IndexOf(tab);
-            return i < 0 ? Rectangle.Empty : Layout()[i];
+            return i < 0 ? Rectangle.Empty : TabRects()[i];
         }
 
-        protected override int HitTest(Point point) => System.Array.FindIndex(Layout(), r => r.Contains(point));
+        protected override int HitTest(Point point) => System.Array.FindIndex(TabRects(), r => r.Contains(point));
 
         public override GraphicsPath GetOutline(int index)
         {
             var path = new GraphicsPath();
-            path.AddRectangle(RectangleToScreen(Layout()[index]));
+            path.AddRectangle(RectangleToScreen(TabRects()[index]));
             return path;
         }
 
@@ -84,7 +84,7 @@ namespace WeifenLuo.WinFormsUI.Docking.Themes
             base.OnMouseUp(e);
             int i = ActiveIndex;
             if (e.Button == MouseButtons.Left && IsDocument && i >= 0 && Tabs[i].Content.DockHandler.CloseButtonVisible
-                && Tabs[i].Content.DockHandler.CloseButton && CloseRect(Layout()[i]).Contains(e.Location))
+                && Tabs[i].Content.DockHandler.CloseButton && CloseRect(TabRects()[i]).Contains(e.Location))
                 TryCloseTab(i);
         }
 
@@ -92,7 +92,7 @@ namespace WeifenLuo.WinFormsUI.Docking.Themes
         {
             var g = e.Graphics;
             g.Clear(SystemColors.Control);
-            var rects = Layout();
+            var rects = TabRects();
             int active = ActiveIndex;
             if (IsDocument)
                 g.DrawLine(SystemPens.ControlDark, 0, Height - 1, Width, Height - 1);
