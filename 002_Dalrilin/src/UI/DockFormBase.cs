@@ -1,15 +1,18 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using WeifenLuo.WinFormsUI.Docking.Themes;
 
 namespace Dalrilin.UI
 {
     /// <summary>
     /// Base for document windows; gives each tab a context menu for closing it and its neighbours.
     /// </summary>
-    public class DockFormBase : WeifenLuo.WinFormsUI.Docking.DockContent
+    public class DockFormBase : WeifenLuo.WinFormsUI.Docking.DockContent, ITabLabelColor
     {
+        private Color? _labelColor;
         private System.ComponentModel.IContainer components;
         protected System.Windows.Forms.ContextMenuStrip contextMenuStripTab;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemClose;
@@ -20,6 +23,19 @@ namespace Dalrilin.UI
         public DockFormBase()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// The colour the tab's text is drawn in; null keeps the default.
+        /// </summary>
+        public Color? LabelColor
+        {
+            get => _labelColor;
+            set
+            {
+                _labelColor = value;
+                Pane?.Invalidate();
+            }
         }
 
         private void InitializeComponent()

@@ -258,7 +258,7 @@ namespace Dalrilin.UI.MainView
                 colorDialog.SetStyle(eDotNetBarStyle.Office2010);
                 LocalizeDialog(colorDialog);
                 // With no tab colour, Color.Empty is shown as the current one.
-                colorDialog.CurrentColor = DockHandler.LabelColor ?? Color.Empty;
+                colorDialog.CurrentColor = LabelColor ?? Color.Empty;
                 if (colorDialog.ShowDialog() == DialogResult.OK)
                 {
                     LabelColor = colorDialog.NewColor;

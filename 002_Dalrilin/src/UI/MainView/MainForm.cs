@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using System.Drawing;
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
+using WeifenLuo.WinFormsUI.Docking.Themes;
 using IPoint = NetTopologySuite.Geometries.Point;
 using Dalrilin.Data.Network;
 using Dalrilin.Notifications.UI;
@@ -105,6 +106,7 @@ namespace Dalrilin.UI.MainView
             _reportsRepository = _uiService.ReportsRepository;
 
             InitializeComponent();
+            dockPanel.Theme = new PlainTheme();
 
             menuStrip.Renderer = new MenuRenderer();
             toolStrip.Renderer = new ToolstripRenderer();
