@@ -149,7 +149,7 @@ namespace Devart.Common.Entity
 			VisitUnary(expression);
 		}
 		
-		public override void VisitJoin(JoinExpression expression)
+		public override void VisitJoin(JoinClauseExpression expression)
 		{
 			RecordContext(expression, "expression");
 			// Both sides are bound before the condition is visited, since the condition may refer

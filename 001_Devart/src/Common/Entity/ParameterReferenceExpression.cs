@@ -46,19 +46,19 @@ namespace Devart.Common.Entity
       set { _isQuoted = value; }
     }
 
-    public override void Accept4(ExpressionVisitor visitor)
+    public override void Accept(ExpressionVisitor visitor)
     {
-      visitor.Visit(this);
+      visitor.VisitParameter(this);
     }
 
-    public override TResultType Accept3<TResultType>(SqlNodeVisitor<TResultType> visitor)
+    public override TResultType Accept<TResultType>(SqlNodeVisitor<TResultType> visitor)
     {
       return visitor.Visit(this);
     }
 
-    public override DbExpression Accept2(ExpressionRewriter visitor)
+    public override DbExpression Accept(ExpressionTransformer visitor)
     {
-      return visitor.Visit(this);
+      return visitor.Transform(this);
     }
   }
 }

@@ -49,7 +49,7 @@ namespace Devart.Common.Entity
     {
       return visitor.Visit(this);
     }
-    public override DbExpression Accept5(ExpressionTransformer visitor)
+    public override DbExpression Accept(ExpressionTransformer visitor)
     {
       return visitor.Visit(this);
     }

@@ -26,7 +26,7 @@ namespace Devart.Common.Entity
 
     public PrimitiveTypeKind GetPrimitiveKind()
     {
-      return GetParameter().PrimitiveType;
+      return GetParameter().PrimitiveType();
     }
 
     PrimitiveTypeKind TypeFacetBase.PrimitiveTypeKind
@@ -44,10 +44,10 @@ namespace Devart.Common.Entity
 
     public int GetLength()
     {
-      return GetParameter().Size;
+      return GetParameter().Size();
     }
 
-    int TypeFacetBase.Size
+    int TypeFacetBase.DatabaseSpecificType
     {
       get
       {

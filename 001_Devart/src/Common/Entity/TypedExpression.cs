@@ -29,9 +29,10 @@ namespace Devart.Common.Entity
 			return this.primitiveType;
 		}
 
-		PrimitiveTypeKind TypeFacetBase.PrimitiveType()
+		PrimitiveTypeKind TypeFacetBase.PrimitiveTypeKind
 		{
-			return this.PrimitiveType();
+			get {
+			return this.PrimitiveType(); }
 		}
 		[SpecialName]
 		public void SetPrimitiveType(PrimitiveTypeKind value)
@@ -45,9 +46,10 @@ namespace Devart.Common.Entity
 			return this.size;
 		}
 
-		int TypeFacetBase.Size()
+		int TypeFacetBase.DatabaseSpecificType
 		{
-			return this.Size();
+			get {
+			return this.Size(); }
 		}
 		[SpecialName]
 		public void SetSize(int value)

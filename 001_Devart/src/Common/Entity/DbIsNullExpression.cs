@@ -1,0 +1,27 @@
+namespace Devart.Common.Entity
+{
+	/// <summary>
+	/// Logical negation of its operand (NOT).
+	/// </summary>
+	internal class DbIsNullExpression : UnaryExpression
+	{
+		public DbIsNullExpression(DbExpression operand) : base(DbExpressionKind.Not, operand)
+		{
+		}
+		
+		public override void Accept(ExpressionVisitor visitor)
+		{
+			visitor.VisitNot(this);
+		}
+		
+		public override TResult Accept<TResult>(SqlNodeVisitor<TResult> visitor)
+		{
+			return visitor.Visit(this);
+		}
+		
+		public override DbExpression Accept(ExpressionTransformer transformer)
+		{
+			return transformer.Transform(this);
+		}
+	}
+}

@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using System.Data.Metadata.Edm;
+
+namespace Devart.Common.Entity
+{
+	/// <summary>
+	/// Collection made of the element rows given.
+	/// </summary>
+	internal class NewCollectionExpression : DbExpression
+	{
+		private IList<ExpressionBinding> elements;
+		
+		public NewCollectionExpression(IList<ExpressionBinding> elements) : base(DbExpressionKind.NewInstance)
+		{
+			this.elements = elements;
+		}
+		
+		public IList<ExpressionBinding> Elements()
+		{
+			return this.elements;
+		}
+		
+		public override void Accept(ExpressionVisitor visitor)
+		{
+			visitor.VisitNewCollection(this);
+		}
+		
+		public override TResult Accept<TResult>(SqlNodeVisitor<TResult> visitor)
+		{
+			return visitor.Visit(this);
+		}
+		
+		public override DbExpression Accept(ExpressionTransformer transformer)
+		{
+			return transformer.Transform(this);
+		}
+	}
+}
