@@ -4,7 +4,7 @@ namespace Devart.Common.Entity
 	/// <summary>
 	/// AND node routed to VisitAnd; it carries the And kind from construction.
 	/// </summary>
-	internal class AndExpression : BinaryExpression
+	internal class AndExpression : PredicateExpression
 	{
 		public AndExpression(DbExpression left, DbExpression right) : base(DbExpressionKind.And, left, right)
 		{

@@ -31,7 +31,7 @@ namespace Devart.Common.Entity
 			return this.then;
 		}
 		
-		public DbExpression Else()
+		public virtual DbExpression Else()
 		{
 			return this.@else;
 		}

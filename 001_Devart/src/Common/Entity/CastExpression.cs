@@ -1,28 +1,39 @@
-using System.Collections.Generic;
-using System.Data.Metadata.Edm;
-
 namespace Devart.Common.Entity
 {
 	/// <summary>
-	/// Conversion of its argument to a primitive type.
+	/// Conversion of its argument to a primitive type with a provider type code.
 	/// </summary>
-	internal class CastExpression : UnaryExpression
+	internal class CastExpression : UnaryExpression, TypeFacetBase
 	{
-		private TypeUsage resultType;
+		private PrimitiveTypeKind primitiveType;
 		
-		public CastExpression(DbExpression operand, TypeUsage resultType) : base(DbExpressionKind.Cast, operand)
-		{
-			this.resultType = resultType;
-		}
+		private int size;
 		
-		public TypeUsage ResultType()
+		public CastExpression(DbExpression operand, PrimitiveTypeKind primitiveType, int size) : base(DbExpressionKind.Cast, operand)
 		{
-			return this.resultType;
+			this.primitiveType = primitiveType;
+			this.size = size;
 		}
 		
 		public DbExpression Argument()
 		{
 			return Operand();
+		}
+		
+		public PrimitiveTypeKind PrimitiveTypeKind
+		{
+			get
+			{
+				return this.primitiveType;
+			}
+		}
+		
+		public int DatabaseSpecificType
+		{
+			get
+			{
+				return this.size;
+			}
 		}
 		
 		public override void Accept(ExpressionVisitor visitor)

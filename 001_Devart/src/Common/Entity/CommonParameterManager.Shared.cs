@@ -34,7 +34,7 @@ namespace Devart.Common.Entity
       Parameters = new List<DbParameterBase>();
       // Left null when reuse is off, so every access to TypeParameters must stay behind the
       // ReuseParameters check.
-      if (ProviderRegistry.TypeProvider.ReuseParameters)
+      if (ProviderRegistry.TypeProvider().ReuseParameters)
         TypeParameters = new Dictionary<DbType, List<DbParameterBase>>();
     }
 
@@ -67,6 +67,7 @@ namespace Devart.Common.Entity
     protected abstract DbParameterBase SelectExisting(List<DbParameterBase> list, DbParameterBase parameter);
 
     protected abstract DbParameterBase NewParameter();
+    public abstract List<DbParameterBase> BuildParameters(FunctionDescriptor function);
 
     public abstract void BuildParameters(IEnumerable<DbParameter> parameters, ServerVersionBase serverVersion);
 
@@ -78,7 +79,7 @@ namespace Devart.Common.Entity
     /// <param name="parameter">Specified parameter</param>
     private void AddParameter(DbParameterBase parameter)
     {
-      if (ProviderRegistry.TypeProvider.ReuseParameters)
+      if (ProviderRegistry.TypeProvider().ReuseParameters)
       {
         List<DbParameterBase> paramList;
         // Parameters are grouped by their final DbType, so this must run after InitializeParameter
@@ -287,7 +288,7 @@ namespace Devart.Common.Entity
 
       InitializeParameter(parameter, typeUsage);
 
-      if (ProviderRegistry.TypeProvider.ReuseParameters)
+      if (ProviderRegistry.TypeProvider().ReuseParameters)
       {
         DbParameterBase reuseParameter = GetMatchParam(parameter);
         // When an equal parameter exists the new one is dropped, not added, and the caller must
@@ -372,7 +373,7 @@ namespace Devart.Common.Entity
         // The original name is recorded before the rename so callers can map old names to new ones
         // by position.
         param.ParameterName = GenerateParameterName();
-        if (ProviderRegistry.TypeProvider.ReuseParameters)
+        if (ProviderRegistry.TypeProvider().ReuseParameters)
         {
           DbParameterBase reuseParameter = GetMatchParam(param);
           if ((reuseParameter != null) && (reuseParameter != param))
@@ -398,7 +399,7 @@ namespace Devart.Common.Entity
 
     internal string FormatValue(ConstantExpression constParam)
     {
-      return FormatTypedValue(constParam.Value, constParam.PrimitiveType, constParam.Size);
+      return FormatTypedValue(constParam.Value, constParam.PrimitiveType(), constParam.Size());
     }
 
     /// <summary>

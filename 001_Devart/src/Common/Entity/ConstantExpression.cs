@@ -8,7 +8,7 @@ namespace Devart.Common.Entity
 	/// <summary>
 	/// Typed literal; its kind is always Constant.
 	/// </summary>
-	internal class ConstantExpression : TypedExpression
+	internal class ConstantExpression : ConstantValueExpression
 	{
 		private object value;
 		

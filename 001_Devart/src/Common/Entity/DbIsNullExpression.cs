@@ -3,9 +3,9 @@ namespace Devart.Common.Entity
 	/// <summary>
 	/// Logical negation of its operand (NOT).
 	/// </summary>
-	internal class DbIsNullExpression : UnaryExpression
+	internal class DbIsNullExpression : NotExpression
 	{
-		public DbIsNullExpression(DbExpression operand) : base(DbExpressionKind.Not, operand)
+		public DbIsNullExpression(DbExpression operand) : base(operand)
 		{
 		}
 		

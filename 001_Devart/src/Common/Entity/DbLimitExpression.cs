@@ -1,43 +1,22 @@
 namespace Devart.Common.Entity
 {
 	/// <summary>
-	/// The first Limit rows of its input (LIMIT).
+	/// The first Limit rows of its input (LIMIT), as the SQL writer reads it.
 	/// </summary>
-	internal class DbLimitExpression : DbExpression
+	internal class DbLimitExpression : LimitExpression
 	{
-		private DbExpression input;
-		
-		private DbExpression limit;
-		
-		public DbLimitExpression(DbExpression input, DbExpression limit) : base(DbExpressionKind.Limit)
+		public DbLimitExpression(DbExpression input, DbExpression limit) : base(input, limit, false)
 		{
-			this.input = input;
-			this.limit = limit;
 		}
 		
 		public DbExpression GetInput()
 		{
-			return this.input;
+			return Argument();
 		}
 		
 		public DbExpression GetLimit()
 		{
-			return this.limit;
-		}
-		
-		public override void Accept(ExpressionVisitor visitor)
-		{
-			visitor.VisitUnsupported(this);
-		}
-		
-		public override TResult Accept<TResult>(SqlNodeVisitor<TResult> visitor)
-		{
-			return visitor.Visit(this);
-		}
-		
-		public override DbExpression Accept(ExpressionTransformer transformer)
-		{
-			return transformer.Transform(this);
+			return Limit();
 		}
 	}
 }

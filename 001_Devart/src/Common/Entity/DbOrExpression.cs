@@ -3,7 +3,7 @@ namespace Devart.Common.Entity
 	/// <summary>
 	/// Logical disjunction (OR).
 	/// </summary>
-	internal class DbOrExpression : BinaryExpression
+	internal class DbOrExpression : PredicateExpression
 	{
 		public DbOrExpression(DbExpression left, DbExpression right) : base(DbExpressionKind.Or, left, right)
 		{

@@ -6,7 +6,7 @@ namespace Devart.Common.Entity
 	/// The rows of its sorted input after the first Count rows (OFFSET); Columns and Predicate are
 	/// empty unless a rewriter sets them.
 	/// </summary>
-	internal class DbSelectExpression : DbExpression
+	internal class DbSelectExpression : SkipExpression
 	{
 		private ExpressionBinding input;
 		
@@ -18,7 +18,7 @@ namespace Devart.Common.Entity
 		
 		private DbExpression predicate;
 		
-		public DbSelectExpression(ExpressionBinding input, IList<SortClause> sortOrder, DbExpression count) : base(DbExpressionKind.Skip)
+		public DbSelectExpression(ExpressionBinding input, IList<SortClause> sortOrder, DbExpression count) : base(input, sortOrder, count)
 		{
 			this.input = input;
 			this.sortOrder = sortOrder;
@@ -57,7 +57,7 @@ namespace Devart.Common.Entity
 		
 		public override void Accept(ExpressionVisitor visitor)
 		{
-			visitor.VisitSelect(this);
+			visitor.VisitSkip(this);
 		}
 		
 		public override TResult Accept<TResult>(SqlNodeVisitor<TResult> visitor)

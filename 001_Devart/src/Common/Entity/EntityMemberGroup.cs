@@ -27,7 +27,7 @@ namespace Devart.Common.Entity
       {
         // A later entry with a duplicate name replaces the earlier one in the lookup but both
         // remain in the member list.
-        membersByName[entry.OriginalName()] = entry;
+        membersByName[entry.OriginalName] = entry;
         GetMembers().Add(entry);
       }
     }

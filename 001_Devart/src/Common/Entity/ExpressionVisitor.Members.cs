@@ -36,6 +36,16 @@ namespace Devart.Common.Entity
 		
 		public abstract void VisitTypedPair(TypedPairExpression expression);
 		
+		/// <summary>
+		/// A row: each of its values.
+		/// </summary>
+		public virtual void VisitRow(DbNewInstanceExpressionEx expression)
+		{
+			RecordContext(expression, "expression");
+			foreach (ExpressionBinding initializer in expression.GetInitializers())
+				initializer.Expression.Accept(this);
+		}
+		
 		public virtual void VisitObject(TableDefinition expression)
 		{
 			VisitUnsupported(expression);

@@ -67,6 +67,26 @@ namespace Devart.Common.Entity
 		}
 		
 		[SpecialName]
+		// The Workarounds configuration: IgnoreSchemaName (a), IgnoreDboSchemaName (b),
+		// DisableQuoting (c), UseInvariantProviderManifestToken (d).
+		public bool a() { return IsFirstFlag(); }
+		public void a(bool value) { IsFirstFlag(value); }
+		public bool b() { return IsSecondFlag(); }
+		public void b(bool value) { IsSecondFlag(value); }
+		public bool c() { return IsThirdFlag(); }
+		public void c(bool value) { IsThirdFlag(value); }
+		public bool d() { return IsFourthFlag(); }
+		public void d(bool value) { IsFourthFlag(value); }
+
+		/// <summary>
+		/// With UseInvariantProviderManifestToken the manifest token is the server's invariant
+		/// description.
+		/// </summary>
+		public bool UseExtendedDescription()
+		{
+			return IsFourthFlag();
+		}
+
 		public bool IsFourthFlag()
 		{
 			return this.isFourthFlag;

@@ -30,6 +30,11 @@ namespace Devart.Common.Entity
 			this.functionName = value;
 		}
 		
+		public void SetName(string value)
+		{
+			this.functionName = value;
+		}
+		
 		public string GetName()
 		{
 			return this.functionName;
@@ -60,6 +65,14 @@ namespace Devart.Common.Entity
 			get
 			{
 				return this.primitiveType;
+			}
+		}
+		
+		public int Size
+		{
+			get
+			{
+				return this.databaseSpecificType;
 			}
 		}
 		

@@ -3,7 +3,7 @@ namespace Devart.Common.Entity
 	/// <summary>
 	/// Rows present in both inputs (INTERSECT).
 	/// </summary>
-	internal class IntersectExpression : BinaryExpression
+	internal class IntersectExpression : SetOperationExpression
 	{
 		public IntersectExpression(DbExpression left, DbExpression right) : base(DbExpressionKind.Intersect, left, right)
 		{

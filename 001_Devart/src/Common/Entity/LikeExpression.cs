@@ -29,6 +29,16 @@ namespace Devart.Common.Entity
 			return this.argument;
 		}
 		
+		public void SetArgument(DbExpression value)
+		{
+			this.argument = value;
+		}
+		
+		public void SetLikeOperator(LikeOperator value)
+		{
+			this.likeOperator = value;
+		}
+		
 		public DbExpression GetArgument()
 		{
 			return this.argument;

@@ -45,6 +45,57 @@ namespace Devart.Common.Entity
       get { return returnGeneratedKeys; }
       set { returnGeneratedKeys = value; }
     }
+
+    // The DmlOptions of the configuration: each option is read by one method and set by another.
+    private BatchSettings batchSettings = new BatchSettings();
+    private bool reuseParameters;
+    private bool emptyUpdates;
+    private bool parametersAsLiterals;
+
+    public BatchSettings a() { return batchSettings; }
+    public void a(InsertNullBehaviour value) { NullInsertMode = value; }
+    public void a(bool value) { reuseParameters = value; }
+    public InsertNullBehaviour b() { return NullInsertMode; }
+    public void b(bool value) { emptyUpdates = value; }
+    public bool c() { return reuseParameters; }
+    public void c(bool value) { parametersAsLiterals = value; }
+    public bool d() { return emptyUpdates; }
+    public bool e() { return parametersAsLiterals; }
+
+    public bool ReuseParameters
+    {
+      get { return reuseParameters; }
+    }
+
+    public CommandOptions Config()
+    {
+      return this;
+    }
+
+    /// <summary>
+    /// Data-change commands are written when they are built, not when they run.
+    /// </summary>
+    public bool UsePlaceholderCommands()
+    {
+      return false;
+    }
+  }
+
+  /// <summary>
+  /// Batch update settings: enabled, batch size, asynchronous execution.
+  /// </summary>
+  internal class BatchSettings
+  {
+    private bool enabled;
+    private int batchSize = 30;
+    private bool asynchronous;
+
+    public bool a() { return enabled; }
+    public void a(bool value) { enabled = value; }
+    public void a(int value) { batchSize = value; }
+    public int b() { return batchSize; }
+    public void b(bool value) { asynchronous = value; }
+    public bool c() { return asynchronous; }
   }
 
   /// <summary>
@@ -73,7 +124,7 @@ namespace Devart.Common.Entity
     {
     }
 
-    public abstract DbCommandTreeKind Kind { get; }
+    public abstract DbCommandTreeKind Kind();
 
     public virtual bool IsFunction
     {
@@ -213,9 +264,9 @@ namespace Devart.Common.Entity
       set { definition = value; }
     }
 
-    public override DbCommandTreeKind Kind
+    public override DbCommandTreeKind Kind()
     {
-      get { return DbCommandTreeKind.Function; }
+      return DbCommandTreeKind.Function;
     }
 
     public override bool IsFunction

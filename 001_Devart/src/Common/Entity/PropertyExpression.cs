@@ -12,7 +12,7 @@ namespace Devart.Common.Entity
 		
 		private DbExpression instance;
 		
-		private EdmMember owner;
+		private string owner;
 		
 		public PropertyExpression(string propertyName, DbExpression instance) : base(DbExpressionKind.Property)
 		{
@@ -22,7 +22,7 @@ namespace Devart.Common.Entity
 		
 		public PropertyExpression(EdmMember owner, DbExpression instance) : this(owner.Name, instance)
 		{
-			this.owner = owner;
+			this.owner = owner.DeclaringType.Name;
 		}
 		
 		public string PropertyName
@@ -41,7 +41,7 @@ namespace Devart.Common.Entity
 			}
 		}
 		
-		public EdmMember Owner
+		public string Owner
 		{
 			get
 			{

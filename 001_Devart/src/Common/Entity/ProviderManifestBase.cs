@@ -37,6 +37,14 @@ namespace Devart.Common.Entity
     /// Implemented per server. storeDataTypeName is null when called from GetStoreType and is the
     /// caller's explicit type name when called from GetStoreTypeName.
     /// </summary>
+    /// <summary>
+    /// Reserved MaxLength values by which model strings of the full-text types are recognised.
+    /// </summary>
+    internal const int TsQueryMaxLength = 1073741822;
+    internal const int TsVectorMaxLength = 1073741821;
+
+    internal abstract int GetStoreTypeCode(string storeTypeName);
+
     internal abstract TypeUsage ResolveStoreType(TypeUsage edmTypeUsage, System.Data.Metadata.Edm.PrimitiveTypeKind primitiveTypeKind, string storeDataTypeName);
 
     /// <summary>
@@ -236,7 +244,7 @@ namespace Devart.Common.Entity
     /// </summary>
     public override string EscapeLikeArgument(string text)
     {
-      if (ProviderRegistry.CommandProvider.UseDatabaseMigration)
+      if (ProviderRegistry.CommandProvider().UseDatabaseMigration)
         return text;
 
       // Fast path: text containing no %, no _ and no escape character is returned unchanged, with

@@ -42,6 +42,12 @@ namespace Devart.Common.Entity
       get { return schemaOptions; }
       private set { schemaOptions = value; }
     }
+
+    // Short accessors used by the configuration classes.
+    public DeleteOptions a() { return DeleteOptions; }
+    public StringSetting b() { return ModelOptions; }
+    public GenerationFlags c() { return StoreOptions; }
+    public DeleteOptions DatabaseScript() { return DeleteOptions; }
   }
 
   /// <summary>
@@ -57,6 +63,11 @@ namespace Devart.Common.Entity
     }
 
     public DeleteDatabaseBehaviour GetBehaviour()
+    {
+      return behaviour;
+    }
+
+    public DeleteDatabaseBehaviour DeleteBehaviour()
     {
       return behaviour;
     }

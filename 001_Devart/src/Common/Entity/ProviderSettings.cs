@@ -25,6 +25,17 @@ namespace Devart.Common.Entity
     #region Properties
 
     bool bool_NoEscapeLike;
+    /// <summary>
+    /// Set while a migration runs; LIKE arguments are then left unescaped.
+    /// </summary>
+    public bool UseDatabaseMigration
+    {
+      get { return useDatabaseMigration; }
+      set { useDatabaseMigration = value; }
+    }
+
+    private bool useDatabaseMigration;
+
     public bool GetNoEscapeLike()
     {
       return bool_NoEscapeLike;

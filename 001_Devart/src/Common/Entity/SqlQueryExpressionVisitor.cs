@@ -1363,11 +1363,11 @@ namespace Devart.Data.PostgreSql.Entity.Configuration
     }
 
     [System.Configuration.ConfigurationProperty("NewGuidGenerationMethod")]
-    public Devart.Common.Entity.NewGuidGenerationMethod NewGuidGenerationMethod
+    public Devart.Data.PostgreSql.Entity.Configuration.NewGuidGenerationMethod NewGuidGenerationMethod
     {
       get
       {
-        return (Devart.Common.Entity.NewGuidGenerationMethod)base["NewGuidGenerationMethod"];
+        return (Devart.Data.PostgreSql.Entity.Configuration.NewGuidGenerationMethod)base["NewGuidGenerationMethod"];
       }
       set
       {
@@ -1376,11 +1376,11 @@ namespace Devart.Data.PostgreSql.Entity.Configuration
     }
 
     [System.Configuration.ConfigurationProperty("OrderByNullBehavior")]
-    public Devart.Common.Entity.OrderByNullBehavior OrderByNullBehavior
+    public Devart.Data.PostgreSql.Entity.Configuration.OrderByNullBehavior OrderByNullBehavior
     {
       get
       {
-        return (Devart.Common.Entity.OrderByNullBehavior)base["OrderByNullBehavior"];
+        return (Devart.Data.PostgreSql.Entity.Configuration.OrderByNullBehavior)base["OrderByNullBehavior"];
       }
       set
       {

@@ -3,7 +3,7 @@ namespace Devart.Common.Entity
 	/// <summary>
 	/// Both inputs with duplicates kept (UNION ALL).
 	/// </summary>
-	internal class XorExpression : BinaryExpression
+	internal class XorExpression : SetOperationExpression
 	{
 		public XorExpression(DbExpression left, DbExpression right) : base(DbExpressionKind.UnionAll, left, right)
 		{

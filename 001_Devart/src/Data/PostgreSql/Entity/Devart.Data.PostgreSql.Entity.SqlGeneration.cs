@@ -388,7 +388,7 @@ namespace Devart.Data.PostgreSql.Entity
 				case NewGuidGenerationMethod.Default:
 					{
 						// Servers that pass SupportsVersion13 use the built-in GEN_RANDOM_UUID().
-						if (serverManifest.SupportsVersion13())
+						if (serverManifest.SupportsVersion13)
 							return "GEN_RANDOM_UUID()";
 						else
 						{

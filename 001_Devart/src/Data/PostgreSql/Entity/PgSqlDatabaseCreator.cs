@@ -7,6 +7,7 @@ using System.Text;
 using Devart.Common;
 using Devart.Common.Entity;
 using Devart.Data.PostgreSql.Entity.Configuration;
+using PrimitiveTypeKind = System.Data.Metadata.Edm.PrimitiveTypeKind;
 
 namespace Devart.Data.PostgreSql.Entity
 {
@@ -340,7 +341,7 @@ namespace Devart.Data.PostgreSql.Entity
                 {
                     // IF NOT EXISTS is added only when the server supports version 9.3 features;
                     // without it an existing schema makes the command fail.
-                    string ifNotExists = PgSqlVersionResolver.Instance.ResolveServerContext(connection).SupportsVersion93() ? "IF NOT EXISTS " : string.Empty;
+                    string ifNotExists = PgSqlVersionResolver.Instance.ResolveServerContext(connection).SupportsVersion93 ? "IF NOT EXISTS " : string.Empty;
                     foreach (string name in schemas.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
                     {
                         // The public schema already exists in a new database, so it is skipped;

@@ -104,7 +104,7 @@ namespace Devart.Data.PostgreSql.Entity {
     /// Without a schema name, the lookup is limited to current_schema().
     /// </summary>
     protected override void WriteDropPrimaryKey(DropPrimaryKeyAction action) {
-      if (Manifest().SupportsVersion9()) {
+      if (Manifest().SupportsVersion9) {
         Writer().AppendLine("DO $$");
         Writer().AppendLine("DECLARE r record;");
         Writer().AppendLine("BEGIN");
@@ -247,7 +247,7 @@ namespace Devart.Data.PostgreSql.Entity {
     /// Both branches write the same SQL, because WriteRestartSequence ignores its flag.
     /// </summary>
     public override void VisitRestartSequence(DisposeAction action) {
-      if (Manifest().SupportsVersion84())
+      if (Manifest().SupportsVersion84)
         WriteRestartSequence(action.Sequence(), true);
       else
         WriteRestartSequence(action.Sequence(), false);
@@ -265,7 +265,7 @@ namespace Devart.Data.PostgreSql.Entity {
     /// </summary>
     public override void VisitCreateSchema(CreateSchemaAction action) {
       string schemaName = action.SchemaName();
-      bool ifNotExists = Manifest().SupportsVersion93();
+      bool ifNotExists = Manifest().SupportsVersion93;
 
       Writer().Append("CREATE SCHEMA")
         .Append(ifNotExists ? " IF NOT EXISTS" : string.Empty).Append(' ')
@@ -297,7 +297,7 @@ namespace Devart.Data.PostgreSql.Entity {
     /// IF EXISTS is added only when the manifest reports 8.2 support.
     /// </summary>
     protected override string DropSchemaPrefix() {
-      return "DROP SCHEMA" + (Manifest().SupportsVersion82() ? " IF EXISTS" : string.Empty);
+      return "DROP SCHEMA" + (Manifest().SupportsVersion82 ? " IF EXISTS" : string.Empty);
     }
 
     protected override ScriptResult CreateScriptResult() {

@@ -75,7 +75,7 @@ namespace Devart.Data.PostgreSql.Entity
       PgSqlEntityCommand result = (PgSqlEntityCommand)base.BuildFunctionCommand(tree, cmd);
 
       // Parameter checking is turned on only when the manifest reports version 11 support.
-      if (m_manifest.SupportsVersion11())
+      if (m_manifest.SupportsVersion11)
         result.SetParameterCheckEnabled(true);
 
       return result;

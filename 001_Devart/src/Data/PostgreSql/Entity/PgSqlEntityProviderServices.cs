@@ -57,7 +57,7 @@ namespace Devart.Data.PostgreSql.Entity
 
 			// The manifest token is taken from the server that the open connection reaches, so the
 			// manifest fits that server's version.
-			return PgSqlVersionResolver.Instance.ResolveServerContext(connection).n();
+			return PgSqlVersionResolver.Instance.ResolveServerContext(connection).GetDescription();
 		}
 
 		protected override DbProviderManifest GetDbProviderManifest(string versionHint)

@@ -24,6 +24,11 @@ namespace Devart.Data.PostgreSql.Entity
       m_ReturnValueParameterNames = new List<string>();
     }
 
+    internal static PgSqlParameterBuilder Instance
+    {
+      get { return s_ParameterConverter; }
+    }
+
     static PgSqlParameterBuilder()
     {
       s_ParameterConverter = new PgSqlParameterBuilder();
@@ -42,7 +47,7 @@ namespace Devart.Data.PostgreSql.Entity
     /// Reuses an existing parameter only when type, direction, size, precision, scale and value all
     /// match; otherwise returns null.
     /// </summary>
-    protected override DbParameterBase FindMatchingParameter(List<DbParameterBase> targetCollection, DbParameterBase sourceParameter)
+    protected override DbParameterBase SelectExisting(List<DbParameterBase> targetCollection, DbParameterBase sourceParameter)
     {
       PgSqlDbParameter source = (PgSqlDbParameter)sourceParameter;
 
@@ -69,7 +74,7 @@ namespace Devart.Data.PostgreSql.Entity
         parameter.ParameterName = p.ParameterName;
 
         // For function parameters the Size field carries a type code, not a length.
-        PgSqlTypeOid sourceDbType = (PgSqlTypeOid)p.Size;
+        PgSqlTypeOid sourceDbType = (PgSqlTypeOid)p.Size();
         // Record and cursor returns are bound as refcursor return values, not as ordinary
         // parameters.
         if (sourceDbType == PgSqlTypeOid.RecordReturn || sourceDbType == PgSqlTypeOid.RefCursorReturn) {
@@ -121,7 +126,7 @@ namespace Devart.Data.PostgreSql.Entity
       return typedParameter.DbType;
     }
 
-    protected override void ApplyParameterType(DbParameterBase parameter, object value, DbType dbType, TypeFacetBase facet)
+    protected override void ApplyValue(DbParameterBase parameter, object value, DbType dbType, TypeFacetBase facet)
     {
       PgSqlDbParameter pgSqlParameter = (PgSqlDbParameter)parameter;
 

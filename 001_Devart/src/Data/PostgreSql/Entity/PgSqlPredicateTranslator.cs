@@ -247,7 +247,7 @@ namespace Devart.Data.PostgreSql.Entity
       throw UnsupportedExpression(expression);
     }
 
-    public override IExpressionVisitorHandler VisitCrossJoin(JoinExpression expression)
+    public override IExpressionVisitorHandler VisitCrossJoin(JoinClauseExpression expression)
     {
       throw UnsupportedExpression(expression);
     }

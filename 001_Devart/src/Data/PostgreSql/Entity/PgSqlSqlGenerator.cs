@@ -112,12 +112,12 @@ namespace Devart.Data.PostgreSql.Entity
       if (dbProjectExpression.GetSortOrder().Count > 0)
       {
         selectStatementStack.Push(res);
-        symbolTable.EnterScope();
+        symbolTable.PushScope();
         AddFromSymbol(res, dbProjectExpression.GetInput().VariableName, qt);
 
         AddSortKeys(res.OrderByClause, dbProjectExpression.GetSortOrder());
 
-        symbolTable.ExitScope();
+        symbolTable.PopScope();
         selectStatementStack.Pop();
       }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Data.Metadata.Edm;
 using Devart.Common.Entity;
+using PrimitiveTypeKind = System.Data.Metadata.Edm.PrimitiveTypeKind;
 
 namespace Devart.Data.PostgreSql.Entity
 {

@@ -34,7 +34,7 @@ namespace Devart.Data.PostgreSql.Entity
     /// Fixups run on the parsed manifest. The token is always set, but the schema queries are
     /// rewritten only from version 8.2 on, and the column query only from version 10 on.
     /// </summary>
-    protected override void ApplyManifestFixups(XmlDocument Doc)
+    protected override void SetManifestToken(XmlDocument Doc)
     {
       base.SetManifestToken(Doc);
 
@@ -278,7 +278,7 @@ namespace Devart.Data.PostgreSql.Entity
       throw ProviderManifestBase.UnsupportedTypeException(storeTypeName);
     }
 
-    internal override TypeUsage CreateStoreTypeUsage(TypeUsage edmType, PrimitiveTypeKind storeType, string name)
+    internal override TypeUsage ResolveStoreType(TypeUsage edmType, PrimitiveTypeKind storeType, string name)
     {
       ReadOnlyMetadataCollection<Facet> storeEq = edmType.Facets;
       switch (storeType)
@@ -401,7 +401,7 @@ namespace Devart.Data.PostgreSql.Entity
     /// 6 is inserted into it. For example, timestamptz with precision 3 becomes "timestamp(3) with
     /// time zone".
     /// </summary>
-    protected override string GetStoreTypeName2(TypeUsage edmType, bool isIdentity, string storeTypeName)
+    protected override string BuildStoreTypeName(TypeUsage edmType, bool isIdentity, string storeTypeName)
     {
       PrimitiveType primitiveType = (PrimitiveType)edmType.EdmType;
       PrimitiveTypeKind primitiveTypeKind = primitiveType.PrimitiveTypeKind;

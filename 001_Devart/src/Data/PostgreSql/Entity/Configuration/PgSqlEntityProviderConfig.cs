@@ -202,8 +202,8 @@ namespace Devart.Data.PostgreSql.Entity.Configuration
     {
       // Reads and writes the shared DeleteOptions of the metadata provider, not a field of this
       // object. Every instance therefore sees the same value.
-      get { return (DeleteDatabaseBehaviour)ProviderRegistry.MetadataProvider.DeleteOptions.GetBehaviour(); }
-      set { ProviderRegistry.MetadataProvider.DeleteOptions.SetBehaviour((Devart.Common.Entity.DeleteDatabaseBehaviour)value); }
+      get { return (DeleteDatabaseBehaviour)ProviderRegistry.MetadataProvider().DeleteOptions.GetBehaviour(); }
+      set { ProviderRegistry.MetadataProvider().DeleteOptions.SetBehaviour((Devart.Common.Entity.DeleteDatabaseBehaviour)value); }
     }
 
     /// <summary>

@@ -402,7 +402,7 @@ namespace System.Data.Common.CommandTrees
 
     protected PostgreSqlServerManifest GetCommandTreeKind()
     {
-      return (PostgreSqlServerManifest)ProviderManifest;
+      return (PostgreSqlServerManifest)ProviderManifest.GetStorage();
     }
 
     public override void Reset()
