@@ -82,6 +82,26 @@ namespace Devart.Common.Entity
 		/// With UseInvariantProviderManifestToken the manifest token is the server's invariant
 		/// description.
 		/// </summary>
+		private bool caseInsensitiveNames;
+
+		/// <summary>
+		/// Schema and table names are compared and written in lower case (unquoted PostgreSQL names).
+		/// </summary>
+		public bool CaseInsensitiveNames()
+		{
+			return caseInsensitiveNames;
+		}
+
+		public void CaseInsensitiveNames(bool value)
+		{
+			caseInsensitiveNames = value;
+		}
+
+		public bool NormalizeNames
+		{
+			get { return caseInsensitiveNames; }
+		}
+
 		public bool UseExtendedDescription()
 		{
 			return IsFourthFlag();

@@ -205,7 +205,7 @@ namespace Devart.Common.Entity {
     }
 
     public override void VisitRenameColumn(SqlAction action) {
-      WriteAlterTableHeader(action.Sql());
+      WriteAlterTableHeader(action.Sql);
       GetSqlWriter().Append("RENAME COLUMN ");
       GetSqlWriter().Append(action.OldName());
       GetSqlWriter().Append(" TO ");
@@ -311,7 +311,7 @@ namespace Devart.Common.Entity {
     }
     
     public override void VisitAddPrimaryKey(ColumnAction action) {
-      WriteAddPrimaryKey(action.Column());
+      WriteAddPrimaryKey(action.Column);
       EndStatement();
     }
 
@@ -366,7 +366,7 @@ namespace Devart.Common.Entity {
     }
 
     public override void VisitCreateIndex(IndexAction action) {
-      WriteCreateIndex(action.Index());
+      WriteCreateIndex(action.Index);
       EndStatement();
     }
 

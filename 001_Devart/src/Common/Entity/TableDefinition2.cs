@@ -96,7 +96,23 @@ namespace Devart.Common.Entity
             SetSchema(value);
         }
 
-        public string TableName()
+        /// <summary>
+    /// The referenced table.
+    /// </summary>
+    public string GetSecondName()
+    {
+      return TableName();
+    }
+
+    /// <summary>
+    /// The referenced columns, in the order of the key columns (Names).
+    /// </summary>
+    public List<string> ReferencedColumns()
+    {
+      return Columns();
+    }
+
+    public string TableName()
         {
             return tableName;
         }

@@ -52,7 +52,7 @@ namespace Devart.Common.Entity
     public void AddValue(string key, string value)
     {
       this.IsEmpty = false;
-      if (ProviderRegistry.FeatureFlagsInstance.NormalizeNames && ProviderFlags.SubstituteSchema && value == ProviderFlags.SourceSchemaName)
+      if (ProviderRegistry.FeatureFlagsInstance().NormalizeNames && ProviderFlags.SubstituteSchema && value == ProviderFlags.SourceSchemaName)
         value = ProviderFlags.TargetSchemaName;
 
       if (!valuesByKey.Keys.Contains(key))
@@ -129,7 +129,7 @@ namespace Devart.Common.Entity
               if (firstValue)
                 firstValue = false;
               else
-                builder.Append(ProviderRegistry.ConnectionProvider.ListSeparator);
+                builder.Append(ProviderRegistry.ConnectionProvider().ListSeparator());
               builder.AppendFormat("'{0}'", EscapeLiteral(normalizedValue));
             }
             builder.Append(")");
@@ -162,7 +162,7 @@ namespace Devart.Common.Entity
       if (this.IsUpperCaseForced)
         return name.ToUpperInvariant();
 
-      if (!ProviderRegistry.FeatureFlagsInstance.NormalizeNames)
+      if (!ProviderRegistry.FeatureFlagsInstance().NormalizeNames)
         return name;
 
       if (this.IsLowerCaseDefault)

@@ -8,6 +8,7 @@ using Devart.Common;
 using Devart.Common.Entity;
 using Devart.Data.PostgreSql.Entity.Configuration;
 using PrimitiveTypeKind = System.Data.Metadata.Edm.PrimitiveTypeKind;
+using DeleteDatabaseBehaviour = Devart.Common.Entity.DeleteDatabaseBehaviour;
 
 namespace Devart.Data.PostgreSql.Entity
 {

@@ -177,7 +177,7 @@ namespace Devart.Data.PostgreSql.Entity {
       Writer().Append(pgIndex.OwnerTable());
 
       // With no index type, the column list follows directly after a space.
-      if (pgIndex.IndexType() == PgSqlIndexType.Undefined) {
+      if (pgIndex.IndexType() == PgSqlIndexType.Default) {
         Writer().Append(" ");
       }
       else {
