@@ -91,25 +91,21 @@ namespace Devart.Common.Entity
     }
 
     /// <summary>
-    /// name(arg, arg, ...) with the arguments at the given positions, or all of them when none
-    /// is given.
+    /// name(arg, arg, ...) with all the arguments; when argument counts are given, the call must
+    /// have one of them.
     /// </summary>
-    internal static IExpressionVisitorHandler CreateFunctionCall(SqlContext visitor, FunctionExpressionInfo e, string name, params int[] argumentIndexes)
+    internal static IExpressionVisitorHandler CreateFunctionCall(SqlContext visitor, FunctionExpressionInfo e, string name, params int[] argumentCounts)
     {
+      if (argumentCounts != null && argumentCounts.Length > 0)
+        CheckArgumentCount(e, argumentCounts);
       SqlFragmentBuilder result = CreateBuilder(visitor);
       result.AppendFragment(name);
       result.AppendFragment("(");
-      if (argumentIndexes == null || argumentIndexes.Length == 0)
-      {
-        argumentIndexes = new int[e.Arguments().Count];
-        for (int i = 0; i < argumentIndexes.Length; i++)
-          argumentIndexes[i] = i;
-      }
-      for (int i = 0; i < argumentIndexes.Length; i++)
+      for (int i = 0; i < e.Arguments().Count; i++)
       {
         if (i > 0)
           result.AppendFragment(ProviderRegistry.ConnectionProvider().ListSeparator());
-        AppendExpression(e.Arguments()[argumentIndexes[i]], visitor, result);
+        AppendExpression(e.Arguments()[i], visitor, result);
       }
       result.AppendFragment(")");
       return result;

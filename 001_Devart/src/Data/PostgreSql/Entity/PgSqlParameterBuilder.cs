@@ -70,7 +70,7 @@ namespace Devart.Data.PostgreSql.Entity
 
       foreach (ParameterReferenceExpression p in function.GetParameters()) {
         PgSqlDbParameter parameter = (PgSqlDbParameter)NewParameter();
-        parameter.SetPrimitiveKind(p.PrimitiveType);
+        parameter.SetPrimitiveKind(p.PrimitiveType());
         parameter.ParameterName = p.ParameterName;
 
         // For function parameters the Size field carries a type code, not a length.

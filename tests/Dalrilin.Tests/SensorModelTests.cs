@@ -1,0 +1,134 @@
+using System.Linq;
+using Dalrilin.Data.Database;
+using Dalrilin.Data.Service;
+using Dalrilin.Domain.Service;
+using Dalrilin.Sensors;
+using Xunit;
+
+namespace Dalrilin.Tests
+{
+    /// <summary>
+    /// The sensor model through SensorDbContextFactory and SensorUnitOfWork: Entity Framework on
+    /// 001_Devart's provider against the database stand-in.
+    /// </summary>
+    public class SensorModelTests
+    {
+        private sealed class ConnectionStringProvider : IConnectionStringProvider
+        {
+            public string ConnectionString { get; set; }
+        }
+
+        private readonly SensorDbContextFactory _factory;
+        private readonly int _objectId;
+
+        public SensorModelTests()
+        {
+            var user = new TestUser();
+            _objectId = int.Parse(TestDatabase.Admin($"INSERT INTO equipment (account_id, equipment_name) VALUES ({user.AccountId}, 'ТС') RETURNING equipment_id"));
+            _factory = new SensorDbContextFactory(new ConnectionStringProvider { ConnectionString = user.ConnectionString });
+        }
+
+        private int Sql(string sql) => int.Parse(TestDatabase.Admin(sql));
+
+        [Fact]
+        public void SensorsOfVehicle_LoadWithGroupAndCalibrationLazily()
+        {
+            var groupId = Sql($"INSERT INTO sensor_groups (account_id, group_type, name) SELECT account_id, 'Analog', 'Топливо' FROM equipment WHERE equipment_id = {_objectId} RETURNING group_id");
+            var sensorId = Sql($"INSERT INTO sensors (sensor_type, object_id, name, analog_sensor_group_id, min_value, max_value, precision, data_source, min_fuel_drain_value, min_fuel_drain_rate, min_fuel_up_value, min_fuel_up_rate, minimum_stay_timeout, detect_fuel_filling_only_while_stopped, detect_fuel_theft_in_motion, separate_thefts_timeout) VALUES ('FuelVolume', {_objectId}, 'ДУТ', {groupId}, 0, 500, 1, 'Analog', 0, 0, 0, 0, 60, false, false, 600) RETURNING sensor_id");
+            TestDatabase.Admin($"INSERT INTO calibration_points (sensor_id, raw_value, value) VALUES ({sensorId}, 4095, 500), ({sensorId}, 0, 0)");
+            Sql($"INSERT INTO sensors (sensor_type, object_id, name, channel) VALUES ('Digital', {_objectId}, 'Дверь', 2) RETURNING sensor_id");
+
+            using (var context = _factory.GetContext())
+            using (var unitOfWork = new SensorUnitOfWork(context))
+            {
+                var sensors = unitOfWork.SensorRepository.Query(s => s.ObjectId == _objectId).ToList();
+
+                Assert.Equal(2, sensors.Count);
+                var fuel = sensors.OfType<FuelVolumeSensor>().Single();
+                Assert.Equal(sensorId, fuel.SensorId);
+                Assert.Equal(600, fuel.SeparateTheftsTimeout.TotalSeconds);
+                Assert.Equal("Топливо", fuel.AnalogSensorGroup.Name);
+                Assert.Equal(new[] { 0.0, 500.0 }, fuel.Calibration.OrderBy(p => p.RawValue).Select(p => p.Value));
+                Assert.Equal(2, sensors.OfType<DigitalSensor>().Single().Channel);
+            }
+        }
+
+        [Fact]
+        public void NewAnalogSensor_SavesWithIdentity_AndReloads()
+        {
+            int sensorId;
+            using (var context = _factory.GetContext())
+            using (var unitOfWork = new SensorUnitOfWork(context))
+            {
+                var sensor = new AnalogSensor { ObjectId = _objectId, Name = "Давление", Metrics = "бар", MaxValue = 10 };
+                sensor.Calibration.Add(new CalibrationPoint { RawValue = 0, Value = 0, Sensor = sensor });
+                sensor.Calibration.Add(new CalibrationPoint { RawValue = 1000, Value = 10, Sensor = sensor });
+                unitOfWork.SensorRepository.Add(sensor);
+                unitOfWork.Save();
+
+                sensorId = sensor.SensorId;
+                Assert.True(sensorId > 0);
+                Assert.All(sensor.Calibration, p => Assert.True(p.Id > 0));
+            }
+
+            using (var context = _factory.GetContext())
+            {
+                var sensor = (AnalogSensor)context.Sensors.Single(s => s.SensorId == sensorId);
+                Assert.Equal("бар", sensor.Metrics);
+                Assert.Equal(10, sensor.MaxValue);
+                Assert.Equal(new[] { 0.0, 1000.0 }, sensor.Calibration.Select(p => p.RawValue).OrderBy(v => v));
+            }
+        }
+
+        [Fact]
+        public void EditAndDelete_Persist()
+        {
+            var sensorId = Sql($"INSERT INTO sensors (sensor_type, object_id, name, number_of_the_sensor) VALUES ('Temperature', {_objectId}, 'Рефрижератор', 1) RETURNING sensor_id");
+            TestDatabase.Admin($"INSERT INTO calibration_points (sensor_id, raw_value, value) VALUES ({sensorId}, 1, 1)");
+
+            using (var context = _factory.GetContext(false))
+            using (var unitOfWork = new SensorUnitOfWork(context))
+            {
+                var sensor = (TemperatureSensor)unitOfWork.SensorRepository.Query(s => s.SensorId == sensorId).Single();
+                sensor.Name = "Кузов";
+                sensor.NumberOfTheSensor = 3;
+                unitOfWork.SensorRepository.Edit(sensor);
+                unitOfWork.Save();
+            }
+            Assert.Equal("Кузов|3", TestDatabase.Admin($"SELECT name || '|' || number_of_the_sensor FROM sensors WHERE sensor_id = {sensorId}"));
+
+            using (var context = _factory.GetContext())
+            using (var unitOfWork = new SensorUnitOfWork(context))
+            {
+                var sensor = unitOfWork.SensorRepository.Query(s => s.SensorId == sensorId).Single();
+                foreach (var point in sensor.Calibration.ToList())
+                {
+                    unitOfWork.CalibrationPointRepository.Delete(point);
+                }
+                unitOfWork.SensorRepository.Delete(sensor);
+                unitOfWork.Save();
+            }
+            Assert.Equal("0", TestDatabase.Admin($"SELECT count(*) FROM sensors WHERE sensor_id = {sensorId}"));
+        }
+
+        [Fact]
+        public void OfTypeWithNavigationFilter_ReturnsTheMatchingSensor()
+        {
+            var fuelGroup = Sql($"INSERT INTO sensor_groups (account_id, group_type, name) SELECT account_id, 'Analog', 'Топливо' FROM equipment WHERE equipment_id = {_objectId} RETURNING group_id");
+            var otherGroup = Sql($"INSERT INTO sensor_groups (account_id, group_type, name) SELECT account_id, 'Analog', 'Прочее' FROM equipment WHERE equipment_id = {_objectId} RETURNING group_id");
+            const string columns = "min_value, max_value, precision, data_source, min_fuel_drain_value, min_fuel_drain_rate, min_fuel_up_value, min_fuel_up_rate, minimum_stay_timeout, detect_fuel_filling_only_while_stopped, detect_fuel_theft_in_motion, separate_thefts_timeout";
+            const string values = "0, 500, 1, 'Analog', 0, 0, 0, 0, 60, false, false, 600";
+            Sql($"INSERT INTO sensors (sensor_type, object_id, name, metrics, analog_sensor_group_id, {columns}) VALUES ('FuelVolume', {_objectId}, 'Литры', 'л', {fuelGroup}, {values}) RETURNING sensor_id");
+            Sql($"INSERT INTO sensors (sensor_type, object_id, name, metrics, analog_sensor_group_id, {columns}) VALUES ('FuelVolume', {_objectId}, 'Прочий', 'М3', {otherGroup}, {values}) RETURNING sensor_id");
+            var expected = Sql($"INSERT INTO sensors (sensor_type, object_id, name, metrics, analog_sensor_group_id, {columns}) VALUES ('FuelVolume', {_objectId}, 'Кубы', 'М3', {fuelGroup}, {values}) RETURNING sensor_id");
+
+            using (var context = _factory.GetContext())
+            {
+                var sensor = context.Sensors.OfType<FuelVolumeSensor>()
+                    .FirstOrDefault(s => s.ObjectId == _objectId && s.AnalogSensorGroup.Name == "Топливо" && s.Metrics.ToLower().Contains("м3"));
+
+                Assert.Equal(expected, sensor?.SensorId);
+            }
+        }
+    }
+}
