@@ -285,11 +285,9 @@ namespace Devart.Common.Entity
       string typeName = property.TypeUsage.EdmType.Name;
       column.SetDataType(typeName);
       StoreGeneratedPattern pattern = StoreGeneratedPattern.None;
-      MetadataProperty generated;
-      if (property.MetadataProperties.TryGetValue("http://schemas.microsoft.com/ado/2009/02/edm/annotation:StoreGeneratedPattern", false, out generated) && generated.Value != null)
-        pattern = (StoreGeneratedPattern)Enum.Parse(typeof(StoreGeneratedPattern), generated.Value.ToString());
-      else if (property.MetadataProperties.TryGetValue("StoreGeneratedPattern", false, out generated) && generated.Value != null)
-        pattern = (StoreGeneratedPattern)Enum.Parse(typeof(StoreGeneratedPattern), generated.Value.ToString());
+      Facet generated;
+      if (property.TypeUsage.Facets.TryGetValue("StoreGeneratedPattern", false, out generated) && generated.Value != null)
+        pattern = (StoreGeneratedPattern)generated.Value;
       column.SetIsServerGenerated(pattern != StoreGeneratedPattern.None);
       column.SetIsNullable(property.Nullable);
       if (pattern == StoreGeneratedPattern.Identity && (typeName == "int" || typeName == "bigint" || typeName == "smallint"))
