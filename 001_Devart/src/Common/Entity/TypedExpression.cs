@@ -31,8 +31,10 @@ namespace Devart.Common.Entity
 
 		PrimitiveTypeKind TypeFacetBase.PrimitiveTypeKind
 		{
-			get {
-			return this.PrimitiveType(); }
+			get
+			{
+				return this.PrimitiveType();
+			}
 		}
 		[SpecialName]
 		public void SetPrimitiveType(PrimitiveTypeKind value)
@@ -48,8 +50,10 @@ namespace Devart.Common.Entity
 
 		int TypeFacetBase.DatabaseSpecificType
 		{
-			get {
-			return this.Size(); }
+			get
+			{
+				return this.Size();
+			}
 		}
 		[SpecialName]
 		public void SetSize(int value)
