@@ -204,18 +204,27 @@ namespace Dalrilin.Tests
             public static string Capture(Action action)
             {
                 string text = null;
-                using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
+                Exception error = null;
+                var thread = new Thread(() =>
                 {
-                    timer.Tick += (s, e) =>
+                    using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
                     {
-                        var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().FullName == "System.Windows.Forms.MessageBox+MessageBoxForm");
-                        if (box == null) return;
-                        text = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
-                        box.Close();
-                    };
-                    timer.Start();
-                    action();
-                }
+                        timer.Tick += (s, e) =>
+                        {
+                            var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().FullName == "System.Windows.Forms.MessageBox+MessageBoxForm");
+                            if (box == null) return;
+                            text = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+                            box.Close();
+                        };
+                        timer.Start();
+                        try { action(); }
+                        catch (Exception e) { error = e; }
+                    }
+                });
+                thread.SetApartmentState(ApartmentState.STA);
+                thread.Start();
+                Assert.True(thread.Join(TimeSpan.FromSeconds(60)), "the action did not finish");
+                if (error != null) throw error;
                 return text;
             }
         }
