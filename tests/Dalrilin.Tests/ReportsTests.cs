@@ -8,7 +8,12 @@ using Dalrilin.Domain.Service;
 using Dalrilin.Extensions;
 using Dalrilin.Reports;
 using Dalrilin.Reports.Parkings;
+using Dalrilin.Reports.Speeding;
+using Dalrilin.Reports.TrailersAssignments;
+using Dalrilin.Reports.UI;
 using Dalrilin.Reports.UI.Pages;
+using Dalrilin.UI.Controls;
+using Stimulsoft.Controls.Win.DotNetBar;
 using NetTopologySuite.Geometries;
 using Xunit;
 
@@ -69,6 +74,62 @@ namespace Dalrilin.Tests
             }
         }
 
+        // Speeding: ten minutes at 110 km/h between stretches at 60; the report lists that stretch against the limit of 90.
+        [Fact]
+        public void Speeding_ListsTheStretchOverTheLimit()
+        {
+            var user = new TestUser();
+            var day = DateTime.Today.AddDays(-2);
+            var id = long.Parse(TestDatabase.Admin(
+                $"INSERT INTO equipment (account_id, equipment_name, equipment_label) VALUES ({user.AccountId}, 'МАЗ', 'В456ОР') RETURNING equipment_id"));
+            var rows = Enumerable.Range(0, 30).Select(m =>
+                $"({id}, '{new DateTimeOffset(day.AddHours(10).AddMinutes(m)):o}', {37.6 + m * 0.01}, 55.7, {(m >= 10 && m < 20 ? 110 : 60)}, {m})");
+            TestDatabase.Admin("INSERT INTO positions (equipment_id, record_time, lon, lat, speed, mileage) VALUES " + string.Join(",", rows));
+
+            var services = new HandlerServices(user, new Equipment { Id = id, Name = "МАЗ", Label = "В456ОР" });
+            var data = (SpeedingReportData)new ReportDispatcher(services).Dispatch(new SpeedingReportParameters
+            {
+                UnitIds = new[] { id },
+                Interval = new ReportInterval { From = day.AddHours(9), Till = day.AddHours(12) }
+            });
+
+            var stretch = Assert.Single(Assert.Single(data.Units).Intervals);
+            Assert.Equal(day.AddHours(10).AddMinutes(10), stretch.Beginning);
+            Assert.Equal(day.AddHours(10).AddMinutes(19), stretch.LastTime);
+            Assert.Equal(110, stretch.MaxSpeed);
+            Assert.Equal(90, stretch.SpeedLimit);
+        }
+
+        // The report wizard: the report chosen in the list gets its pages on Next, and Finish hands over
+        // the parameters its report info set from them; a relative period keeps its flags, a specified one its dates.
+        [Theory]
+        [InlineData("Предыдущая неделя", PeriodFlags.Previous | PeriodFlags.Week)]
+        [InlineData("Указанный период", PeriodFlags.Specified)]
+        public void ReportWizard_StepsFromTheListToFinish(string period, PeriodFlags expected)
+        {
+            var equipment = new Equipment { Id = 7, Name = "ГАЗ", Label = "Е789КХ" };
+            using (var form = new FormReportWizard(new WizardServices(equipment)))
+            {
+                form.Show();
+                var wizard = All(form).OfType<Wizard>().Single();
+                All(form).OfType<RadioButton>().Single(r => r.Text == "Регистрации прицепов").Checked = true;
+
+                wizard.NavigateNext();
+                Assert.Equal(1, wizard.SelectedPageIndex);
+                var units = All(form).OfType<WizardPageEquipments>().Single();
+                units.EquipmentIDs.Add(equipment.Id);
+                wizard.NavigateNext();
+                All(All(form).OfType<WizardPagePeriod>().Single()).OfType<RadioButton>().Single(r => r.Text == period).Checked = true;
+                All(wizard).OfType<Button>().Single(b => b.Text == "Выполнить").PerformClick();
+
+                Assert.Equal(DialogResult.OK, form.DialogResult);
+                var parameters = Assert.IsType<TrailersAssignmentsReportParameters>(form.ReportParameters);
+                Assert.Equal(new[] { equipment.Id }, parameters.UnitIds);
+                Assert.Equal(expected, parameters.Interval.Flags);
+                Assert.Equal(expected == PeriodFlags.Specified, parameters.Interval.From.HasValue);
+            }
+        }
+
         private static IEnumerable<Control> All(Control control) =>
             control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
@@ -96,6 +157,32 @@ namespace Dalrilin.Tests
             public string DefaultReverseGeocoding(Geometry position) => position?.ToString();
             public string ReverseGeocoding(Geometry position) => position?.ToString();
             public string[] ReverseGeocoding(Geometry[] positions) => positions.Select(p => p?.ToString()).ToArray();
+        }
+
+        private sealed class WizardServices : IWizardPageAggregateService, IReportsRepository, IEquipmentGroupRepository
+        {
+            public WizardServices(Equipment equipment) { EquipmentRepository = new Equipments(equipment); }
+
+            public IReportsRepository ReportsRepository => this;
+            public IIconRepository IconRepository => null;
+            public IEquipmentRepository EquipmentRepository { get; }
+            public IEquipmentGroupRepository EquipmentGroupRepository => this;
+            public IGeofenceRepository GeofenceRepository => null;
+            public IGeofenceGroupRepository GeofenceGroupsRepository => null;
+            public IDriverRepository DriverRepository => null;
+            public IDriverGroupRepository DriverGroupRepository => null;
+            public ISensorDbContextFactory DbContextFactory => null;
+            public ITelegramTokenProvider TelegramTokenProvider => null;
+
+            public List<ReportInfo> GetReports() => new List<ReportInfo> { new SpeedingReportInfo(), new TrailersAssignmentsReportInfo() };
+
+            public event EventHandler Changed { add { } remove { } }
+            public void PerformChanged() { }
+            public void Add(EquipmentGroup entity) => throw new NotSupportedException();
+            public void Edit(EquipmentGroup entity) => throw new NotSupportedException();
+            public void Delete(EquipmentGroup entity) => throw new NotSupportedException();
+            public IEnumerable<EquipmentGroup> GetAll() => new EquipmentGroup[0];
+            public EquipmentGroup GetById(int id) => null;
         }
 
         private sealed class Equipments : IEquipmentRepository

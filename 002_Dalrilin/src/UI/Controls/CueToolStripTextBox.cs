@@ -38,7 +38,9 @@ namespace Dalrilin.UI.Controls
         private void UpdateCueBanner()
         {
             // A null or empty banner is never sent, so a hint set earlier stays on the control.
-            if (string.IsNullOrEmpty(CueBanner) || TextBox == null)
+            // EM_SETCUEBANNER is a message of the Windows edit control: elsewhere (Mono on Linux)
+            // user32 has no SendMessage and the box goes without a hint.
+            if (string.IsNullOrEmpty(CueBanner) || TextBox == null || Environment.OSVersion.Platform != PlatformID.Win32NT)
                 return;
 
             // Zero in wParam makes the hint disappear once the box has focus.
