@@ -8,7 +8,15 @@
 
 SELECT create_account('Demo');
 SELECT create_user(1, 'demo', 'demo', 67043328, 268370097,
-  ARRAY['00000000-0000-0000-0000-000000000000']::uuid[] || '{}');
+  -- every report: parkings, speeding, geofences, rides, summary, fuel events, dispensing, digital sensors, counters,
+  -- trailer/driver registrations, trips, reefer, business-hours parkings, ship/boat/river/port-tender reports
+  ARRAY[
+    'a001509d-a94f-4a5a-acdd-d285cf21700b', '0070b030-4581-4d73-8d46-7e5fd5e9bfb2', '7fc384b7-c9ff-45e5-8939-ced8baf7dbec', '6b8a7231-61f0-4b36-885e-07d746a822b4',
+    '88bbe907-9e5b-445b-b1d0-d290a19b7bca', '710e7262-aa0c-4af2-b7d5-87ee4323884b', '193577f8-a20b-45ec-9074-992dfd6848ed', '933460bd-ea2d-406e-9c53-6f80c15c51d9',
+    '9274d089-6dc7-4ec8-bdd0-e0afafb98da6', '29ccbd04-d406-4b23-b927-731454609d1b', '2b414b7f-d3db-4b1e-8aa6-d3e56a388da1', 'c11bcbae-5437-4acc-a229-71d64e8d12ac',
+    '6da16027-be37-4eb1-9293-ece5174e5022', '8a6699c5-6e7f-43bf-b488-30f7a3043eb1', '6e258ce4-996c-4c98-9754-0c8ad21ef77c', '044ab384-ff8a-42dd-80e8-edd2ed78755f',
+    '6078da98-d55e-4480-a157-fab16acdd830', '4be9eedf-5cf3-43e5-806a-210898dfdca3', '157576c2-42e8-4025-a9d1-09c381422475', 'b05a1f23-89b0-4423-8855-402c4642587f',
+    '411bebd5-5b8e-4b1c-b134-a2e13678b2f5', '39fc6731-b47d-4b4f-958c-a07b3a707450', '7030a53a-193d-4f86-a388-b76ea84fba58']::uuid[]);
 
 INSERT INTO groups (account_id, kind, parent_id, group_name, group_description) VALUES
   (1, 'equipment', NULL, 'Автопарк', 'Все машины'),            -- 1

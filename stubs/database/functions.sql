@@ -625,12 +625,13 @@ END $$;
 -- day-by-day JSON from report_readings: keys with "rpm" average (rounded), with "avg"/"average" average, with "max" take the maximum,
 -- all others sum up; one row per day of the period (session time zone), "date" = the day
 CREATE FUNCTION daily_json(p_eq bigint, p_from timestamptz, p_till timestamptz) RETURNS TABLE(day timestamptz, data text) LANGUAGE sql STABLE AS $$
-  WITH d AS (SELECT generate_series(date_trunc('day', p_from), p_till - interval '1 microsecond', '1 day') AS day),
+  -- p_till names the last day (a date, or a time within it, as the report's period page gives it)
+  WITH d AS (SELECT generate_series(date_trunc('day', p_from), date_trunc('day', p_till), '1 day') AS day),
   r AS (SELECT date_trunc('day', record_time) AS day, key,
           CASE WHEN key LIKE '%rpm%' THEN round(avg(value))
                WHEN key LIKE '%avg%' OR key LIKE '%average%' THEN avg(value)
                WHEN key LIKE '%max%' THEN max(value) ELSE sum(value) END AS v
-          FROM report_readings WHERE equipment_id = p_eq AND record_time >= date_trunc('day', p_from) AND record_time < p_till GROUP BY 1, 2)
+          FROM report_readings WHERE equipment_id = p_eq AND record_time >= date_trunc('day', p_from) AND record_time < date_trunc('day', p_till) + interval '1 day' GROUP BY 1, 2)
   SELECT d.day, (jsonb_build_object('date', to_char(d.day, 'YYYY-MM-DD"T"HH24:MI:SS'))
                  || coalesce((SELECT jsonb_object_agg(r.key, r.v) FROM r WHERE r.day = d.day), '{}'))::text
   FROM d ORDER BY d.day $$;

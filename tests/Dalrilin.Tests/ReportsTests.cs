@@ -2,11 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using Dalrilin.Data.Service;
 using Dalrilin.Domain.Model;
 using Dalrilin.Domain.Repository;
 using Dalrilin.Domain.Service;
 using Dalrilin.Extensions;
 using Dalrilin.Reports;
+using Dalrilin.Reports.Counters;
+using Dalrilin.Reports.Geofences;
 using Dalrilin.Reports.Parkings;
 using Dalrilin.Reports.Speeding;
 using Dalrilin.Reports.TrailersAssignments;
@@ -51,7 +54,7 @@ namespace Dalrilin.Tests
         }
 
         // The period page: a relative choice leaves Specified out, so the report infos keep the flags,
-        // and the flags alone give the period's bounds; an explicit range keeps its dates.
+        // and the flags alone give the period's bounds (to the end of its last day, as the page shows); an explicit range keeps its dates.
         [Theory]
         [InlineData("Предыдущий день", PeriodFlags.Previous | PeriodFlags.Day)]
         [InlineData("Текущая неделя", PeriodFlags.Current | PeriodFlags.Week)]
@@ -70,7 +73,8 @@ namespace Dalrilin.Tests
                 Assert.False(page.Flags.HasFlag(PeriodFlags.Specified));
                 var interval = new ReportInterval { Flags = page.Flags };
                 Assert.Equal(page.From, interval.GetFromTime());
-                Assert.True(interval.GetFromTime() <= interval.GetTillTime());
+                Assert.Equal(page.Till, interval.GetTillTime());
+                Assert.True(interval.GetFromTime() < interval.GetTillTime());
             }
         }
 
@@ -130,6 +134,60 @@ namespace Dalrilin.Tests
             }
         }
 
+        // Geofence visits: a vehicle crosses a square zone from minute 20 to 30; the report lists that entry and exit.
+        [Fact]
+        public void GeofenceVisits_ListTheEntryAndExitOfAZone()
+        {
+            var user = new TestUser();
+            var day = DateTime.Today.AddDays(-2);
+            var id = long.Parse(TestDatabase.Admin(
+                $"INSERT INTO equipment (account_id, equipment_name, equipment_label) VALUES ({user.AccountId}, 'ЗИЛ', 'Н321ТУ') RETURNING equipment_id"));
+            var zoneId = long.Parse(TestDatabase.Admin(
+                $"INSERT INTO zones (account_id, zone_name, zone_geometry) VALUES ({user.AccountId}, 'База', " +
+                "ST_GeomFromText('POLYGON((37.5995 55.69,37.6105 55.69,37.6105 55.71,37.5995 55.71,37.5995 55.69))', 4326)) RETURNING zone_id"));
+            var rows = Enumerable.Range(0, 60).Select(m => $"({id}, '{new DateTimeOffset(day.AddHours(10).AddMinutes(m)):o}', {37.58 + m * 0.001}, 55.7, 40)");
+            TestDatabase.Admin("INSERT INTO positions (equipment_id, record_time, lon, lat, speed) VALUES " + string.Join(",", rows));
+
+            var services = new HandlerServices(user, new Equipment { Id = id, Name = "ЗИЛ", Label = "Н321ТУ" }, new Geofence { Id = zoneId, Name = "База" });
+            var data = (GeofencesReportData)new ReportDispatcher(services).Dispatch(new GeofencesReportParameters
+            {
+                EquipmentIds = new[] { id },
+                ZoneIds = new[] { zoneId },
+                Interval = new ReportInterval { From = day.AddHours(9), Till = day.AddHours(12) }
+            });
+
+            var visit = Assert.Single(Assert.Single(data.GroupedData).Visits);
+            Assert.Equal("База", visit.ZoneName);
+            Assert.Equal(day.AddHours(10).AddMinutes(20), visit.Arrival);
+            Assert.Equal(day.AddHours(10).AddMinutes(31), visit.Departure);
+        }
+
+        // Counters: an absolute fuel counter grows by 2 l a minute for 20 minutes; the report lists that growth of 40 l.
+        [Fact]
+        public void Counters_ListTheCountersGrowth()
+        {
+            var user = new TestUser();
+            var day = DateTime.Today.AddDays(-2);
+            var id = long.Parse(TestDatabase.Admin(
+                $"INSERT INTO equipment (account_id, equipment_name, equipment_label) VALUES ({user.AccountId}, 'Урал', 'М654АХ') RETURNING equipment_id"));
+            TestDatabase.Admin("INSERT INTO sensors (sensor_type, object_id, name, visible, data_source, channel, number_of_pulses_per_liter) " +
+                               $"VALUES ('FuelConsumption', {id}, 'Расходомер', true, 'AbsoluteCounter', 1, 1)");
+            var rows = Enumerable.Range(0, 21).Select(m => $"({id}, 1, '{new DateTimeOffset(day.AddHours(10).AddMinutes(m)):o}', {1000 + m * 2})");
+            TestDatabase.Admin("INSERT INTO counter_values (equipment_id, channel, record_time, value) VALUES " + string.Join(",", rows));
+
+            var services = new HandlerServices(user, new Equipment { Id = id, Name = "Урал", Label = "М654АХ" });
+            var data = (CounterReportData)new ReportDispatcher(services).Dispatch(new CounterReportParameters
+            {
+                EquipmentIds = new[] { id },
+                Interval = new ReportInterval { From = day.AddHours(9), Till = day.AddHours(12) }
+            });
+
+            var operation = Assert.Single(Assert.Single(Assert.Single(data.Equipments).Sensors).Operations);
+            Assert.Equal(40, operation.Counter, 6);
+            Assert.Equal(day.AddHours(10), operation.Activated);
+            Assert.Equal(day.AddHours(10).AddMinutes(20), operation.Deactivated);
+        }
+
         private static IEnumerable<Control> All(Control control) =>
             control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
@@ -137,20 +195,22 @@ namespace Dalrilin.Tests
         {
             private readonly TestUser _user;
 
-            public HandlerServices(TestUser user, Equipment equipment)
+            public HandlerServices(TestUser user, Equipment equipment, Geofence zone = null)
             {
                 _user = user;
                 EquipmentRepository = new Equipments(equipment);
+                GeofenceRepository = new Zones(zone);
+                DbContextFactory = new SensorDbContextFactory(this);
             }
 
             public string ConnectionString => _user.ConnectionString;
             public IConnectionStringProvider ConnectionStringProvider => this;
             public IEquipmentRepository EquipmentRepository { get; }
-            public IGeofenceRepository GeofenceRepository => null;
-            public IDriverRepository DriverRepository => null;
+            public IGeofenceRepository GeofenceRepository { get; }
+            public IDriverRepository DriverRepository => new Drivers();
             public ITrailerRepository TrailerRepository => null;
             public IFuelEventsRepository FuelEventsRepository => null;
-            public ISensorDbContextFactory DbContextFactory => null;
+            public ISensorDbContextFactory DbContextFactory { get; }
             public IGeocoder Geocoder => this;
             public IUserSettingsRepository UserSettingsRepository => null;
 
@@ -197,6 +257,31 @@ namespace Dalrilin.Tests
             public IEnumerable<Equipment> GetAll() => new[] { _equipment };
             public Equipment GetById(long? id) => id == _equipment.Id ? _equipment : null;
             public void SetCounters(Equipment entity, double mileage, double engineHours) => throw new NotSupportedException();
+        }
+        private sealed class Zones : IGeofenceRepository
+        {
+            private readonly Geofence _zone;
+            public Zones(Geofence zone) { _zone = zone; }
+            public event EventHandler Changed { add { } remove { } }
+            public void PerformChanged() { }
+            public void Add(Geofence entity) => throw new NotSupportedException();
+            public void Edit(Geofence entity) => throw new NotSupportedException();
+            public void Delete(Geofence entity) => throw new NotSupportedException();
+            public IEnumerable<Geofence> GetAll() => _zone == null ? new Geofence[0] : new[] { _zone };
+            public Geofence GetById(long id) => id == _zone?.Id ? _zone : null;
+        }
+
+        private sealed class Drivers : IDriverRepository
+        {
+            public event EventHandler Changed { add { } remove { } }
+            public void PerformChanged() { }
+            public void Add(Driver driver) => throw new NotSupportedException();
+            public void Edit(Driver driver) => throw new NotSupportedException();
+            public void Delete(Driver driver) => throw new NotSupportedException();
+            public IEnumerable<Driver> GetAll() => new Driver[0];
+            public Driver GetById(long? id) => null;
+            public Driver GetAssignedDriver(long equipmentId) => null;
+            public void Link(long equipmentId, long? driverId) => throw new NotSupportedException();
         }
     }
 }

@@ -43,11 +43,20 @@ namespace Dalrilin.Reports
             throw new InvalidOperationException();
         }
 
+        /// <summary>
+        /// Specified gives Till; a relative period ends at the end of its last day (23:59, as the
+        /// period page shows it), so "current day" runs from today 00:00 to 23:59.
+        /// </summary>
         public DateTime GetTillTime()
         {
             if (Flags.HasFlag(PeriodFlags.Specified))
                 return Till.Value;
 
+            return GetLastDay().AddDays(1).AddMinutes(-1);
+        }
+
+        private DateTime GetLastDay()
+        {
             if (Flags.HasFlag(PeriodFlags.Day))
                 return Flags.HasFlag(PeriodFlags.Current) ? DateTime.Today : DateTime.Today.AddDays(-1);
 

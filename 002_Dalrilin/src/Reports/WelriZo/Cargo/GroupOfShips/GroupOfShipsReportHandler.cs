@@ -124,7 +124,7 @@ namespace Dalrilin.Reports.WelriZo.Cargo.GroupOfShips
                         totalVolumeSensor.GetVolumeData(
                             connection,
                             parameters.Interval.GetFromTime(),
-                            parameters.Interval.GetTillTime().AddDays(1),
+                            parameters.Interval.GetTillTime().Date.AddDays(1),
                             out List<AnalogValue> analogs,
                             out List<IntervalMonotonicity> intervalMonotonics);
 
