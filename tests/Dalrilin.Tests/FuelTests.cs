@@ -1,12 +1,21 @@
 using System;
 using System.Linq;
+using System.Net;
+using AutoMapper;
+using Dalrilin.Data.Database;
+using Dalrilin.Data.Network;
 using Dalrilin.Data.Repository;
 using Dalrilin.Data.Service;
 using Dalrilin.Domain.Model;
 using Dalrilin.Domain.Service;
+using Dalrilin.EventBus;
+using Dalrilin.MappingProfiles;
+using Dalrilin.UI.Administration;
 using Dalrilin.UI.Formatters;
+using Dalrilin.UI.Mappers;
 using Dalrilin.UI.Mappers.FuelCards;
 using Dalrilin.UI.Mappers.FuelEvents;
+using Dalrilin.UI.Models;
 using Dalrilin.UI.Models.FuelCards;
 using Dalrilin.UI.Models.FuelEvents;
 using Xunit;
@@ -27,11 +36,32 @@ namespace Dalrilin.Tests
         private static FuelCardLookupsIndex CardLookups(ISqlConnectionFactory db) =>
             FuelCardLookupsIndex.Create(new FuelCardGroupsRepository(db).GetAll().ToArray(), new FuelPoliciesRepository(db).GetAll().ToArray(), null, null);
 
+        /// <summary>The vehicles and drivers as the forms read them: through the session's units of work.</summary>
+        private static FuelEventLookupsIndex LoadEquipmentAndDrivers(TestUser user)
+        {
+            var events = new EventAggregator();
+            var connection = new Connection(events);
+            connection.Connect(new IPEndPoint(IPAddress.Loopback, 7011), user.Login, user.Password);
+            try
+            {
+                var mapper = new MapperConfiguration(c => c.AddProfile<NetworkProfile>()).CreateMapper();
+                var equipment = new EquipmentUnitOfWork(new ConnectionString(user), new EquipmentDataRepository(events, mapper), connection);
+                equipment.LoadEquipments();
+                var drivers = new DriverUnitOfWork(new ConnectionString(user), new DriverDataRepository(events, mapper));
+                drivers.LoadDrivers();
+                return FuelEventLookupsIndex.Create(null, null, equipment.EquipmentRepository.GetAll().ToArray(), drivers.DriverRepository.GetAll().ToArray());
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
+        }
+
         [Fact]
         public void CardsList_RemainingFollowsPolicyEventsAndOverride()
         {
             var db = Connect(new TestUser());
-            var policy = new FuelPoliciesRepository(db).Create(new FuelPolicy { Name = "Лимит", WeekLiters = 100, MonthLiters = 300, AllowDays = AllowedDays.All, AllowHours = AllowedHours.All });
+            var policy = new FuelPoliciesRepository(db).Create(new FuelPolicyEditValues { Name = "Лимит", WeekLiters = 100, MonthLiters = 300, AllowDays = AllowedDays.All, AllowHours = AllowedHours.All }.ToNewFuelPolicy());
             var commands = new FuelCardCommands(db);
             var card = commands.Create(new FuelCardEditValues { Number = "C-100", PolicyId = policy.Id }.ToNewFuelCard());
             var events = new FuelEventsRepository(db);
@@ -54,7 +84,7 @@ namespace Dalrilin.Tests
         {
             var db = Connect(new TestUser());
             var groups = new FuelCardGroupsRepository(db);
-            var group = groups.Create(FuelCardGroup.Create(0, "Колонна", null, 0, 0, 0, 0, null));
+            var group = groups.Create(new GroupEditValues { Name = "Колонна" }.ToNewObjectGroup<FuelCardGroup>());
             var commands = new FuelCardCommands(db);
             commands.Create(new FuelCardEditValues { Number = "G-1", GroupId = group.Id }.ToNewFuelCard());
             commands.Create(new FuelCardEditValues { Number = "G-2", GroupId = group.Id }.ToNewFuelCard());
@@ -75,21 +105,27 @@ namespace Dalrilin.Tests
             var user = new TestUser();
             var db = Connect(user);
             var driverId = int.Parse(TestDatabase.Admin($"INSERT INTO drivers (account_id, driver_surname, driver_firstname) VALUES ({user.AccountId}, 'Петров', 'Иван') RETURNING driver_id"));
-            var equipmentId = int.Parse(TestDatabase.Admin($"INSERT INTO equipment (account_id, equipment_name, equipment_label) VALUES ({user.AccountId}, 'КамАЗ', 'А123') RETURNING equipment_id"));
+            var equipmentId = int.Parse(TestDatabase.Admin($"INSERT INTO equipment (account_id, equipment_name, equipment_label, equipment_unique_id) VALUES ({user.AccountId}, 'КамАЗ', 'А123', 'uid-{user.Login}') RETURNING equipment_id"));
             var time = DateTime.Now.AddHours(-1);
             var values = new FuelEventEditValues { Kind = FuelEventKind.Manual, EquipmentId = equipmentId, DriverId = driverId, Time = time, Volume = 55, Product = FuelProductKind.Ai95, TimeTolerance = 60 };
 
             var repository = new FuelEventsRepository(db);
             var id = repository.Create(values.ToNewFuelEvent()).Id;
 
-            var lookups = FuelEventLookupsIndex.Create(null, null,
-                new[] { new Equipment { Id = equipmentId, Name = "КамАЗ", Label = "А123" } },
-                new[] { new Driver { Id = driverId, Surname = "Петров", FirstName = "Иван" } });
+            var lookups = LoadEquipmentAndDrivers(user);
             var row = repository.GetByPeriod(time.AddMinutes(-1), time.AddMinutes(1)).Select(e => e.ToRow(lookups)).Single();
             Assert.Equal((id, "КамАЗ А123", "Петров Иван", "АИ-95", "Ручная", 55.0),
                 (row.Id, row.Equipment, row.Driver, row.Product, row.KindText, row.Volume));
             Assert.False(row.IsFuelCardMissing || row.IsIdentCardMissing);
             Assert.Equal(60, row.ToEditValues().TimeTolerance);
+        }
+
+        [Fact]
+        public void PolicyEdit_AcceptsTheLimitsItShowsWithDigitGroups()
+        {
+            var values = new FuelPolicy { Name = "Стандарт", WeekLiters = 1500, MonthLiters = 2000000, AllowDays = AllowedDays.All, AllowHours = AllowedHours.All }.ToValues();
+            using (var form = new FuelPolicyEditForm(values))
+                Assert.True(form.Controls.Find("okButton", true).Single().Enabled);
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
@@ -90,6 +91,26 @@ namespace Dalrilin.Extensions
                 .Where(column => column.Visible)
                 .OrderBy(column => column.DisplayIndex)
                 .ToList();
+        }
+
+        /// <summary>
+        /// Mono's DataGridView never raises CellContextMenuStripNeeded and shows no cell menus; there a
+        /// right click raises it and shows the menu its handlers picked.
+        /// </summary>
+        public static void ShowCellContextMenusOnMono(this DataGridView grid)
+        {
+            if (Type.GetType("Mono.Runtime") == null)
+                return;
+
+            var raise = typeof(DataGridView).GetMethod("OnCellContextMenuStripNeeded", BindingFlags.Instance | BindingFlags.NonPublic);
+            grid.CellMouseClick += (sender, e) =>
+            {
+                if (e.Button != MouseButtons.Right)
+                    return;
+                var args = new DataGridViewCellContextMenuStripNeededEventArgs(e.ColumnIndex, e.RowIndex);
+                raise.Invoke(grid, new object[] { args });
+                args.ContextMenuStrip?.Show(Cursor.Position);
+            };
         }
 
         /// <summary>

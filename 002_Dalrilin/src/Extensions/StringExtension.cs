@@ -59,9 +59,12 @@ namespace Dalrilin.Extensions
             return double.TryParse(value?.Trim().Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out result);
         }
 
+        /// <summary>
+        /// Accepts spaces between digit groups, as in "2 000 000".
+        /// </summary>
         public static bool TryParseInt(this string value, out int result)
         {
-            return int.TryParse(value?.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out result);
+            return int.TryParse(value?.Replace(" ", ""), NumberStyles.Integer, CultureInfo.InvariantCulture, out result);
         }
 
         /// <summary>

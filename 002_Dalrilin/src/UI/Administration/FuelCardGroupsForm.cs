@@ -41,6 +41,7 @@ namespace Dalrilin.UI.Administration
             // InitializeComponent must run first, because the Init methods use designer-created
             // fields.
             InitializeComponent();
+            dataGridView.ShowCellContextMenusOnMono();
 
             InitGridColumns();
             InitGridKeys();
@@ -369,8 +370,10 @@ namespace Dalrilin.UI.Administration
             finally
             {
                 // The button was disabled at the start, so it is re-enabled here from the current
-                // selection, whether or not the action succeeded.
+                // selection, whether or not the action succeeded. The card counts in the status
+                // follow the group's new counts.
                 dataGridView.Refresh();
+                UpdateStatus(dataGridView.DataSource as IList<FuelCardGroup>, clearFilterButton.Enabled);
 
                 var selected = dataGridView.GetSelectedRowsData<FuelCardGroup>();
                 var state = GetLockButtonState(selected);

@@ -34,6 +34,7 @@ namespace Dalrilin.UI.Administration
             _fuelCardCommands = uiService.FuelCardCommands;
             _fuelCardQueries = uiService.FuelCardQueries;
             InitializeComponent();
+            dataGridView.ShowCellContextMenusOnMono();
             InitGridColumns();
             InitGridKeys();
 
@@ -392,8 +393,9 @@ namespace Dalrilin.UI.Administration
             {
                 // The handler disabled the button at its start, so the button state is recomputed
                 // here from the current selection on every path. The grid is repainted because the
-                // rows' lock state may have changed.
+                // rows' lock state may have changed, and so may the status's active count.
                 dataGridView.Refresh();
+                UpdateStatus(dataGridView.DataSource as IList<FuelCardRow>, clearFilterButton.Enabled);
                 IList<FuelCardRow> selectedRows = dataGridView.GetSelectedRowsData<FuelCardRow>();
                 LockButtonState state = GetLockButtonState(selectedRows);
                 ApplyLockButtonState(state);

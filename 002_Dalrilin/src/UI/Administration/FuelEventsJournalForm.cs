@@ -39,6 +39,7 @@ namespace Dalrilin.UI.Administration
             _fuelEventsRepository = uiService.FuelEventsRepository;
 
             InitializeComponent();
+            dataGridView.ShowCellContextMenusOnMono();
 
             InitGridColumns();
             InitGridKeys();

@@ -33,6 +33,7 @@ namespace Dalrilin.UI.Administration
             _fuelPoliciesRepository = uiService.FuelPoliciesRepository;
 
             InitializeComponent();
+            dataGridView.ShowCellContextMenusOnMono();
 
             InitGridColumns();
             InitGridKeys();

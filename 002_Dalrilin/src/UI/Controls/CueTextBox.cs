@@ -38,7 +38,9 @@ namespace Dalrilin.UI.Controls
         private void UpdateCueBanner()
         {
             // An empty or null value is never sent, so an earlier hint stays on screen.
-            if (string.IsNullOrEmpty(CueBanner))
+            // EM_SETCUEBANNER is a message of the Windows edit control: elsewhere (Mono on Linux)
+            // user32 has no SendMessage and the box goes without a hint.
+            if (string.IsNullOrEmpty(CueBanner) || Environment.OSVersion.Platform != PlatformID.Win32NT)
                 return;
 
             // Reading Handle forces the handle to be created if it does not exist yet.
