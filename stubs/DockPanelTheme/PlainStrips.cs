@@ -33,7 +33,18 @@ namespace WeifenLuo.WinFormsUI.Docking.Themes
 
         protected override void EnsureTabVisible(IDockContent content) => Invalidate();
 
-        protected override void OnRefreshChanges() => Invalidate();
+        protected override void OnRefreshChanges()
+        {
+            // Mono has no Win32 focus hooks, so DockPanel.ActiveDocument would not follow a document that Activate() brings
+            // forward either (a new window, a click inside a map); resuming the panel's focus tracking refreshes it.
+            var panel = DockPane.DockPanel;
+            if (IsDocument && DockPane.ActiveContent != null && panel.ActiveDocument != DockPane.ActiveContent)
+            {
+                panel.SuspendLayout(true);
+                panel.ResumeLayout(true, true);
+            }
+            Invalidate();
+        }
 
         private Rectangle[] TabRects()
         {

@@ -1,9 +1,16 @@
 using System;
 using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Dalrilin.Data.Repository;
+using Dalrilin.Domain.Model;
+using Dalrilin.Extensions;
 using Dalrilin.GIS;
 using Dalrilin.GIS.Controls;
 using Dalrilin.GIS.Layers;
+using Dalrilin.GIS.OSM.Controls;
 using Dalrilin.GIS.Tools;
+using Dalrilin.Sensors;
 using Xunit;
 using Envelope = NetTopologySuite.Geometries.Envelope;
 using IPoint = NetTopologySuite.Geometries.Point;
@@ -95,6 +102,38 @@ namespace Dalrilin.Tests
             }
             Assert.True(shown.Loaded.Contains(shown.Position.Coordinate));
             Assert.Null(hidden.Loaded);
+        }
+
+        [Fact]
+        public void SearchBoxOnTheToolStripKeepsItsWidth()
+        {
+            // Mono lays hosted text boxes out at their preferred width, which was 0.
+            var box = new SearchToolStripTextBox { AutoSize = false, Width = 200 };
+            using (var strip = new ToolStrip())
+            {
+                strip.Items.Add(box);
+                strip.PerformLayout();
+                Assert.Equal(200, box.GetPreferredSize(Size.Empty).Width);
+            }
+        }
+
+        [Fact]
+        public void MovingMarkerIconIsTurnedByItsCourse()
+        {
+            // The icon documents carry no transform attribute, so Svg 3 left Transforms null.
+            var icon = new IconRepository().Get(new IconMetadata("arrow-vehicle", 32) { Angle = 90, Color = Color.Blue });
+            Assert.NotNull(icon);
+            Assert.Equal(32, icon.Width);
+        }
+
+        [Fact]
+        public void SensorGridReadsEverySubtypeOfTheList()
+        {
+            // Mono described the items by the first one's type, so the fuel sensor's TextState getter
+            // was called on the analog sensor after it.
+            var sensors = new[] { (SensorBase) new FuelVolumeSensor { Name = "Бак" }, new AnalogSensor { Name = "Давление" } }.ToSortableBindingList();
+            var state = ListBindingHelper.GetListItemProperties(sensors)["TextState"];
+            Assert.All(sensors, s => Assert.Equal(s.TextState, state.GetValue(s)));
         }
 
         /// <summary>A layer drawing one square where the map puts its point.</summary>

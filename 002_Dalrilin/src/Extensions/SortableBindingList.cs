@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -7,7 +8,7 @@ namespace Dalrilin.Extensions
     /// <summary>
     /// A binding list a grid can sort by clicking a column header.
     /// </summary>
-    public class SortableBindingList<T> : BindingList<T> where T : class
+    public class SortableBindingList<T> : BindingList<T>, ITypedList where T : class
     {
         private bool _isSorted;
         private ListSortDirection _sortDirection;
@@ -41,6 +42,20 @@ namespace Dalrilin.Extensions
         protected override void RemoveSortCore()
         {
             _isSorted = false;
+        }
+
+        /// <summary>
+        /// The items are described by T, as .NET does for a typed list; Mono would take the type of
+        /// the first item, and a grid of mixed subtypes then fails on the others.
+        /// </summary>
+        public PropertyDescriptorCollection GetItemProperties(PropertyDescriptor[] listAccessors)
+        {
+            return TypeDescriptor.GetProperties(typeof(T), new Attribute[] { BrowsableAttribute.Yes });
+        }
+
+        public string GetListName(PropertyDescriptor[] listAccessors)
+        {
+            return typeof(T).Name;
         }
     }
 }

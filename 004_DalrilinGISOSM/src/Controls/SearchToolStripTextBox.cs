@@ -222,6 +222,15 @@ namespace Dalrilin.GIS.OSM.Controls
 			Invalidate();
 		}
 
+		/// <summary>
+		/// Mono lays a hosted text box out at the box's preferred width, which is 0; a box that is
+		/// not auto-sized keeps the size it was given.
+		/// </summary>
+		public override Size GetPreferredSize(Size constrainingSize)
+		{
+			return AutoSize ? base.GetPreferredSize(constrainingSize) : Size;
+		}
+
 		public void SetPlaces(Place[] places)
 		{
 			// DisplayMember "Name" shows each Place by its Name property.
