@@ -164,12 +164,13 @@ LANGUAGE sql SECURITY DEFINER SET search_path = public AS $$
    WHERE equipment_id = p_equipment_id AND account_id = (SELECT account_id FROM sessions WHERE session_id = p_session_id)
      AND (SELECT (u.equipment_acl & 1048576) <> 0 FROM sessions s JOIN users u USING (user_id) WHERE s.session_id = p_session_id) $$;
 
--- Live data of the session's equipment (EquipmentDataProto fields; times timestamptz, mileage km, engine hours h)
+-- Live data of the session's equipment (EquipmentDataProto fields; times timestamptz, mileage km, engine hours h);
+-- a position newer than last_access counts as the device heard
 CREATE FUNCTION server_equipment_data(p_session_id uuid)
 RETURNS TABLE(equipment_id bigint, access_time timestamptz, record_time timestamptz, last_position_time timestamptz, position_time timestamptz,
   lon float8, lat float8, speed float4, course smallint, satellites smallint, mileage float8, engine_hours float8)
 LANGUAGE sql STABLE SECURITY DEFINER SET search_path = public AS $$
-  SELECT e.equipment_id, coalesce(e.last_access, l.record_time), l.record_time, l.record_time,
+  SELECT e.equipment_id, greatest(e.last_access, l.record_time), l.record_time, l.record_time,
     coalesce((SELECT max(m.begin_time) FROM motion_islands(e.equipment_id, l.record_time - interval '1 day', l.record_time) m
                WHERE NOT m.moving AND m.is_last), l.record_time),
     l.lon, l.lat, l.speed::float4, l.course, l.satellites,

@@ -58,6 +58,15 @@ namespace Dalrilin.Tests
             Assert.Equal((7L, 42f, 12.5), (data.EquipmentId, data.Speed, data.Mileage));
         }
 
+        // A unit without a fix (a vehicle just added) must not break the mapping of the whole live-data message.
+        [Fact]
+        public void NetworkProfileMapsAUnitWithoutAFixToNoPosition()
+        {
+            var data = MappingConfiguration().CreateMapper().Map<EquipmentData>(new EquipmentDataProto { EquipmentId = 18, AccessTime = 1700000000 });
+
+            Assert.Null(data.Position);
+        }
+
         // NotificationInstaller registers the handlers' aggregate; its properties resolve what the container holds,
         // a nested aggregate included.
         [Fact]

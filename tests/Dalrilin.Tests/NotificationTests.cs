@@ -9,6 +9,7 @@ using Dalrilin.Domain.Model;
 using Dalrilin.Domain.Repository;
 using Dalrilin.Domain.Service;
 using Dalrilin.EventBus;
+using Dalrilin.MappingProfiles;
 using Dalrilin.Notifications;
 using Dalrilin.Notifications.Handlers;
 using Dalrilin.Notifications.Options;
@@ -144,6 +145,26 @@ namespace Dalrilin.Tests
             }
         }
 
+        [Fact]
+        public void DigitalSensorRuleRaisesOnItsChannelOncePerSwitchOn()
+        {
+            var user = new TestUser();
+            var unitId = long.Parse(TestDatabase.Admin($"INSERT INTO equipment (account_id, equipment_name) VALUES ({user.AccountId}, 'ТС') RETURNING equipment_id"));
+            TestDatabase.Admin($"INSERT INTO sensors (sensor_type, object_id, name, channel) VALUES ('Digital', {unitId}, 'Дверь', 2)");
+            _repositories.DbContextFactory = new SensorDbContextFactory(new ConnectionStringProvider { ConnectionString = user.ConnectionString });
+            _repositories.Mapper = new MapperConfiguration(c => c.AddProfile<NetworkProfile>()).CreateMapper();
+            _repositories.AddUnit(unitId, "Камаз", 0.5, 0.5);
+            var service = NewService();
+            service.AddNotification(Rule("DigitalSensorTarget", new DigitalSensorOptions { NameMask = "дв*" }, "[UNIT] включен [SENSOR]"));
+
+            // Channel 3 has no sensor; a second "on" repeats nothing until an "off" arrives.
+            foreach (var (channel, value) in new[] { (3, true), (2, true), (2, true), (2, false), (2, true) })
+                _eventAggregator.Publish(new DigitalEventProto { EquipmentId = unitId, Number = (byte)channel, Value = value, Time = 1700000000 });
+
+            Assert.Equal(new[] { "Камаз включен Дверь", "Камаз включен Дверь" }, _messages.Select(m => m.MessageText));
+            GC.KeepAlive(service);
+        }
+
         [Theory]
         [InlineData("Диспетчеры", 42L)]
         [InlineData("42", 42L)]
@@ -177,6 +198,11 @@ namespace Dalrilin.Tests
             return new Notification { Name = target, Text = text, State = true, Target = instance };
         }
 
+        private sealed class ConnectionStringProvider : IConnectionStringProvider
+        {
+            public string ConnectionString { get; set; }
+        }
+
         private sealed class Settings : INotificationSettings
         {
             public Settings(string folder) => FolderName = folder;
@@ -203,11 +229,11 @@ namespace Dalrilin.Tests
             }
 
             public IEquipmentRepository EquipmentRepository => this;
-            public ISensorDbContextFactory DbContextFactory => null;
+            public ISensorDbContextFactory DbContextFactory { get; set; }
             public IGeofenceRepository GeofenceRepository => this;
             public ITelegramTokenProvider TelegramTokenProvider { get; } = new TelegramTokenProvider();
             public IMessageParameterAggregateService MessageParameterAggregateService => this;
-            public IMapper Mapper => null;
+            public IMapper Mapper { get; set; }
 
             public event EventHandler Changed { add { } remove { } }
             public void PerformChanged() { }

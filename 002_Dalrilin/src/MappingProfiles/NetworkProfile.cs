@@ -16,9 +16,10 @@ namespace Dalrilin.MappingProfiles
                 .ForMember(dest => dest.RecordTime, opt => opt.MapFrom(src => ConvertTimestampToDateTime(src.RecordTime)))
                 .ForMember(dest => dest.LastPositionTime, opt => opt.MapFrom(src => ConvertTimestampToDateTime(src.LastPositionTime)))
                 .ForMember(dest => dest.PositionTime, opt => opt.MapFrom(src => ConvertTimestampToDateTime(src.PositionTime)));
-            // Point takes x, y, z, so longitude goes first, then latitude, then altitude.
+            // Point takes x, y, z, so longitude goes first, then latitude, then altitude. A unit
+            // without a fix has no position, which maps to null.
             CreateMap<PositionProto, Point>()
-                .ConvertUsing(proto => new Point(proto.Longitude, proto.Latitude, proto.Altitude));
+                .ConvertUsing(proto => proto == null ? null : new Point(proto.Longitude, proto.Latitude, proto.Altitude));
             CreateMap<DriverDataProto, DriverData>()
                 .ForMember(dest => dest.LinkedTime, opt => opt.MapFrom(src => ConvertTimestampToDateTime(src.LinkedTime)));
             CreateMap<TrailerDataProto, TrailerData>()

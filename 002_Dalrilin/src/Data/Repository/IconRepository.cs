@@ -193,7 +193,10 @@ namespace Dalrilin.Data.Repository
 			if (metadata.Angle.HasValue)
 			{
 				// Rotation is about the centre of the output size, e.g. Size 32 rotates around
-				// (16, 16). This assumes the SVG coordinates match the pixel size.
+				// (16, 16). This assumes the SVG coordinates match the pixel size. Svg 3.x leaves
+				// Transforms null until the document has one.
+				if (icon.Transforms == null)
+					icon.Transforms = new SvgTransformCollection();
 				icon.Transforms.Add(new SvgRotate(metadata.Angle.Value, metadata.Size / 2f, metadata.Size / 2f));
 			}
 
