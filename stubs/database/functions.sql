@@ -386,10 +386,11 @@ CREATE FUNCTION delete_zone(p_zone_id bigint) RETURNS void LANGUAGE sql SECURITY
 $$ DELETE FROM zones WHERE zone_id = p_zone_id AND account_id = current_account() $$;
 
 -- ---------- track ----------
+-- p_race: metres from the previous fix of the period (the client sums it)
 CREATE FUNCTION track_get_object_locations(p_object_id int, p_from_time timestamptz, p_to_time timestamptz)
 RETURNS TABLE(p_dt_tm timestamptz, p_direction smallint, p_speed smallint, p_race float8, p_satellite_gps smallint, p_point bytea)
 LANGUAGE sql STABLE SECURITY DEFINER SET search_path = public AS $$
-  SELECT p.record_time, p.course, p.speed, coalesce(p.mileage, 0), p.satellites, ewkb(p.point) FROM positions p
+  SELECT p.record_time, p.course, p.speed, coalesce((p.mileage - lag(p.mileage) OVER (ORDER BY p.record_time)) * 1000, 0), p.satellites, ewkb(p.point) FROM positions p
    WHERE p.equipment_id = own_equipment(p_object_id) AND p.record_time BETWEEN p_from_time AND p_to_time ORDER BY p.record_time $$;
 
 CREATE FUNCTION track_get_server_connection_states(p_object_id int, p_from_time timestamptz, p_to_time timestamptz)

@@ -1,9 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Drawing;
 using Castle.DynamicProxy;
+using Dalrilin.Domain.Model;
 using Dalrilin.Domain.Repository;
 using Dalrilin.Domain.Service;
+using Dalrilin.GIS.Layers.Track;
+using Dalrilin.GIS.Layers.Track.Markers;
 using Dalrilin.GIS.Layers.Track.Views;
 using Dalrilin.Reports;
 using Dalrilin.Reports.TrackSegment;
@@ -28,6 +32,40 @@ namespace Dalrilin.Tests
                 var type = invocation.Method.ReturnType;
                 invocation.ReturnValue = _answer(invocation.Method.Name) ?? (type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null);
             }
+        }
+
+        /// <summary>The track layer with its loaded points in view.</summary>
+        private sealed class ProbeTrackLayer : TrackLayer
+        {
+            public ProbeTrackLayer(Equipment equipment) : base("Трек", equipment, Color.Green, 0) { }
+            public List<TrackPoint> Points => _locations;
+        }
+
+        [Fact]
+        public void TrackLayerLoadsTheInsertedPointsInTimeOrderWithTheirSpeeds()
+        {
+            var user = new TestUser();
+            var t0 = new DateTime(2024, 3, 1, 10, 0, 0, DateTimeKind.Local);
+            var id = long.Parse(TestDatabase.Admin($"INSERT INTO equipment (account_id, equipment_name, equipment_label) VALUES ({user.AccountId}, 'v', 'V1') RETURNING equipment_id"));
+            TestDatabase.Admin($@"INSERT INTO positions (equipment_id, record_time, lon, lat, speed, course, satellites, mileage) VALUES
+                ({id}, '{t0.AddMinutes(1):s}', 37.6, 55.7, 12, 90, 9, 1), ({id}, '{t0.AddMinutes(2):s}', 37.61, 55.7, 40, 90, 9, 1.5),
+                ({id}, '{t0.AddMinutes(3):s}', 37.62, 55.7, 0, 0, 8, 2.25), ({id}, '{t0.AddHours(2):s}', 37.63, 55.7, 99, 0, 8, 3);");
+
+            var layer = new ProbeTrackLayer(new Equipment { Id = id, Label = "V1" });
+            using (var connection = new PgSqlConnection(user.ConnectionString))
+            {
+                connection.Open();
+                layer.LoadInterval(connection, t0, t0.AddHours(1));
+            }
+
+            Assert.Equal(new[] { (0, t0.AddMinutes(1), 12.0), (1, t0.AddMinutes(2), 40.0), (2, t0.AddMinutes(3), 0.0) },
+                layer.Points.Select(p => (p.Index, p.Time, p.Speed)));
+            // Each point carries the metres from the previous one (the odometer is in km); the clock before the first fix stands on it.
+            Assert.Equal(new[] { 0.0, 500, 750 }, layer.Points.Select(p => p.Race));
+            Assert.Equal(0, layer.CurrentLocationIndex);
+
+            layer.CurrentTime = t0.AddMinutes(2.5);
+            Assert.Equal((1, 500.0), (layer.CurrentLocationIndex, layer.CurrentRace));
         }
 
         [Fact]

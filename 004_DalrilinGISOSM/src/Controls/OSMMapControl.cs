@@ -298,7 +298,7 @@ namespace Dalrilin.GIS.OSM.Controls
 			g.Clear(BackColor);
 			DrawTiles(g);
 			var envelope = Envelope;
-			var load = !_refreshing || !envelope.Equals(_loadedEnvelope);
+			var load = !_refreshing || !Equals(envelope, _loadedEnvelope);
 			_loadedEnvelope = envelope;
 			foreach (var layer in Layers.Where(l => l.Enabled).ToList())
 			{

@@ -75,12 +75,7 @@ namespace Dalrilin.UI.Track
             geozoneLayer.EnabledChanged += geozoneLayer_EnabledChanged;
             mapControlManager.AddLayer(geozoneLayer);
 
-            _trackLayer = new EquipmentTrackLayer("Трек", equipment.Id, Color.FromArgb(0, 200, 0), reportHandlerAggregateService)
-            {
-                ShowStopPoints = true,
-                ShowGPSPoints = true,
-                ShowPowerSupplyPoints = true
-            };
+            _trackLayer = new EquipmentTrackLayer("Трек", equipment.Id, Color.FromArgb(0, 200, 0), reportHandlerAggregateService);
             mapControlManager.AddLayer(_trackLayer);
 
             _panTool = new TrackPanTool(uiAggregateService, reportDispatcher, reportHandlerAggregateService, formMain, _trackLayer, geozoneLayer);
@@ -105,6 +100,11 @@ namespace Dalrilin.UI.Track
             mapControlManager.AddTool(_routingTool);
             mapControlManager.MapType = MapTypes.OSM;
             Tool = MapTools.Pan;
+
+            // Слой перерисовывает карту при смене флагов, поэтому они ставятся, когда карта создана
+            _trackLayer.ShowStopPoints = true;
+            _trackLayer.ShowGPSPoints = true;
+            _trackLayer.ShowPowerSupplyPoints = true;
 
             TabText = Text = "Трек " + equipment.Label;
 
@@ -598,6 +598,7 @@ namespace Dalrilin.UI.Track
             this.splitContainer.Panel1.Controls.Add(this.tabControl);
             this.splitContainer.Panel2.Controls.Add(this.mapControlManager);
             this.splitContainer.Panel2.Controls.Add(this.tableLayoutPanelPlay);
+            this.splitContainer.Size = new System.Drawing.Size(1200, 700);
             this.splitContainer.SplitterDistance = 360;
             // 
             // tabControl
