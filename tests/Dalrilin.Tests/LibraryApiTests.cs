@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using Autofac;
 using AutoMapper;
 using Dalrilin.Data.Network.DTO;
@@ -7,7 +6,6 @@ using Dalrilin.Data.Service;
 using Dalrilin.Domain.Model;
 using Dalrilin.Domain.Repository;
 using Dalrilin.Installers;
-using Dalrilin.MappingProfiles;
 using Dalrilin.Notifications.Handlers;
 using Castle.DynamicProxy;
 using NetTopologySuite.Geometries;
@@ -20,15 +18,13 @@ namespace Dalrilin.Tests
     /// </summary>
     public class LibraryApiTests
     {
-        /// <summary>
-        /// MappingInstaller scans typeof(Program)'s assembly and Program is still out of the build (issue 20),
-        /// so its configuration is built here the same way over the assembly that holds the profiles.
-        /// </summary>
-        private static MapperConfiguration MappingConfiguration() => new MapperConfiguration(x =>
+        /// <summary>The mapper as the program's MappingInstaller registers it.</summary>
+        private static IMapper Mapper()
         {
-            foreach (var type in typeof(NetworkProfile).Assembly.GetTypes().Where(t => !t.IsAbstract && t.BaseType == typeof(Profile)))
-                x.AddProfile((Profile)Activator.CreateInstance(type));
-        });
+            var builder = new ContainerBuilder();
+            new MappingInstaller().InstallServices(builder);
+            return builder.Build().Resolve<IMapper>();
+        }
 
         [Theory]
         [InlineData(110, 4, 26, 0.7, 7.3)]
@@ -43,7 +39,7 @@ namespace Dalrilin.Tests
         [Fact]
         public void NetworkProfileMapsLiveDataToLocalTimesAndAPoint()
         {
-            var mapper = MappingConfiguration().CreateMapper();
+            var mapper = Mapper();
             var proto = new EquipmentDataProto
             {
                 EquipmentId = 7, AccessTime = 1700000000, RecordTime = 1700000060, PositionTime = null,
@@ -67,7 +63,7 @@ namespace Dalrilin.Tests
             var builder = new ContainerBuilder();
             new NotificationInstaller().InstallServices(builder);
             builder.RegisterInstance(geofences);
-            builder.Register(c => MappingConfiguration().CreateMapper()).As<IMapper>().SingleInstance();
+            new MappingInstaller().InstallServices(builder);
 
             using (var container = builder.Build())
             {

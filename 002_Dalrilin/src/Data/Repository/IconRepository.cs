@@ -193,8 +193,9 @@ namespace Dalrilin.Data.Repository
 			if (metadata.Angle.HasValue)
 			{
 				// Rotation is about the centre of the output size, e.g. Size 32 rotates around
-				// (16, 16). This assumes the SVG coordinates match the pixel size.
-				icon.Transforms.Add(new SvgRotate(metadata.Angle.Value, metadata.Size / 2f, metadata.Size / 2f));
+				// (16, 16). This assumes the SVG coordinates match the pixel size. The Svg library
+				// leaves Transforms null until a transform is set.
+				(icon.Transforms ?? (icon.Transforms = new SvgTransformCollection())).Add(new SvgRotate(metadata.Angle.Value, metadata.Size / 2f, metadata.Size / 2f));
 			}
 
 			return icon.Draw(metadata.Size, metadata.Size);

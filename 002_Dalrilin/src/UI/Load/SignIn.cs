@@ -7,6 +7,7 @@ using Autofac;
 using NLog;
 using Dalrilin.Data.Network;
 using Dalrilin.Data.Network.DTO;
+using Dalrilin.Domain.Repository;
 using Dalrilin.Exceptions;
 using Dalrilin.UI.MainView;
 
@@ -29,6 +30,11 @@ namespace Dalrilin.UI.Load
             {
                 var address = Dns.GetHostAddresses(context.ServerHost).First(a => a.AddressFamily == AddressFamily.InterNetwork);
                 context.Container.Resolve<Connection>().Connect(new IPEndPoint(address, context.ServerPort), context.Login, context.Password);
+                // The panels and directories read these repositories, so they are filled before the main window opens.
+                context.Container.Resolve<IEquipmentUnitOfWork>().LoadEquipments();
+                context.Container.Resolve<IDriverUnitOfWork>().LoadDrivers();
+                context.Container.Resolve<ITrailerUnitOfWork>().LoadTrailers();
+                context.Container.Resolve<IGeofenceUnitOfWork>().LoadZones();
                 return null;
             }
             catch (ServerException ex)

@@ -782,13 +782,15 @@ namespace Dalrilin.UI.MainView
                     {
                         DalrilinApplicationContext.Instance.DockPanelState.WriteTo(writer);
                         writer.Flush();
-                        stream.Seek(0, SeekOrigin.Begin);
-                        dockPanel.LoadFromXml(stream, new DeserializeDockContent(this.GetContentFromPersistString), false);
-                        // если карта не была найден (удалена пользователем и тд), то карту по умолчанию
-                        if (!dockPanel.Documents.OfType<FormLocationMap>().Any())
-                        {
-                            _formMainMap.Show(dockPanel);
-                        }
+                    }
+                    // The writer is disposed first: DockPanelSuite's reader closes the stream, and the writer's
+                    // Dispose would then write to a closed stream.
+                    stream.Seek(0, SeekOrigin.Begin);
+                    dockPanel.LoadFromXml(stream, new DeserializeDockContent(this.GetContentFromPersistString), false);
+                    // если карта не была найден (удалена пользователем и тд), то карту по умолчанию
+                    if (!dockPanel.Documents.OfType<FormLocationMap>().Any())
+                    {
+                        _formMainMap.Show(dockPanel);
                     }
                 }
             }

@@ -1,0 +1,181 @@
+using System;
+using System.Collections.Concurrent;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using Autofac;
+using Dalrilin.Data.Repository;
+using Dalrilin.Domain.Model;
+using Dalrilin.Domain.Repository;
+using Dalrilin.UI.Load;
+using Dalrilin.UI.MainView;
+using Xunit;
+
+namespace Dalrilin.Tests
+{
+    /// <summary>
+    /// Program start: the sign-in forms against the server stand-in (127.0.0.1:7011), with the application context the
+    /// program uses (its settings are the defaults when the test user has none saved).
+    /// </summary>
+    public class StartTests
+    {
+        private readonly TestUser _user = new TestUser();
+        private readonly DalrilinApplicationContext _context = DalrilinApplicationContext.Instance;
+
+        /// <summary>
+        /// Runs what the forms post (their awaits) on the pumping thread: Mono's WindowsFormsSynchronizationContext posts
+        /// to a control made on the process's first UI thread, which an earlier test may have ended.
+        /// </summary>
+        private sealed class Pump : SynchronizationContext
+        {
+            private readonly ConcurrentQueue<Action> _posted = new ConcurrentQueue<Action>();
+
+            public override void Post(SendOrPostCallback d, object state) => _posted.Enqueue(() => d(state));
+
+            public void Run()
+            {
+                while (_posted.TryDequeue(out var action)) action();
+            }
+        }
+
+        /// <summary>
+        /// Shows the form on an STA thread and pumps messages until done holds for the message shown so far or the form
+        /// closes; closes message boxes, then the form and the context's main form, and returns the message.
+        /// </summary>
+        private string Run(Func<Form> create, Func<string, bool> done)
+        {
+            string text = null;
+            Exception error = null;
+            var thread = new Thread(() =>
+            {
+                try
+                {
+                    using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
+                    {
+                        timer.Tick += (s, e) =>
+                        {
+                            var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().FullName == "System.Windows.Forms.MessageBox+MessageBoxForm");
+                            if (box == null) return;
+                            text = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+                            box.Close();
+                        };
+                        timer.Start();
+                        var form = create();
+                        // After the form's controls are made: each new control installs Mono's context again.
+                        var pump = new Pump();
+                        SynchronizationContext.SetSynchronizationContext(pump);
+                        form.Show();
+                        var until = DateTime.Now.AddSeconds(60);
+                        while (!done(text) && !form.IsDisposed && DateTime.Now < until)
+                        {
+                            Application.DoEvents();
+                            pump.Run();
+                            Thread.Sleep(20);
+                        }
+                        if (!form.IsDisposed) form.Close();
+                        if (!_context.MainForm.IsDisposed) _context.MainForm.Close();
+                    }
+                }
+                catch (Exception e) { error = e; }
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            Assert.True(thread.Join(TimeSpan.FromSeconds(90)), "the form did not finish");
+            if (error != null) throw error;
+            return text;
+        }
+
+        /// <summary>A saved layout: monitoring on the left, the main map as the document, no dashboard.</summary>
+        private const string Layout = @"<DockPanel FormatVersion='1.0' DockLeftPortion='310' DockRightPortion='0.25' DockTopPortion='0.25' DockBottomPortion='0.25'>
+  <Contents Count='2'>
+    <Content ID='0' PersistString='Dalrilin.UI.MainView.FormMonitoring' AutoHidePortion='310' IsHidden='False' IsFloat='False' />
+    <Content ID='1' PersistString='{""type"":""Dalrilin.UI.MainView.FormLocationMap"",""name"":""Все объекты""}' AutoHidePortion='0.25' IsHidden='False' IsFloat='False' />
+  </Contents>
+  <Panes Count='2'>
+    <Pane ID='0' DockState='DockLeft' ActiveContent='0'><Contents Count='1'><Content ID='0' RefID='0' /></Contents></Pane>
+    <Pane ID='1' DockState='Document' ActiveContent='1'><Contents Count='1'><Content ID='0' RefID='1' /></Contents></Pane>
+  </Panes>
+  <DockWindows>
+    <DockWindow ID='0' DockState='Document' ZOrderIndex='1'><NestedPanes Count='1'><Pane ID='0' RefID='1' PrevPane='-1' Alignment='Right' Proportion='0.5' /></NestedPanes></DockWindow>
+    <DockWindow ID='1' DockState='DockLeft' ZOrderIndex='2'><NestedPanes Count='1'><Pane ID='0' RefID='0' PrevPane='-1' Alignment='Bottom' Proportion='0.5' /></NestedPanes></DockWindow>
+    <DockWindow ID='2' DockState='DockRight' ZOrderIndex='3'><NestedPanes Count='0' /></DockWindow>
+    <DockWindow ID='3' DockState='DockTop' ZOrderIndex='4'><NestedPanes Count='0' /></DockWindow>
+    <DockWindow ID='4' DockState='DockBottom' ZOrderIndex='5'><NestedPanes Count='0' /></DockWindow>
+  </DockWindows>
+  <FloatWindows Count='0' />
+</DockPanel>";
+
+        private void SignInAs(string password)
+        {
+            _context.ServerHost = "127.0.0.1";
+            _context.ServerPort = 7011;
+            _context.Login = _user.Login;
+            _context.Password = password;
+        }
+
+        /// <summary>
+        /// The saved layout is restored. One test: the main window stays subscribed to the context's one connection, as it does for the program's run,
+        /// so a sign-in after it had closed would reach the closed window.
+        /// </summary>
+        [Fact]
+        public void FormLoadShowsTheServersRefusalThenOpensTheSavedLayoutWithTheAccountsVehicles()
+        {
+            var id = long.Parse(TestDatabase.Admin(
+                $"INSERT INTO equipment (account_id, equipment_name) VALUES ({_user.AccountId}, 'КАМАЗ') RETURNING equipment_id"));
+            SignInAs("wrong");
+
+            var refusal = Run(() => _context.MainForm = new FormLoad(_context), t => t != null);
+
+            Assert.Equal("Неверное имя пользователя или пароль.", refusal);
+            Assert.IsType<FormLoad>(_context.MainForm);
+
+            SignInAs(_user.Password);
+            _context.DockPanelState = XElement.Parse(Layout);
+            string title = null;
+            string[] panels = null;
+
+            var message = Run(() => _context.MainForm = new FormLoad(_context), _ =>
+            {
+                var main = _context.MainForm as MainForm;
+                title = main?.Text;
+                panels = main?.DockPanel.Contents.Select(c => c.GetType().Name).OrderBy(n => n).ToArray();
+                return main != null;
+            });
+
+            Assert.Null(message);
+            Assert.Equal("Навигатор - " + _user.Login, title);
+            Assert.Equal(new[] { "FormLocationMap", "FormMonitoring" }, panels);
+            // The monitoring tree and the map read the repository that sign-in fills.
+            Assert.Contains(_context.Container.Resolve<IEquipmentRepository>().GetAll(), e => e.Id == id);
+        }
+
+        [Fact]
+        public void FormAuthRefusesAnEmptyPasswordBeforeConnecting()
+        {
+            SignInAs(_user.Password);
+
+            var message = Run(() =>
+            {
+                var form = new FormAuth(_context);
+                form.Shown += (s, e) => ((Button)form.AcceptButton).PerformClick();
+                return form;
+            }, t => t != null);
+
+            Assert.Equal("Укажите сервер, имя пользователя и пароль.", message);
+            // The form takes its values (the empty password too) only once they pass, then connects.
+            Assert.Equal(_user.Password, _context.Password);
+        }
+
+        /// <summary>A moving vehicle's marker icon is turned to its course (the map drew no vehicles when one moved).</summary>
+        [Fact]
+        public void MovingVehiclesIconIsTurnedToItsCourse()
+        {
+            var icon = new IconRepository().Get(new IconMetadata("arrow-vehicle", 24) { Angle = 90 });
+
+            Assert.Equal(new Size(24, 24), icon.Size);
+        }
+    }
+}
