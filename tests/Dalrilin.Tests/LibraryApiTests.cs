@@ -58,7 +58,7 @@ namespace Dalrilin.Tests
         [Fact]
         public void NetworkProfileMapsAUnitWithoutAFixToNoPosition()
         {
-            var data = MappingConfiguration().CreateMapper().Map<EquipmentData>(new EquipmentDataProto { EquipmentId = 18, AccessTime = 1700000000 });
+            var data = Mapper().Map<EquipmentData>(new EquipmentDataProto { EquipmentId = 18, AccessTime = 1700000000 });
 
             Assert.Null(data.Position);
         }
