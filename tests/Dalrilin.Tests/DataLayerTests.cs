@@ -166,7 +166,7 @@ namespace Dalrilin.Tests
             return uid;
         }
 
-        private sealed class TestConnectionStrings : IConnectionStringProvider
+        internal sealed class TestConnectionStrings : IConnectionStringProvider
         {
             private readonly TestUser _user;
             public TestConnectionStrings(TestUser user) { _user = user; }
@@ -199,7 +199,7 @@ namespace Dalrilin.Tests
         }
 
         /// <summary>Runs an action that may show a message box; returns the box's text (closing it), or null when none showed.</summary>
-        private static class MessageBoxes
+        internal static class MessageBoxes
         {
             public static string Capture(Action action)
             {

@@ -53,6 +53,23 @@ namespace Dalrilin.Tests
             }
         }
 
+        /// <summary>A sensor added and edited before the save (as the vehicle dialog's calibration does) is still inserted.</summary>
+        [Fact]
+        public void AddedSensorEditedBeforeTheSave_IsInserted()
+        {
+            using (var context = _factory.GetContext())
+            using (var unitOfWork = new SensorUnitOfWork(context))
+            {
+                var sensor = new AnalogSensor { ObjectId = _objectId, Name = "Давление" };
+                unitOfWork.SensorRepository.Add(sensor);
+                sensor.Metrics = "бар";
+                unitOfWork.SensorRepository.Edit(sensor);
+                unitOfWork.Save();
+            }
+
+            Assert.Equal("Давление|бар", TestDatabase.Admin($"SELECT name || '|' || metrics FROM sensors WHERE object_id = {_objectId}"));
+        }
+
         [Fact]
         public void NewAnalogSensor_SavesWithIdentity_AndReloads()
         {

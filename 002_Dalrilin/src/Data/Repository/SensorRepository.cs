@@ -30,7 +30,11 @@ namespace Dalrilin.Data.Repository
 
         public void Edit(SensorBase sensor)
         {
-            _dbContext.Entry(sensor).State = System.Data.EntityState.Modified;
+            // A sensor added to this context and not saved yet stays added: marked modified it
+            // would be written as an update of a row that does not exist.
+            var entry = _dbContext.Entry(sensor);
+            if (entry.State != System.Data.EntityState.Added)
+                entry.State = System.Data.EntityState.Modified;
         }
 
         public void Delete(SensorBase sensor)

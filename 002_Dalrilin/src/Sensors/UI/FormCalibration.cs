@@ -73,6 +73,10 @@ namespace Dalrilin.Sensors.UI
 
 		private static readonly Image DeleteImage = Resources.delete_row_16;
 
+		// Mono's System.Windows.Forms.DataVisualization leaves the chart's init, collections and axes
+		// unimplemented, so elsewhere the chart stays an empty box.
+		private static readonly bool ChartSupported = Environment.OSVersion.Platform == PlatformID.Win32NT;
+
 		private readonly string _exportFileName;
 		private readonly string _delimiter;
 
@@ -387,7 +391,8 @@ namespace Dalrilin.Sensors.UI
 
 		private void UpdateUI()
 		{
-			chart.Series["CalibrationCurve"].Points.Clear();
+			if (ChartSupported)
+				chart.Series["CalibrationCurve"].Points.Clear();
 
 			var points = GetRawPoints().Select(point => new { x = point.Key, y = point.Value }).ToList();
 			bool hasErrors = points.Any(point => !point.x.HasValue || !point.y.HasValue);
@@ -409,7 +414,7 @@ namespace Dalrilin.Sensors.UI
 
 			// Plotted only when the table has no errors and at least two points. Values are
 			// rounded to Precision decimals, so with Precision 1 the value 2.46 plots as 2.5.
-			if (!hasErrors && points.Count > 1)
+			if (ChartSupported && !hasErrors && points.Count > 1)
 			{
 				points.OrderBy(p => p.x).ToList().ForEach(point =>
 				{
@@ -489,7 +494,8 @@ namespace Dalrilin.Sensors.UI
 			label1 = new System.Windows.Forms.Label();
 			label2 = new System.Windows.Forms.Label();
 			pictureBoxClear = new PictureBox();
-			((ISupportInitialize)chart).BeginInit();
+			if (ChartSupported)
+				((ISupportInitialize)chart).BeginInit();
 			toolStrip.SuspendLayout();
 			tableLayoutPanelProperties.SuspendLayout();
 			((ISupportInitialize)nUpDownPrecision).BeginInit();
@@ -524,16 +530,19 @@ namespace Dalrilin.Sensors.UI
 			chart.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 			chart.BorderlineColor = Color.Black;
 			chart.BorderlineDashStyle = ChartDashStyle.Solid;
-			chartArea.AxisX.IsStartedFromZero = false;
-			chartArea.AxisX.MajorGrid.LineDashStyle = ChartDashStyle.Dash;
-			chartArea.AxisX.Title = "Вход";
-			chartArea.AxisX.TitleFont = new Font("Microsoft Sans Serif", 10f);
-			chartArea.AxisY.IsStartedFromZero = false;
-			chartArea.AxisY.MajorGrid.LineDashStyle = ChartDashStyle.Dash;
-			chartArea.AxisY.Title = "Значение";
-			chartArea.AxisY.TitleFont = new Font("Microsoft Sans Serif", 10f);
-			chartArea.Name = "ChartArea1";
-			chart.ChartAreas.Add(chartArea);
+			if (ChartSupported)
+			{
+				chartArea.AxisX.IsStartedFromZero = false;
+				chartArea.AxisX.MajorGrid.LineDashStyle = ChartDashStyle.Dash;
+				chartArea.AxisX.Title = "Вход";
+				chartArea.AxisX.TitleFont = new Font("Microsoft Sans Serif", 10f);
+				chartArea.AxisY.IsStartedFromZero = false;
+				chartArea.AxisY.MajorGrid.LineDashStyle = ChartDashStyle.Dash;
+				chartArea.AxisY.Title = "Значение";
+				chartArea.AxisY.TitleFont = new Font("Microsoft Sans Serif", 10f);
+				chartArea.Name = "ChartArea1";
+				chart.ChartAreas.Add(chartArea);
+			}
 			chart.Location = new Point(310, 65);
 			chart.Name = "chart";
 			series.BorderWidth = 2;
@@ -545,7 +554,8 @@ namespace Dalrilin.Sensors.UI
 			series.MarkerSize = 8;
 			series.MarkerStyle = MarkerStyle.Circle;
 			series.Name = "CalibrationCurve";
-			chart.Series.Add(series);
+			if (ChartSupported)
+				chart.Series.Add(series);
 			chart.Size = new Size(422, 365);
 			chart.TabIndex = 3;
 			//
@@ -756,7 +766,8 @@ namespace Dalrilin.Sensors.UI
 			Text = "Градуировочная таблица";
 			Load += FormCalibration_Load;
 			KeyDown += FormCalibration_KeyDown;
-			((ISupportInitialize)chart).EndInit();
+			if (ChartSupported)
+				((ISupportInitialize)chart).EndInit();
 			toolStrip.ResumeLayout(false);
 			toolStrip.PerformLayout();
 			tableLayoutPanelProperties.ResumeLayout(false);
