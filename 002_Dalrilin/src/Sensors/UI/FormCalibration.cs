@@ -73,10 +73,6 @@ namespace Dalrilin.Sensors.UI
 
 		private static readonly Image DeleteImage = Resources.delete_row_16;
 
-		// Mono's System.Windows.Forms.DataVisualization leaves the chart's init, collections and axes
-		// unimplemented, so elsewhere the chart stays an empty box.
-		private static readonly bool ChartSupported = Environment.OSVersion.Platform == PlatformID.Win32NT;
-
 		private readonly string _exportFileName;
 		private readonly string _delimiter;
 
@@ -391,8 +387,7 @@ namespace Dalrilin.Sensors.UI
 
 		private void UpdateUI()
 		{
-			if (ChartSupported)
-				chart.Series["CalibrationCurve"].Points.Clear();
+			chart.Series["CalibrationCurve"].Points.Clear();
 
 			var points = GetRawPoints().Select(point => new { x = point.Key, y = point.Value }).ToList();
 			bool hasErrors = points.Any(point => !point.x.HasValue || !point.y.HasValue);
@@ -414,7 +409,7 @@ namespace Dalrilin.Sensors.UI
 
 			// Plotted only when the table has no errors and at least two points. Values are
 			// rounded to Precision decimals, so with Precision 1 the value 2.46 plots as 2.5.
-			if (ChartSupported && !hasErrors && points.Count > 1)
+			if (!hasErrors && points.Count > 1)
 			{
 				points.OrderBy(p => p.x).ToList().ForEach(point =>
 				{
@@ -494,8 +489,7 @@ namespace Dalrilin.Sensors.UI
 			label1 = new System.Windows.Forms.Label();
 			label2 = new System.Windows.Forms.Label();
 			pictureBoxClear = new PictureBox();
-			if (ChartSupported)
-				((ISupportInitialize)chart).BeginInit();
+			((ISupportInitialize)chart).BeginInit();
 			toolStrip.SuspendLayout();
 			tableLayoutPanelProperties.SuspendLayout();
 			((ISupportInitialize)nUpDownPrecision).BeginInit();
@@ -530,19 +524,16 @@ namespace Dalrilin.Sensors.UI
 			chart.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 			chart.BorderlineColor = Color.Black;
 			chart.BorderlineDashStyle = ChartDashStyle.Solid;
-			if (ChartSupported)
-			{
-				chartArea.AxisX.IsStartedFromZero = false;
-				chartArea.AxisX.MajorGrid.LineDashStyle = ChartDashStyle.Dash;
-				chartArea.AxisX.Title = "Вход";
-				chartArea.AxisX.TitleFont = new Font("Microsoft Sans Serif", 10f);
-				chartArea.AxisY.IsStartedFromZero = false;
-				chartArea.AxisY.MajorGrid.LineDashStyle = ChartDashStyle.Dash;
-				chartArea.AxisY.Title = "Значение";
-				chartArea.AxisY.TitleFont = new Font("Microsoft Sans Serif", 10f);
-				chartArea.Name = "ChartArea1";
-				chart.ChartAreas.Add(chartArea);
-			}
+			chartArea.AxisX.IsStartedFromZero = false;
+			chartArea.AxisX.MajorGrid.LineDashStyle = ChartDashStyle.Dash;
+			chartArea.AxisX.Title = "Вход";
+			chartArea.AxisX.TitleFont = new Font("Microsoft Sans Serif", 10f);
+			chartArea.AxisY.IsStartedFromZero = false;
+			chartArea.AxisY.MajorGrid.LineDashStyle = ChartDashStyle.Dash;
+			chartArea.AxisY.Title = "Значение";
+			chartArea.AxisY.TitleFont = new Font("Microsoft Sans Serif", 10f);
+			chartArea.Name = "ChartArea1";
+			chart.ChartAreas.Add(chartArea);
 			chart.Location = new Point(310, 65);
 			chart.Name = "chart";
 			series.BorderWidth = 2;
@@ -554,8 +545,7 @@ namespace Dalrilin.Sensors.UI
 			series.MarkerSize = 8;
 			series.MarkerStyle = MarkerStyle.Circle;
 			series.Name = "CalibrationCurve";
-			if (ChartSupported)
-				chart.Series.Add(series);
+			chart.Series.Add(series);
 			chart.Size = new Size(422, 365);
 			chart.TabIndex = 3;
 			//
@@ -766,8 +756,7 @@ namespace Dalrilin.Sensors.UI
 			Text = "Градуировочная таблица";
 			Load += FormCalibration_Load;
 			KeyDown += FormCalibration_KeyDown;
-			if (ChartSupported)
-				((ISupportInitialize)chart).EndInit();
+			((ISupportInitialize)chart).EndInit();
 			toolStrip.ResumeLayout(false);
 			toolStrip.PerformLayout();
 			tableLayoutPanelProperties.ResumeLayout(false);
