@@ -36,7 +36,7 @@ INSERT INTO equipment (account_id, parent_id, equipment_name, equipment_label, e
   equipment_model, equipment_manufacture_year, equipment_color, equipment_fuel_economy, equipment_properties) VALUES
   (1, 2, 'КамАЗ 001', 'К001', '350000000000001', '+79100000001', 'А001АА77', 'КамАЗ', '5490', '2019-01-01', 'white', 32.5, '{"icon": {"url": "truck", "color": -16776961}}'),
   (1, 2, 'ГАЗель 002', 'Г002', '350000000000002', '+79100000002', 'В002ВВ77', 'ГАЗ', 'Next', '2021-01-01', 'blue', 12.0, '{"icon": {"url": "van", "color": -16744448}}'),
-  (1, 3, 'Теплоход 003', 'Т003', '350000000000003', '+79100000003', NULL, NULL, NULL, NULL, NULL, NULL, '{"icon": {"url": "ship", "color": -65536}}');
+  (1, 3, 'Теплоход 003', 'Т003', '350000000000003', '+79100000003', NULL, NULL, NULL, NULL, NULL, NULL, '{"icon": {"url": "ship", "color": -65536}, "views": ["7a309cfd-1768-47bc-ad9b-517c08cd6e69", "c1efd259-4171-42c6-b137-34bdff2f934c"]}');
 
 INSERT INTO trailers (account_id, parent_id, trailer_name, trailer_code) VALUES (1, 5, 'Полуприцеп 1', 'T001'), (1, 5, 'Полуприцеп 2', 'T002');
 
