@@ -24,8 +24,6 @@ namespace Dalrilin.Tests
     /// Administration dialogs: the driver dialog saved through DriverUnitOfWork, the sensor wizard saving through
     /// SensorUnitOfWork, the calibration CSV round trip.
     /// </summary>
-    // Message boxes are found among all open forms, so the classes that answer them run one at a time.
-    [Collection("Message boxes")]
     public class AdministrationTests
     {
         /// <summary>A new map window is named through FormName: a blank name keeps OK off, the name is trimmed.</summary>

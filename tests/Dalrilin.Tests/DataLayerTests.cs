@@ -22,8 +22,6 @@ namespace Dalrilin.Tests
     /// <summary>
     /// The units of work and repositories against the database and server stand-ins, signed in as the program signs in.
     /// </summary>
-    // Message boxes are found among all open forms, so the classes that answer them run one at a time.
-    [Collection("Message boxes")]
     public class DataLayerTests
     {
         [Fact]

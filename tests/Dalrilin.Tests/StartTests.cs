@@ -20,8 +20,6 @@ namespace Dalrilin.Tests
     /// Program start: the sign-in forms against the server stand-in (127.0.0.1:7011), with the application context the
     /// program uses (its settings are the defaults when the test user has none saved).
     /// </summary>
-    // Message boxes are found among all open forms, so the classes that answer them run one at a time.
-    [Collection("Message boxes")]
     public class StartTests
     {
         private readonly TestUser _user = new TestUser();
