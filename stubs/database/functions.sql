@@ -503,11 +503,12 @@ RETURNS TABLE(p_begin_time timestamptz, p_end_time timestamptz, p_point bytea) L
     ewkb((SELECT p.point FROM positions p WHERE p.location_id = m.begin_loc))
   FROM motion_islands(own_equipment(p_object_id), p_begin_time, p_end_time) m WHERE NOT m.moving ORDER BY m.begin_time $$;
 
+-- p_mileage: metres
 CREATE FUNCTION get_movement_states(p_unit_id int, p_from timestamptz, p_till timestamptz, p_shift_start_time interval, p_shift_end_time interval)
 RETURNS TABLE(p_shift_date date, p_start_time timestamptz, p_stop_time timestamptz, p_mileage float8, p_max_speed float8,
   p_initial_position bytea, p_final_position bytea)
 LANGUAGE sql STABLE SECURITY DEFINER SET search_path = public AS $$
-  SELECT (m.begin_time - coalesce(p_shift_start_time, '0'))::date, m.begin_time, m.end_time, b.mileage - a.mileage, m.max_speed::float8,
+  SELECT (m.begin_time - coalesce(p_shift_start_time, '0'))::date, m.begin_time, m.end_time, (b.mileage - a.mileage) * 1000, m.max_speed::float8,
     ewkb(a.point), ewkb(b.point)
   FROM motion_islands(own_equipment(p_unit_id), p_from, p_till) m
   JOIN positions a ON a.location_id = m.begin_loc JOIN positions b ON b.location_id = m.end_loc
@@ -568,9 +569,10 @@ LANGUAGE sql STABLE SECURITY DEFINER SET search_path = public AS $$
   g AS (SELECT *, count(*) FILTER (WHERE over AND pv IS DISTINCT FROM true) OVER (ORDER BY record_time) AS idx FROM p)
   SELECT idx::int, record_time, ewkb(point), course, speed, coalesce(mileage, 0) FROM g WHERE over ORDER BY record_time $$;
 
+-- p_race: metres since the first of p_times (sent sorted)
 CREATE FUNCTION report_get_races(p_object_id int, p_times timestamptz[]) RETURNS TABLE(p_time timestamptz, p_race float8)
 LANGUAGE sql STABLE SECURITY DEFINER SET search_path = public AS $$
-  SELECT t, coalesce(mileage_at(own_equipment(p_object_id), t), 0) FROM unnest(p_times) t $$;
+  SELECT t, coalesce((mileage_at(own_equipment(p_object_id), t) - mileage_at(own_equipment(p_object_id), p_times[1])) * 1000, 0) FROM unnest(p_times) t $$;
 
 -- per day: first/last moving fix, mileage by day and by night (night = local time of day in [nighttime_begin, nighttime_end), 'HH:MM', may wrap)
 CREATE FUNCTION report_labour_of_a_driver(p_car_id int, p_from_date timestamptz, p_to_date timestamptz, p_nighttime_begin text, p_nighttime_end text)
@@ -600,11 +602,12 @@ LANGUAGE sql STABLE SECURITY DEFINER SET search_path = public AS $$
 
 -- trips between departure zones and arrival zones: Departure when leaving a departure zone, Entry/Exit of checkpoints (NULL = none),
 -- Arrival when entering an arrival zone; stops shorter than p_stop_time inside a zone are ignored
+-- mileage: metres since the trip's departure
 CREATE FUNCTION report_on_trips(p_vehicle_id int, p_departure_point_ids int[], p_arrival_point_ids int[], p_checkpoint_ids int[],
   p_from_time timestamptz, p_till_time timestamptz, p_stop_time interval)
 RETURNS TABLE(trip_id int, event_type text, checkpoint_id int, event_time timestamptz, mileage float8)
 LANGUAGE plpgsql STABLE SECURITY DEFINER SET search_path = public AS $$
-DECLARE eq bigint := own_equipment(p_vehicle_id); v record; trip int := 0; open bool := false; ev record;
+DECLARE eq bigint := own_equipment(p_vehicle_id); v record; trip int := 0; open bool := false; ev record; m0 float8;
 BEGIN
   FOR v IN
     SELECT * FROM (
@@ -613,13 +616,13 @@ BEGIN
     ORDER BY t
   LOOP
     IF v.k = 'out' AND v.zone_id = ANY (p_departure_point_ids) THEN
-      trip := trip + 1; open := true;
-      RETURN QUERY SELECT trip, 'Departure'::text, v.zone_id::int, v.t, mileage_at(eq, v.t);
+      trip := trip + 1; open := true; m0 := mileage_at(eq, v.t);
+      RETURN QUERY SELECT trip, 'Departure'::text, v.zone_id::int, v.t, 0::float8;
     ELSIF open AND v.k = 'in' AND v.zone_id = ANY (p_arrival_point_ids) THEN
       open := false;
-      RETURN QUERY SELECT trip, 'Arrival'::text, v.zone_id::int, v.t, mileage_at(eq, v.t);
+      RETURN QUERY SELECT trip, 'Arrival'::text, v.zone_id::int, v.t, (mileage_at(eq, v.t) - m0) * 1000;
     ELSIF open AND v.zone_id = ANY (coalesce(p_checkpoint_ids, '{}')) THEN
-      RETURN QUERY SELECT trip, CASE WHEN v.k = 'in' THEN 'Entry' ELSE 'Exit' END, v.zone_id::int, v.t, mileage_at(eq, v.t);
+      RETURN QUERY SELECT trip, CASE WHEN v.k = 'in' THEN 'Entry' ELSE 'Exit' END, v.zone_id::int, v.t, (mileage_at(eq, v.t) - m0) * 1000;
     END IF;
   END LOOP;
 END $$;
