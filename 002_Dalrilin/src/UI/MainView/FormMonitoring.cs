@@ -831,6 +831,10 @@ namespace Dalrilin.UI.MainView
                 {
                     if (form.ShowDialog(this) != DialogResult.OK) return;
                     await Task.Factory.StartNew(() => _driverRepository.Link(selectedIds[0], form.DriverId));
+                    // The loaded equipment keeps its driver too, so a later properties save does not unlink it.
+                    var equipment = _equipmentRepository.GetById(selectedIds[0]);
+                    equipment.DriverId = form.DriverId;
+                    _equipmentRepository.Edit(equipment);
                 }
             }
             catch (Exception exception)
