@@ -90,7 +90,7 @@ INSERT INTO sensors (sensor_type, object_id, name, comment, visible, channel, na
 INSERT INTO sensors (sensor_type, object_id, name, visible, address, sampling_interval, min_value, max_value, metrics, precision, data_source,
   min_fuel_drain_value, min_fuel_drain_rate, min_fuel_up_value, min_fuel_up_rate, minimum_stay_timeout, detect_fuel_filling_only_while_stopped,
   detect_fuel_theft_in_motion, separate_thefts_timeout, analog_sensor_group_id)
-  VALUES ('FuelVolume', 1, 'Бак', true, 1, 10, 0, 400, 'л', 1, 'DigitalInterface', 10, 1, 10, 1, 300, true, false, 600, 1);                  -- 2
+  VALUES ('FuelVolume', 1, 'Бак', true, 1, 10, 0, 400, 'л', 1, 'DigitalInterface', -10, -1, 10, 1, 300, true, false, 600, 1);                  -- 2
 INSERT INTO sensors (sensor_type, object_id, name, visible, number_of_the_sensor) VALUES ('Temperature', 1, 'Рефрижератор', true, 1);              -- 3
 INSERT INTO sensors (sensor_type, object_id, name, visible) VALUES ('ExternalPower', 1, 'Питание', true);                                       -- 4
 INSERT INTO sensors (sensor_type, object_id, name, visible, data_source, channel, number_of_pulses_per_liter)
@@ -102,7 +102,7 @@ INSERT INTO sensors (sensor_type, object_id, name, visible, channel, name_of_the
 INSERT INTO sensors (sensor_type, object_id, name, visible) VALUES ('ExternalPower', 2, 'Питание', true);                                       -- 8
 INSERT INTO sensors (sensor_type, object_id, name, visible, min_fuel_drain_value, min_fuel_drain_rate, min_fuel_up_value, min_fuel_up_rate,
   minimum_stay_timeout, detect_fuel_filling_only_while_stopped, detect_fuel_theft_in_motion, separate_thefts_timeout)
-  VALUES ('TotalVolumeOfFuel', 1, 'Всего топлива', true, 10, 1, 10, 1, 300, true, false, 600);                                               -- 9
+  VALUES ('TotalVolumeOfFuel', 1, 'Всего топлива', true, -10, -1, 10, 1, 300, true, false, 600);                                               -- 9
 INSERT INTO total_fuel_sensor_items VALUES (9, 2);
 INSERT INTO calibration_points (sensor_id, raw_value, value) VALUES (2, 0, 0), (2, 4095, 400), (6, 0, 0), (6, 4095, 10);
 
