@@ -132,7 +132,9 @@ namespace Dalrilin.Tests
         [Fact]
         public void Calibration_ReadsBackTheCsvItWrote()
         {
-            var path = Path.Combine(Path.GetTempPath(), "calibration-" + Guid.NewGuid().ToString("N") + ".csv");
+            // The file dialogs list their folder: a folder of its own keeps other processes' pipes in the temp folder away.
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "calibration-" + Guid.NewGuid().ToString("N"))).FullName;
+            var path = Path.Combine(folder, "calibration.csv");
             var points = new[] { new KeyValuePair<double, double>(0, 0), new KeyValuePair<double, double>(2000, 250.5), new KeyValuePair<double, double>(4095, 500) };
             try
             {
@@ -150,7 +152,7 @@ namespace Dalrilin.Tests
             }
             finally
             {
-                File.Delete(path);
+                Directory.Delete(folder, true);
             }
         }
 
@@ -158,6 +160,7 @@ namespace Dalrilin.Tests
         private static void InFileDialog(FormCalibration form, string dialogName, string path, string buttonName)
         {
             var dialog = Field<FileDialog>(form, dialogName);
+            dialog.InitialDirectory = Path.GetDirectoryName(path);
             OnModal(() => Field<ToolStripButton>(form, buttonName).PerformClick(),
                 () => Field<Form>(dialog, "form", typeof(FileDialog)) is Form f && f.Visible ? f : null, _ =>
                 {
