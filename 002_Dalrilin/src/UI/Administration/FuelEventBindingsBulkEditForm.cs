@@ -97,20 +97,6 @@ namespace Dalrilin.UI.Administration
             driverTextBox.ButtonCustom2.Visible = driverId.HasValue;
         }
 
-        private sealed class ListItem
-        {
-            public int? Id { get; }
-            private readonly string _text;
-
-            public ListItem(int? id, string text)
-            {
-                Id = id;
-                _text = text;
-            }
-
-            public override string ToString() => _text;
-        }
-
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))
