@@ -1,5 +1,9 @@
 using System;
+using System.Collections;
 using System.Diagnostics;
+using System.Globalization;
+using System.Linq;
+using System.Text;
 using System.Threading;
 
 namespace Dalrilin.Tests
@@ -14,8 +18,8 @@ namespace Dalrilin.Tests
         public TestUser()
         {
             Login = "t" + Process.GetCurrentProcess().Id + "_" + Interlocked.Increment(ref _counter) + "_" + Guid.NewGuid().ToString("N").Substring(0, 6);
-            AccountId = int.Parse(TestDatabase.Admin($"SELECT create_account('{Login}')"));
-            TestDatabase.Admin($"SELECT create_user({AccountId}, '{Login}', '{Password}')");
+            AccountId = int.Parse(TestDatabase.Admin("SELECT create_account(:'p1')", Login));
+            TestDatabase.Admin("SELECT create_user(:'p1', :'p2', :'p3')", AccountId, Login, Password);
         }
 
         public int AccountId { get; }
@@ -31,8 +35,11 @@ namespace Dalrilin.Tests
 
     public static class TestDatabase
     {
-        /// <summary>Runs SQL as the database owner and returns what psql prints (unaligned, tuples only).</summary>
-        public static string Admin(string sql)
+        /// <summary>
+        /// Runs SQL as the database owner and returns what psql prints (unaligned, tuples only). The values reach the SQL as the psql
+        /// variables p1, p2, … (:'p1' a literal, :"p1" a name), read from the environment, never pasted into the text; a list goes as an array.
+        /// </summary>
+        public static string Admin(string sql, params object[] values)
         {
             var psi = new ProcessStartInfo("su", "postgres -c \"psql -d dalrilin -qAt -v ON_ERROR_STOP=1\"")
             {
@@ -42,15 +49,34 @@ namespace Dalrilin.Tests
                 UseShellExecute = false,
                 WorkingDirectory = "/tmp"
             };
+            var script = new StringBuilder();
+            for (var i = 0; i < values.Length; i++)
+            {
+                psi.EnvironmentVariables["DALRILIN_P" + (i + 1)] = Text(values[i]);
+                script.AppendLine($"\\getenv p{i + 1} DALRILIN_P{i + 1}");
+            }
             using (var process = Process.Start(psi))
             {
-                process.StandardInput.Write(sql);
+                process.StandardInput.Write(script.Append(sql).ToString());
                 process.StandardInput.Close();
                 var output = process.StandardOutput.ReadToEnd();
                 var error = process.StandardError.ReadToEnd();
                 process.WaitForExit();
                 if (process.ExitCode != 0) throw new InvalidOperationException(error);
                 return output.Trim();
+            }
+        }
+
+        private static string Text(object value)
+        {
+            switch (value)
+            {
+                case null: return "";
+                case string text: return text;
+                case DateTime time: return time.ToString("o");
+                case DateTimeOffset time: return time.ToString("o");
+                case IEnumerable list: return "{" + string.Join(",", list.Cast<object>().Select(v => "\"" + Text(v).Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"")) + "}";
+                default: return Convert.ToString(value, CultureInfo.InvariantCulture);
             }
         }
     }
