@@ -56,14 +56,14 @@ namespace Dalrilin.Tests
 
             unitOfWork.DriverRepository.Add(Typed(unitOfWork, "Петров", code));
             Assert.Null(DataLayerTests.MessageBoxes.Capture(unitOfWork.SaveDrivers));
-            Assert.Equal($"Петров|{code}", TestDatabase.Admin($"SELECT driver_surname || '|' || driver_code FROM drivers WHERE account_id = {user.AccountId}"));
+            Assert.Equal($"Петров|{code}", TestDatabase.Admin("SELECT driver_surname || '|' || driver_code FROM drivers WHERE account_id = :'p1'", user.AccountId));
 
             unitOfWork.DriverRepository.Add(Typed(unitOfWork, "Сидоров", code));
             var message = DataLayerTests.MessageBoxes.Capture(unitOfWork.SaveDrivers);
 
             Assert.Equal($"Водитель с таким уникальным кодом '{code}' уже создан в системе", message);
             Assert.Single(unitOfWork.DriverRepository.GetAll());
-            Assert.Equal("1", TestDatabase.Admin($"SELECT count(*) FROM drivers WHERE account_id = {user.AccountId}"));
+            Assert.Equal("1", TestDatabase.Admin("SELECT count(*) FROM drivers WHERE account_id = :'p1'", user.AccountId));
         }
 
         private static Driver Typed(DriverUnitOfWork unitOfWork, string surname, string code)
@@ -95,7 +95,7 @@ namespace Dalrilin.Tests
         public void SensorWizard_AddsAnAnalogSensorWithItsCalibration()
         {
             var user = new TestUser();
-            var objectId = int.Parse(TestDatabase.Admin($"INSERT INTO equipment (account_id, equipment_name) VALUES ({user.AccountId}, 'ТС') RETURNING equipment_id"));
+            var objectId = int.Parse(TestDatabase.Admin("INSERT INTO equipment (account_id, equipment_name) VALUES (:'p1', 'ТС') RETURNING equipment_id", user.AccountId));
             var factory = new SensorDbContextFactory(new DataLayerTests.TestConnectionStrings(user));
             using (var unitOfWork = new SensorUnitOfWork(factory.GetContext(false)))
             using (var form = new FormSensorWizard(unitOfWork.SensorRepository, unitOfWork.SensorGroupRepository, objectId, ";"))
@@ -125,7 +125,7 @@ namespace Dalrilin.Tests
             Assert.Equal("Analog|Давление|2|бар|0=0,1000=10", TestDatabase.Admin(
                 "SELECT sensor_type || '|' || name || '|' || address || '|' || metrics || '|' || " +
                 "(SELECT string_agg(raw_value || '=' || value, ',' ORDER BY raw_value) FROM calibration_points c WHERE c.sensor_id = s.sensor_id) " +
-                $"FROM sensors s WHERE object_id = {objectId}"));
+                "FROM sensors s WHERE object_id = :'p1'", objectId));
         }
 
         /// <summary>Export writes the complete rows with the delimiter; import reads that file back into the table.</summary>

@@ -28,7 +28,7 @@ namespace Dalrilin.Tests
         public void EquipmentUnitOfWork_LoadsTheSessionsVehiclesAndGroups()
         {
             var user = new TestUser();
-            var groupId = int.Parse(TestDatabase.Admin($"INSERT INTO groups (account_id, kind, group_name) VALUES ({user.AccountId}, 'equipment', 'Колонна') RETURNING group_id"));
+            var groupId = int.Parse(TestDatabase.Admin("INSERT INTO groups (account_id, kind, group_name) VALUES (:'p1', 'equipment', 'Колонна') RETURNING group_id", user.AccountId));
             AddVehicle(user, "КамАЗ", groupId);
             using (var session = new TestSession(user))
             {
@@ -60,7 +60,7 @@ namespace Dalrilin.Tests
                 Assert.Equal($"Объект с таким уникальным UID '{uid}' уже создан в системе", message);
                 Assert.True(rolledBack);
                 Assert.Single(unitOfWork.EquipmentRepository.GetAll());
-                Assert.Equal("1", TestDatabase.Admin($"SELECT count(*) FROM equipment WHERE account_id = {user.AccountId}"));
+                Assert.Equal("1", TestDatabase.Admin("SELECT count(*) FROM equipment WHERE account_id = :'p1'", user.AccountId));
             }
         }
 
@@ -99,8 +99,8 @@ namespace Dalrilin.Tests
             unitOfWork.GeofenceRepository.Add(new Geofence { Name = "Склад", ParentId = group.Id, Type = GeofenceType.Circle, Geometry = new WKTReader().Read("POINT (37 55)"), Wide = 50 });
             Assert.Null(MessageBoxes.Capture(unitOfWork.SaveZones));
 
-            var groupId = TestDatabase.Admin($"SELECT group_id FROM groups WHERE account_id = {user.AccountId}");
-            Assert.Equal(groupId, TestDatabase.Admin($"SELECT parent_id FROM zones WHERE account_id = {user.AccountId}"));
+            var groupId = TestDatabase.Admin("SELECT group_id FROM groups WHERE account_id = :'p1'", user.AccountId);
+            Assert.Equal(groupId, TestDatabase.Admin("SELECT parent_id FROM zones WHERE account_id = :'p1'", user.AccountId));
             Assert.Equal(groupId, Assert.Single(unitOfWork.GeofenceRepository.GetAll()).ParentId.ToString());
         }
 
@@ -109,8 +109,8 @@ namespace Dalrilin.Tests
         {
             var user = new TestUser();
             AddVehicle(user, "КамАЗ", null);
-            TestDatabase.Admin($"INSERT INTO positions (equipment_id, record_time, lon, lat, speed, course, satellites) " +
-                               $"SELECT equipment_id, now() - interval '1 minute', 37.5, 55.7, 42, 90, 9 FROM equipment WHERE account_id = {user.AccountId}");
+            TestDatabase.Admin("INSERT INTO positions (equipment_id, record_time, lon, lat, speed, course, satellites) " +
+                               "SELECT equipment_id, now() - interval '1 minute', 37.5, 55.7, 42, 90, 9 FROM equipment WHERE account_id = :'p1'", user.AccountId);
             using (var session = new TestSession(user))
             {
                 var unitOfWork = session.EquipmentUnitOfWork();
@@ -161,8 +161,8 @@ namespace Dalrilin.Tests
         private static string AddVehicle(TestUser user, string name, int? groupId)
         {
             var uid = "uid-" + Guid.NewGuid().ToString("N").Substring(0, 12);
-            TestDatabase.Admin($"INSERT INTO equipment (account_id, parent_id, equipment_name, equipment_unique_id) " +
-                               $"VALUES ({user.AccountId}, {(groupId?.ToString() ?? "NULL")}, '{name}', '{uid}')");
+            TestDatabase.Admin("INSERT INTO equipment (account_id, parent_id, equipment_name, equipment_unique_id) " +
+                               "VALUES (:'p1', nullif(:'p2', '')::int, :'p3', :'p4')", user.AccountId, groupId, name, uid);
             return uid;
         }
 

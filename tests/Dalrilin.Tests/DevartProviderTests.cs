@@ -90,7 +90,7 @@ namespace Dalrilin.Tests
         public void CreateExistsDelete_RoundTrip()
         {
             var schema = "lib_" + _user.Login.ToLowerInvariant();
-            TestDatabase.Admin($"GRANT CREATE ON DATABASE dalrilin TO \"{_user.AccountId}_{_user.Login}\"");
+            TestDatabase.Admin("GRANT CREATE ON DATABASE dalrilin TO :\"p1\"", $"{_user.AccountId}_{_user.Login}");
             try
             {
                 var context = LibraryContext(schema);
@@ -98,14 +98,14 @@ namespace Dalrilin.Tests
 
                 context.CreateDatabase();
                 Assert.True(context.DatabaseExists());
-                Assert.Equal("2", TestDatabase.Admin($"SELECT count(*) FROM information_schema.tables WHERE table_schema = '{schema}'"));
+                Assert.Equal("2", TestDatabase.Admin("SELECT count(*) FROM information_schema.tables WHERE table_schema = :'p1'", schema));
 
                 context.DeleteDatabase();
                 Assert.False(context.DatabaseExists());
             }
             finally
             {
-                TestDatabase.Admin($"DROP SCHEMA IF EXISTS {schema} CASCADE; REVOKE CREATE ON DATABASE dalrilin FROM \"{_user.AccountId}_{_user.Login}\"");
+                TestDatabase.Admin("DROP SCHEMA IF EXISTS :\"p1\" CASCADE; REVOKE CREATE ON DATABASE dalrilin FROM :\"p2\"", schema, $"{_user.AccountId}_{_user.Login}");
             }
         }
 
@@ -117,9 +117,9 @@ namespace Dalrilin.Tests
         [Fact]
         public void TextAndAggregateFunctions_TranslateAndRun()
         {
-            var objectId = int.Parse(TestDatabase.Admin($"INSERT INTO equipment (account_id, equipment_name) VALUES ({_user.AccountId}, 'ТС') RETURNING equipment_id"));
-            var first = int.Parse(TestDatabase.Admin($"INSERT INTO sensors (sensor_type, object_id, name) VALUES ('ExternalPower', {objectId}, 'fuel pump') RETURNING sensor_id"));
-            var second = int.Parse(TestDatabase.Admin($"INSERT INTO sensors (sensor_type, object_id, name) VALUES ('ExternalPower', {objectId}, 'door') RETURNING sensor_id"));
+            var objectId = int.Parse(TestDatabase.Admin("INSERT INTO equipment (account_id, equipment_name) VALUES (:'p1', 'ТС') RETURNING equipment_id", _user.AccountId));
+            var first = int.Parse(TestDatabase.Admin("INSERT INTO sensors (sensor_type, object_id, name) VALUES ('ExternalPower', :'p1', 'fuel pump') RETURNING sensor_id", objectId));
+            var second = int.Parse(TestDatabase.Admin("INSERT INTO sensors (sensor_type, object_id, name) VALUES ('ExternalPower', :'p1', 'door') RETURNING sensor_id", objectId));
             var factory = new SensorDbContextFactory(new ConnectionStringProvider { ConnectionString = _user.ConnectionString });
 
             using (var context = factory.GetContext())

@@ -104,8 +104,8 @@ namespace Dalrilin.Tests
         {
             var user = new TestUser();
             var db = Connect(user);
-            var driverId = int.Parse(TestDatabase.Admin($"INSERT INTO drivers (account_id, driver_surname, driver_firstname) VALUES ({user.AccountId}, 'Петров', 'Иван') RETURNING driver_id"));
-            var equipmentId = int.Parse(TestDatabase.Admin($"INSERT INTO equipment (account_id, equipment_name, equipment_label, equipment_unique_id) VALUES ({user.AccountId}, 'КамАЗ', 'А123', 'uid-{user.Login}') RETURNING equipment_id"));
+            var driverId = int.Parse(TestDatabase.Admin("INSERT INTO drivers (account_id, driver_surname, driver_firstname) VALUES (:'p1', 'Петров', 'Иван') RETURNING driver_id", user.AccountId));
+            var equipmentId = int.Parse(TestDatabase.Admin("INSERT INTO equipment (account_id, equipment_name, equipment_label, equipment_unique_id) VALUES (:'p1', 'КамАЗ', 'А123', :'p2') RETURNING equipment_id", user.AccountId, "uid-" + user.Login));
             var time = DateTime.Now.AddHours(-1);
             var values = new FuelEventEditValues { Kind = FuelEventKind.Manual, EquipmentId = equipmentId, DriverId = driverId, Time = time, Volume = 55, Product = FuelProductKind.Ai95, TimeTolerance = 60 };
 

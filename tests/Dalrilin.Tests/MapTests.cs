@@ -117,13 +117,15 @@ namespace Dalrilin.Tests
             }
         }
 
+        /// <summary>A moving vehicle's marker icon is turned to its course (the map drew no vehicles when one moved): the arrow up at 0° points right at 90°.</summary>
         [Fact]
         public void MovingMarkerIconIsTurnedByItsCourse()
         {
             // The icon documents carry no transform attribute, so Svg 3 left Transforms null.
-            var icon = new IconRepository().Get(new IconMetadata("arrow-vehicle", 32) { Angle = 90, Color = Color.Blue });
-            Assert.NotNull(icon);
-            Assert.Equal(32, icon.Width);
+            var up = new IconRepository().Get(new IconMetadata("arrow-vehicle", 32) { Color = Color.Blue });
+            var right = new IconRepository().Get(new IconMetadata("arrow-vehicle", 32) { Angle = 90, Color = Color.Blue });
+            Assert.Equal((true, false), (up.GetPixel(16, 5).A > 128, up.GetPixel(26, 16).A > 128));
+            Assert.Equal((false, true), (right.GetPixel(16, 5).A > 128, right.GetPixel(26, 16).A > 128));
         }
 
         [Fact]

@@ -149,8 +149,8 @@ namespace Dalrilin.Tests
         public void DigitalSensorRuleRaisesOnItsChannelOncePerSwitchOn()
         {
             var user = new TestUser();
-            var unitId = long.Parse(TestDatabase.Admin($"INSERT INTO equipment (account_id, equipment_name) VALUES ({user.AccountId}, 'ТС') RETURNING equipment_id"));
-            TestDatabase.Admin($"INSERT INTO sensors (sensor_type, object_id, name, channel) VALUES ('Digital', {unitId}, 'Дверь', 2)");
+            var unitId = long.Parse(TestDatabase.Admin("INSERT INTO equipment (account_id, equipment_name) VALUES (:'p1', 'ТС') RETURNING equipment_id", user.AccountId));
+            TestDatabase.Admin("INSERT INTO sensors (sensor_type, object_id, name, channel) VALUES ('Digital', :'p1', 'Дверь', 2)", unitId);
             _repositories.DbContextFactory = new SensorDbContextFactory(new ConnectionStringProvider { ConnectionString = user.ConnectionString });
             _repositories.Mapper = new MapperConfiguration(c => c.AddProfile<NetworkProfile>()).CreateMapper();
             _repositories.AddUnit(unitId, "Камаз", 0.5, 0.5);

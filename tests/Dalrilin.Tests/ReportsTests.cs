@@ -31,13 +31,10 @@ namespace Dalrilin.Tests
             var user = new TestUser();
             var day = DateTime.Today.AddDays(-2);
             var id = long.Parse(TestDatabase.Admin(
-                $"INSERT INTO equipment (account_id, equipment_name, equipment_label) VALUES ({user.AccountId}, 'КАМАЗ', 'А123ВС') RETURNING equipment_id"));
-            var rows = Enumerable.Range(0, 60).Select(m =>
-            {
-                var moving = m < 10 || m >= 40;
-                return $"({id}, '{new DateTimeOffset(day.AddHours(10).AddMinutes(m)):o}', {37.6 + (moving ? m * 0.001 : 0.01)}, 55.7, {(moving ? 40 : 0)})";
-            });
-            TestDatabase.Admin("INSERT INTO positions (equipment_id, record_time, lon, lat, speed) VALUES " + string.Join(",", rows));
+                "INSERT INTO equipment (account_id, equipment_name, equipment_label) VALUES (:'p1', 'КАМАЗ', 'А123ВС') RETURNING equipment_id", user.AccountId));
+            TestDatabase.Admin("INSERT INTO positions (equipment_id, record_time, lon, lat, speed) SELECT :'p1'::bigint, :'p2'::timestamptz + m * interval '1 minute', " +
+                               "CASE WHEN m < 10 OR m >= 40 THEN 37.6 + m * 0.001 ELSE 37.61 END, 55.7, CASE WHEN m < 10 OR m >= 40 THEN 40 ELSE 0 END FROM generate_series(0, 59) m",
+                               id, day.AddHours(10));
 
             var services = new HandlerServices(user, new Equipment { Id = id, Name = "КАМАЗ", Label = "А123ВС" });
             var data = (ParkingReportData)new ReportDispatcher(services).Dispatch(new ParkingReportParameters
@@ -85,10 +82,9 @@ namespace Dalrilin.Tests
             var user = new TestUser();
             var day = DateTime.Today.AddDays(-2);
             var id = long.Parse(TestDatabase.Admin(
-                $"INSERT INTO equipment (account_id, equipment_name, equipment_label) VALUES ({user.AccountId}, 'МАЗ', 'В456ОР') RETURNING equipment_id"));
-            var rows = Enumerable.Range(0, 30).Select(m =>
-                $"({id}, '{new DateTimeOffset(day.AddHours(10).AddMinutes(m)):o}', {37.6 + m * 0.01}, 55.7, {(m >= 10 && m < 20 ? 110 : 60)}, {m})");
-            TestDatabase.Admin("INSERT INTO positions (equipment_id, record_time, lon, lat, speed, mileage) VALUES " + string.Join(",", rows));
+                "INSERT INTO equipment (account_id, equipment_name, equipment_label) VALUES (:'p1', 'МАЗ', 'В456ОР') RETURNING equipment_id", user.AccountId));
+            TestDatabase.Admin("INSERT INTO positions (equipment_id, record_time, lon, lat, speed, mileage) SELECT :'p1'::bigint, :'p2'::timestamptz + m * interval '1 minute', " +
+                               "37.6 + m * 0.01, 55.7, CASE WHEN m >= 10 AND m < 20 THEN 110 ELSE 60 END, m FROM generate_series(0, 29) m", id, day.AddHours(10));
 
             var services = new HandlerServices(user, new Equipment { Id = id, Name = "МАЗ", Label = "В456ОР" });
             var data = (SpeedingReportData)new ReportDispatcher(services).Dispatch(new SpeedingReportParameters
@@ -141,12 +137,12 @@ namespace Dalrilin.Tests
             var user = new TestUser();
             var day = DateTime.Today.AddDays(-2);
             var id = long.Parse(TestDatabase.Admin(
-                $"INSERT INTO equipment (account_id, equipment_name, equipment_label) VALUES ({user.AccountId}, 'ЗИЛ', 'Н321ТУ') RETURNING equipment_id"));
+                "INSERT INTO equipment (account_id, equipment_name, equipment_label) VALUES (:'p1', 'ЗИЛ', 'Н321ТУ') RETURNING equipment_id", user.AccountId));
             var zoneId = long.Parse(TestDatabase.Admin(
-                $"INSERT INTO zones (account_id, zone_name, zone_geometry) VALUES ({user.AccountId}, 'База', " +
-                "ST_GeomFromText('POLYGON((37.5995 55.69,37.6105 55.69,37.6105 55.71,37.5995 55.71,37.5995 55.69))', 4326)) RETURNING zone_id"));
-            var rows = Enumerable.Range(0, 60).Select(m => $"({id}, '{new DateTimeOffset(day.AddHours(10).AddMinutes(m)):o}', {37.58 + m * 0.001}, 55.7, 40)");
-            TestDatabase.Admin("INSERT INTO positions (equipment_id, record_time, lon, lat, speed) VALUES " + string.Join(",", rows));
+                "INSERT INTO zones (account_id, zone_name, zone_geometry) VALUES (:'p1', 'База', " +
+                "ST_GeomFromText('POLYGON((37.5995 55.69,37.6105 55.69,37.6105 55.71,37.5995 55.71,37.5995 55.69))', 4326)) RETURNING zone_id", user.AccountId));
+            TestDatabase.Admin("INSERT INTO positions (equipment_id, record_time, lon, lat, speed) SELECT :'p1'::bigint, :'p2'::timestamptz + m * interval '1 minute', " +
+                               "37.58 + m * 0.001, 55.7, 40 FROM generate_series(0, 59) m", id, day.AddHours(10));
 
             var services = new HandlerServices(user, new Equipment { Id = id, Name = "ЗИЛ", Label = "Н321ТУ" }, new Geofence { Id = zoneId, Name = "База" });
             var data = (GeofencesReportData)new ReportDispatcher(services).Dispatch(new GeofencesReportParameters
@@ -169,11 +165,11 @@ namespace Dalrilin.Tests
             var user = new TestUser();
             var day = DateTime.Today.AddDays(-2);
             var id = long.Parse(TestDatabase.Admin(
-                $"INSERT INTO equipment (account_id, equipment_name, equipment_label) VALUES ({user.AccountId}, 'Урал', 'М654АХ') RETURNING equipment_id"));
+                "INSERT INTO equipment (account_id, equipment_name, equipment_label) VALUES (:'p1', 'Урал', 'М654АХ') RETURNING equipment_id", user.AccountId));
             TestDatabase.Admin("INSERT INTO sensors (sensor_type, object_id, name, visible, data_source, channel, number_of_pulses_per_liter) " +
-                               $"VALUES ('FuelConsumption', {id}, 'Расходомер', true, 'AbsoluteCounter', 1, 1)");
-            var rows = Enumerable.Range(0, 21).Select(m => $"({id}, 1, '{new DateTimeOffset(day.AddHours(10).AddMinutes(m)):o}', {1000 + m * 2})");
-            TestDatabase.Admin("INSERT INTO counter_values (equipment_id, channel, record_time, value) VALUES " + string.Join(",", rows));
+                               "VALUES ('FuelConsumption', :'p1', 'Расходомер', true, 'AbsoluteCounter', 1, 1)", id);
+            TestDatabase.Admin("INSERT INTO counter_values (equipment_id, channel, record_time, value) SELECT :'p1'::bigint, 1, :'p2'::timestamptz + m * interval '1 minute', " +
+                               "1000 + m * 2 FROM generate_series(0, 20) m", id, day.AddHours(10));
 
             var services = new HandlerServices(user, new Equipment { Id = id, Name = "Урал", Label = "М654АХ" });
             var data = (CounterReportData)new ReportDispatcher(services).Dispatch(new CounterReportParameters

@@ -24,19 +24,19 @@ namespace Dalrilin.Tests
         public SensorModelTests()
         {
             var user = new TestUser();
-            _objectId = int.Parse(TestDatabase.Admin($"INSERT INTO equipment (account_id, equipment_name) VALUES ({user.AccountId}, 'ТС') RETURNING equipment_id"));
+            _objectId = int.Parse(TestDatabase.Admin("INSERT INTO equipment (account_id, equipment_name) VALUES (:'p1', 'ТС') RETURNING equipment_id", user.AccountId));
             _factory = new SensorDbContextFactory(new ConnectionStringProvider { ConnectionString = user.ConnectionString });
         }
 
-        private int Sql(string sql) => int.Parse(TestDatabase.Admin(sql));
+        private int Sql(string sql, params object[] values) => int.Parse(TestDatabase.Admin(sql, values));
 
         [Fact]
         public void SensorsOfVehicle_LoadWithGroupAndCalibrationLazily()
         {
-            var groupId = Sql($"INSERT INTO sensor_groups (account_id, group_type, name) SELECT account_id, 'Analog', 'Топливо' FROM equipment WHERE equipment_id = {_objectId} RETURNING group_id");
-            var sensorId = Sql($"INSERT INTO sensors (sensor_type, object_id, name, analog_sensor_group_id, min_value, max_value, precision, data_source, min_fuel_drain_value, min_fuel_drain_rate, min_fuel_up_value, min_fuel_up_rate, minimum_stay_timeout, detect_fuel_filling_only_while_stopped, detect_fuel_theft_in_motion, separate_thefts_timeout) VALUES ('FuelVolume', {_objectId}, 'ДУТ', {groupId}, 0, 500, 1, 'Analog', 0, 0, 0, 0, 60, false, false, 600) RETURNING sensor_id");
-            TestDatabase.Admin($"INSERT INTO calibration_points (sensor_id, raw_value, value) VALUES ({sensorId}, 4095, 500), ({sensorId}, 0, 0)");
-            Sql($"INSERT INTO sensors (sensor_type, object_id, name, channel) VALUES ('Digital', {_objectId}, 'Дверь', 2) RETURNING sensor_id");
+            var groupId = Sql("INSERT INTO sensor_groups (account_id, group_type, name) SELECT account_id, 'Analog', 'Топливо' FROM equipment WHERE equipment_id = :'p1' RETURNING group_id", _objectId);
+            var sensorId = Sql("INSERT INTO sensors (sensor_type, object_id, name, analog_sensor_group_id, min_value, max_value, precision, data_source, min_fuel_drain_value, min_fuel_drain_rate, min_fuel_up_value, min_fuel_up_rate, minimum_stay_timeout, detect_fuel_filling_only_while_stopped, detect_fuel_theft_in_motion, separate_thefts_timeout) VALUES ('FuelVolume', :'p1', 'ДУТ', :'p2', 0, 500, 1, 'Analog', 0, 0, 0, 0, 60, false, false, 600) RETURNING sensor_id", _objectId, groupId);
+            TestDatabase.Admin("INSERT INTO calibration_points (sensor_id, raw_value, value) VALUES (:'p1', 4095, 500), (:'p1', 0, 0)", sensorId);
+            Sql("INSERT INTO sensors (sensor_type, object_id, name, channel) VALUES ('Digital', :'p1', 'Дверь', 2) RETURNING sensor_id", _objectId);
 
             using (var context = _factory.GetContext())
             using (var unitOfWork = new SensorUnitOfWork(context))
@@ -67,7 +67,7 @@ namespace Dalrilin.Tests
                 unitOfWork.Save();
             }
 
-            Assert.Equal("Давление|бар", TestDatabase.Admin($"SELECT name || '|' || metrics FROM sensors WHERE object_id = {_objectId}"));
+            Assert.Equal("Давление|бар", TestDatabase.Admin("SELECT name || '|' || metrics FROM sensors WHERE object_id = :'p1'", _objectId));
         }
 
         [Fact]
@@ -100,8 +100,8 @@ namespace Dalrilin.Tests
         [Fact]
         public void EditAndDelete_Persist()
         {
-            var sensorId = Sql($"INSERT INTO sensors (sensor_type, object_id, name, number_of_the_sensor) VALUES ('Temperature', {_objectId}, 'Рефрижератор', 1) RETURNING sensor_id");
-            TestDatabase.Admin($"INSERT INTO calibration_points (sensor_id, raw_value, value) VALUES ({sensorId}, 1, 1)");
+            var sensorId = Sql("INSERT INTO sensors (sensor_type, object_id, name, number_of_the_sensor) VALUES ('Temperature', :'p1', 'Рефрижератор', 1) RETURNING sensor_id", _objectId);
+            TestDatabase.Admin("INSERT INTO calibration_points (sensor_id, raw_value, value) VALUES (:'p1', 1, 1)", sensorId);
 
             using (var context = _factory.GetContext(false))
             using (var unitOfWork = new SensorUnitOfWork(context))
@@ -112,7 +112,7 @@ namespace Dalrilin.Tests
                 unitOfWork.SensorRepository.Edit(sensor);
                 unitOfWork.Save();
             }
-            Assert.Equal("Кузов|3", TestDatabase.Admin($"SELECT name || '|' || number_of_the_sensor FROM sensors WHERE sensor_id = {sensorId}"));
+            Assert.Equal("Кузов|3", TestDatabase.Admin("SELECT name || '|' || number_of_the_sensor FROM sensors WHERE sensor_id = :'p1'", sensorId));
 
             using (var context = _factory.GetContext())
             using (var unitOfWork = new SensorUnitOfWork(context))
@@ -125,19 +125,19 @@ namespace Dalrilin.Tests
                 unitOfWork.SensorRepository.Delete(sensor);
                 unitOfWork.Save();
             }
-            Assert.Equal("0", TestDatabase.Admin($"SELECT count(*) FROM sensors WHERE sensor_id = {sensorId}"));
+            Assert.Equal("0", TestDatabase.Admin("SELECT count(*) FROM sensors WHERE sensor_id = :'p1'", sensorId));
         }
 
         [Fact]
         public void OfTypeWithNavigationFilter_ReturnsTheMatchingSensor()
         {
-            var fuelGroup = Sql($"INSERT INTO sensor_groups (account_id, group_type, name) SELECT account_id, 'Analog', 'Топливо' FROM equipment WHERE equipment_id = {_objectId} RETURNING group_id");
-            var otherGroup = Sql($"INSERT INTO sensor_groups (account_id, group_type, name) SELECT account_id, 'Analog', 'Прочее' FROM equipment WHERE equipment_id = {_objectId} RETURNING group_id");
+            var fuelGroup = Sql("INSERT INTO sensor_groups (account_id, group_type, name) SELECT account_id, 'Analog', 'Топливо' FROM equipment WHERE equipment_id = :'p1' RETURNING group_id", _objectId);
+            var otherGroup = Sql("INSERT INTO sensor_groups (account_id, group_type, name) SELECT account_id, 'Analog', 'Прочее' FROM equipment WHERE equipment_id = :'p1' RETURNING group_id", _objectId);
             const string columns = "min_value, max_value, precision, data_source, min_fuel_drain_value, min_fuel_drain_rate, min_fuel_up_value, min_fuel_up_rate, minimum_stay_timeout, detect_fuel_filling_only_while_stopped, detect_fuel_theft_in_motion, separate_thefts_timeout";
             const string values = "0, 500, 1, 'Analog', 0, 0, 0, 0, 60, false, false, 600";
-            Sql($"INSERT INTO sensors (sensor_type, object_id, name, metrics, analog_sensor_group_id, {columns}) VALUES ('FuelVolume', {_objectId}, 'Литры', 'л', {fuelGroup}, {values}) RETURNING sensor_id");
-            Sql($"INSERT INTO sensors (sensor_type, object_id, name, metrics, analog_sensor_group_id, {columns}) VALUES ('FuelVolume', {_objectId}, 'Прочий', 'М3', {otherGroup}, {values}) RETURNING sensor_id");
-            var expected = Sql($"INSERT INTO sensors (sensor_type, object_id, name, metrics, analog_sensor_group_id, {columns}) VALUES ('FuelVolume', {_objectId}, 'Кубы', 'М3', {fuelGroup}, {values}) RETURNING sensor_id");
+            Sql($"INSERT INTO sensors (sensor_type, object_id, name, metrics, analog_sensor_group_id, {columns}) VALUES ('FuelVolume', :'p1', 'Литры', 'л', :'p2', {values}) RETURNING sensor_id", _objectId, fuelGroup);
+            Sql($"INSERT INTO sensors (sensor_type, object_id, name, metrics, analog_sensor_group_id, {columns}) VALUES ('FuelVolume', :'p1', 'Прочий', 'М3', :'p2', {values}) RETURNING sensor_id", _objectId, otherGroup);
+            var expected = Sql($"INSERT INTO sensors (sensor_type, object_id, name, metrics, analog_sensor_group_id, {columns}) VALUES ('FuelVolume', :'p1', 'Кубы', 'М3', :'p2', {values}) RETURNING sensor_id", _objectId, fuelGroup);
 
             using (var context = _factory.GetContext())
             {

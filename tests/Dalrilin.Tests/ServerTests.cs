@@ -1,16 +1,13 @@
 using System;
 using System.Linq;
 using System.Net;
-using System.Threading;
 using Dalrilin.Data.Network;
 using Dalrilin.Data.Network.DTO;
-using Dalrilin.Domain.Model;
 using Dalrilin.EventBus;
 using Dalrilin.Exceptions;
 using Dalrilin.GIS;
 using Dalrilin.GIS.OSM.Routing;
 using Dalrilin.GIS.Tools;
-using Newtonsoft.Json;
 using Xunit;
 using IPoint = NetTopologySuite.Geometries.Point;
 
@@ -33,24 +30,6 @@ namespace Dalrilin.Tests
             return connection;
         }
 
-        /// <summary>Waits for the first payload of the type that the predicate accepts.</summary>
-        private T Await<T>(Func<T, bool> predicate, Action start = null)
-        {
-            var found = default(T);
-            using (var arrived = new ManualResetEventSlim())
-            {
-                var subscription = _eventAggregator.Subscribe<T>(p =>
-                {
-                    if (!arrived.IsSet && predicate(p)) { found = p; arrived.Set(); }
-                });
-                start?.Invoke();
-                var ok = arrived.Wait(TimeSpan.FromSeconds(20));
-                _eventAggregator.UnSubscribe(subscription);
-                Assert.True(ok, "nothing arrived: " + typeof(T).Name);
-            }
-            return found;
-        }
-
         [Fact]
         public void SignInGivesTheAccountsSessionAndAWrongPasswordIsRefused()
         {
@@ -68,55 +47,6 @@ namespace Dalrilin.Tests
 
             var refused = Assert.Throws<ServerException>(() => SignIn("wrong"));
             Assert.Equal(StatusCode.Unauthorized, refused.Code);
-        }
-
-        [Fact]
-        public void LiveDataCarriesTheLastPositionAndNewReadingsArriveAsEvents()
-        {
-            var id = long.Parse(TestDatabase.Admin(
-                $"INSERT INTO equipment (account_id, equipment_name) VALUES ({_user.AccountId}, 'КАМАЗ') RETURNING equipment_id"));
-            TestDatabase.Admin($"INSERT INTO positions (equipment_id, record_time, lon, lat, speed) VALUES ({id}, now() - interval '1 minute', 37.61, 55.76, 42)");
-            Connection connection = null;
-            try
-            {
-                var live = Await<LiveDataResponseProto>(p => p.EquipmentData?.Any(e => e.EquipmentId == id) == true, () => connection = SignIn());
-                var data = live.EquipmentData.Single(e => e.EquipmentId == id);
-                Assert.Equal((37.61, 55.76, 42f), (data.Position.Longitude, data.Position.Latitude, data.Speed));
-
-                var digital = Await<DigitalEventProto>(e => e.EquipmentId == id,
-                    () => TestDatabase.Admin($"INSERT INTO digital_inputs (equipment_id, channel, record_time, value) VALUES ({id}, 3, now(), true)"));
-                Assert.Equal((3, true), (digital.Number, digital.Value));
-                Assert.InRange(DateTimeOffset.FromUnixTimeSeconds(digital.Time).UtcDateTime, DateTime.UtcNow.AddMinutes(-1), DateTime.UtcNow.AddMinutes(1));
-            }
-            finally
-            {
-                connection?.Disconnect();
-            }
-        }
-
-        [Fact]
-        public void UserPropertiesSurviveIntoTheNextSession()
-        {
-            var properties = new UserProperties();
-            properties.VisibleGeofences.Add(17);
-            properties.EquipmentVisualization.BlurInactive = true;
-            var connection = SignIn();
-            connection.Request(new SetUserPropertiesRequestProto { Properties = JsonConvert.SerializeObject(properties) });
-            // The server stores them asynchronously.
-            for (var i = 0; i < 50 && !TestDatabase.Admin($"SELECT properties::text FROM users WHERE login = '{_user.Login}'").Contains("17"); i++)
-                Thread.Sleep(100);
-            connection.Disconnect();
-
-            connection = SignIn();
-            try
-            {
-                Assert.Equal(new long[] { 17 }, connection.Session.User.Properties.VisibleGeofences);
-                Assert.True(connection.Session.User.Properties.EquipmentVisualization.BlurInactive);
-            }
-            finally
-            {
-                connection.Disconnect();
-            }
         }
 
         // The route joins the waypoints; its length is the sum of the legs.

@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Concurrent;
-using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Autofac;
-using Dalrilin.Data.Repository;
 using Dalrilin.Domain.Model;
 using Dalrilin.Domain.Repository;
 using Dalrilin.UI.Load;
@@ -124,7 +122,7 @@ namespace Dalrilin.Tests
         public void FormLoadShowsTheServersRefusalThenOpensTheSavedLayoutWithTheAccountsVehicles()
         {
             var id = long.Parse(TestDatabase.Admin(
-                $"INSERT INTO equipment (account_id, equipment_name) VALUES ({_user.AccountId}, 'КАМАЗ') RETURNING equipment_id"));
+                "INSERT INTO equipment (account_id, equipment_name) VALUES (:'p1', 'КАМАЗ') RETURNING equipment_id", _user.AccountId));
             SignInAs("wrong");
 
             var refusal = Run(() => _context.MainForm = new FormLoad(_context), t => t != null);
@@ -167,15 +165,6 @@ namespace Dalrilin.Tests
             Assert.Equal("Укажите сервер, имя пользователя и пароль.", message);
             // The form takes its values (the empty password too) only once they pass, then connects.
             Assert.Equal(_user.Password, _context.Password);
-        }
-
-        /// <summary>A moving vehicle's marker icon is turned to its course (the map drew no vehicles when one moved).</summary>
-        [Fact]
-        public void MovingVehiclesIconIsTurnedToItsCourse()
-        {
-            var icon = new IconRepository().Get(new IconMetadata("arrow-vehicle", 24) { Angle = 90 });
-
-            Assert.Equal(new Size(24, 24), icon.Size);
         }
     }
 }

@@ -8,6 +8,7 @@ using Dalrilin.Domain.Repository;
 using Dalrilin.Domain.Service;
 using Dalrilin.GIS.Layers.Track;
 using Dalrilin.GIS.Layers.Track.Markers;
+using Dalrilin.GIS.Layers.Track.States;
 using Dalrilin.GIS.Layers.Track.Views;
 using Dalrilin.Reports;
 using Dalrilin.Reports.TrackSegment;
@@ -39,6 +40,8 @@ namespace Dalrilin.Tests
         {
             public ProbeTrackLayer(Equipment equipment) : base("Трек", equipment, Color.Green, 0) { }
             public List<TrackPoint> Points => _locations;
+            public List<StatesInformation> States => _states;
+            public void LoadConnections(PgSqlConnection connection, DateTime from, DateTime till) => LoadConnectionStates(connection, from, till);
         }
 
         [Fact]
@@ -46,10 +49,11 @@ namespace Dalrilin.Tests
         {
             var user = new TestUser();
             var t0 = new DateTime(2024, 3, 1, 10, 0, 0, DateTimeKind.Local);
-            var id = long.Parse(TestDatabase.Admin($"INSERT INTO equipment (account_id, equipment_name, equipment_label) VALUES ({user.AccountId}, 'v', 'V1') RETURNING equipment_id"));
-            TestDatabase.Admin($@"INSERT INTO positions (equipment_id, record_time, lon, lat, speed, course, satellites, mileage) VALUES
-                ({id}, '{t0.AddMinutes(1):s}', 37.6, 55.7, 12, 90, 9, 1), ({id}, '{t0.AddMinutes(2):s}', 37.61, 55.7, 40, 90, 9, 1.5),
-                ({id}, '{t0.AddMinutes(3):s}', 37.62, 55.7, 0, 0, 8, 2.25), ({id}, '{t0.AddHours(2):s}', 37.63, 55.7, 99, 0, 8, 3);");
+            var id = long.Parse(TestDatabase.Admin("INSERT INTO equipment (account_id, equipment_name, equipment_label) VALUES (:'p1', 'v', 'V1') RETURNING equipment_id", user.AccountId));
+            TestDatabase.Admin(@"INSERT INTO positions (equipment_id, record_time, lon, lat, speed, course, satellites, mileage) VALUES
+                (:'p1', :'p2', 37.6, 55.7, 12, 90, 9, 1), (:'p1', :'p3', 37.61, 55.7, 40, 90, 9, 1.5),
+                (:'p1', :'p4', 37.62, 55.7, 0, 0, 8, 2.25), (:'p1', :'p5', 37.63, 55.7, 99, 0, 8, 3);",
+                id, t0.AddMinutes(1), t0.AddMinutes(2), t0.AddMinutes(3), t0.AddHours(2));
 
             var layer = new ProbeTrackLayer(new Equipment { Id = id, Label = "V1" });
             using (var connection = new PgSqlConnection(user.ConnectionString))
@@ -68,16 +72,42 @@ namespace Dalrilin.Tests
             Assert.Equal((1, 500.0), (layer.CurrentLocationIndex, layer.CurrentRace));
         }
 
+        // A connection state takes the vehicle's place at its time, read from the geometry column; with no fix at all it has no place.
+        [Fact]
+        public void ConnectionStatesCarryTheVehiclesPlace()
+        {
+            var user = new TestUser();
+            var t0 = new DateTime(2024, 3, 1, 10, 0, 0, DateTimeKind.Local);
+            var id = long.Parse(TestDatabase.Admin("INSERT INTO equipment (account_id, equipment_name) VALUES (:'p1', 'v') RETURNING equipment_id", user.AccountId));
+            TestDatabase.Admin("INSERT INTO connection_states (equipment_id, record_time, state) VALUES (:'p1', :'p2', 0), (:'p1', :'p3', 1)", id, t0.AddMinutes(2), t0.AddMinutes(5));
+            StateBase Load()
+            {
+                var layer = new ProbeTrackLayer(new Equipment { Id = id, Label = "V1" });
+                using (var connection = new PgSqlConnection(user.ConnectionString))
+                {
+                    connection.Open();
+                    layer.LoadConnections(connection, t0, t0.AddHours(1));
+                }
+                return Assert.Single(layer.States).States[0];
+            }
+
+            Assert.Null(Load().Location);
+            TestDatabase.Admin("INSERT INTO positions (equipment_id, record_time, lon, lat) VALUES (:'p1', :'p2', 37.62, 55.75)", id, t0.AddMinutes(1));
+            var place = Load().Location;
+            Assert.Equal((37.62, 55.75), (place.X, place.Y));
+        }
+
         [Fact]
         public void UniversalViewBuildsSpeedAndPowerIndicatorsFromReadings()
         {
             var user = new TestUser();
             var t0 = new DateTime(2024, 3, 1, 10, 0, 0, DateTimeKind.Local);
-            var id = long.Parse(TestDatabase.Admin($"INSERT INTO equipment (account_id, equipment_name) VALUES ({user.AccountId}, 'v') RETURNING equipment_id"));
-            TestDatabase.Admin($@"INSERT INTO positions (equipment_id, record_time, lon, lat, speed) VALUES
-                ({id}, '{t0.AddMinutes(1):s}', 37.6, 55.7, 12), ({id}, '{t0.AddMinutes(2):s}', 37.61, 55.7, 40), ({id}, '{t0.AddHours(2):s}', 37.62, 55.7, 99);
-                INSERT INTO power_supply (equipment_id, record_time, supply_voltage) VALUES ({id}, '{t0.AddMinutes(1):s}', 12500), ({id}, '{t0.AddMinutes(3):s}', 24000);");
-            var sensorId = int.Parse(TestDatabase.Admin($"INSERT INTO sensors (sensor_type, object_id, name) VALUES ('ExternalPower', {id}, 'p') RETURNING sensor_id"));
+            var id = long.Parse(TestDatabase.Admin("INSERT INTO equipment (account_id, equipment_name) VALUES (:'p1', 'v') RETURNING equipment_id", user.AccountId));
+            TestDatabase.Admin(@"INSERT INTO positions (equipment_id, record_time, lon, lat, speed) VALUES
+                (:'p1', :'p2', 37.6, 55.7, 12), (:'p1', :'p3', 37.61, 55.7, 40), (:'p1', :'p5', 37.62, 55.7, 99);
+                INSERT INTO power_supply (equipment_id, record_time, supply_voltage) VALUES (:'p1', :'p2', 12500), (:'p1', :'p4', 24000);",
+                id, t0.AddMinutes(1), t0.AddMinutes(2), t0.AddMinutes(3), t0.AddHours(2));
+            var sensorId = int.Parse(TestDatabase.Admin("INSERT INTO sensors (sensor_type, object_id, name) VALUES ('ExternalPower', :'p1', 'p') RETURNING sensor_id", id));
             var sensors = new List<SensorBase> { new ExternalPowerSensor { SensorId = sensorId } };
             var repository = Fake<ISensorRepository>(m => m == nameof(ISensorRepository.GetLocal) ? sensors : null);
             var unitOfWork = Fake<ISensorUnitOfWork>(m => m == "get_SensorRepository" ? repository : null);
