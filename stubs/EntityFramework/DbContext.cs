@@ -98,7 +98,6 @@ namespace System.Data.Entity
     {
         TEntity Add(TEntity entity);
         TEntity Remove(TEntity entity);
-        TEntity Attach(TEntity entity);
         ObservableCollection<TEntity> Local { get; }
     }
 
@@ -120,7 +119,6 @@ namespace System.Data.Entity
 
         public TEntity Add(TEntity entity) { _objectContext.AddObject(_setName, entity); return entity; }
         public TEntity Remove(TEntity entity) { _objectContext.DeleteObject(entity); return entity; }
-        public TEntity Attach(TEntity entity) { _objectContext.AttachTo(_setName, entity); return entity; }
 
         /// <summary>A snapshot of the tracked Added, Unchanged and Modified entities of this type.</summary>
         public ObservableCollection<TEntity> Local

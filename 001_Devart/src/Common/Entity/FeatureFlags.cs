@@ -67,6 +67,17 @@ namespace Devart.Common.Entity
 		}
 		
 		[SpecialName]
+		public bool IsFourthFlag()
+		{
+			return this.isFourthFlag;
+		}
+		
+		[SpecialName]
+		public void IsFourthFlag(bool value)
+		{
+			this.isFourthFlag = value;
+		}
+
 		// The Workarounds configuration: IgnoreSchemaName (a), IgnoreDboSchemaName (b),
 		// DisableQuoting (c), UseInvariantProviderManifestToken (d).
 		public bool a() { return IsFirstFlag(); }
@@ -78,10 +89,6 @@ namespace Devart.Common.Entity
 		public bool d() { return IsFourthFlag(); }
 		public void d(bool value) { IsFourthFlag(value); }
 
-		/// <summary>
-		/// With UseInvariantProviderManifestToken the manifest token is the server's invariant
-		/// description.
-		/// </summary>
 		private bool caseInsensitiveNames;
 
 		/// <summary>
@@ -102,20 +109,13 @@ namespace Devart.Common.Entity
 			get { return caseInsensitiveNames; }
 		}
 
+		/// <summary>
+		/// With UseInvariantProviderManifestToken the manifest token is the server's invariant
+		/// description.
+		/// </summary>
 		public bool UseExtendedDescription()
 		{
 			return IsFourthFlag();
-		}
-
-		public bool IsFourthFlag()
-		{
-			return this.isFourthFlag;
-		}
-		
-		[SpecialName]
-		public void IsFourthFlag(bool value)
-		{
-			this.isFourthFlag = value;
 		}
 	}
 }

@@ -34,10 +34,6 @@ namespace Devart.Common.Entity
     private ServerVersionBase providerServices;
 
     /// <summary>
-    /// Implemented per server. storeDataTypeName is null when called from GetStoreType and is the
-    /// caller's explicit type name when called from GetStoreTypeName.
-    /// </summary>
-    /// <summary>
     /// Reserved MaxLength values by which model strings of the full-text types are recognised.
     /// </summary>
     internal const int TsQueryMaxLength = 1073741822;
@@ -45,6 +41,10 @@ namespace Devart.Common.Entity
 
     internal abstract int GetStoreTypeCode(string storeTypeName);
 
+    /// <summary>
+    /// Implemented per server. storeDataTypeName is null when called from GetStoreType and is the
+    /// caller's explicit type name when called from GetStoreTypeName.
+    /// </summary>
     internal abstract TypeUsage ResolveStoreType(TypeUsage edmTypeUsage, System.Data.Metadata.Edm.PrimitiveTypeKind primitiveTypeKind, string storeDataTypeName);
 
     /// <summary>

@@ -97,22 +97,22 @@ namespace Devart.Common.Entity
         }
 
         /// <summary>
-    /// The referenced table.
-    /// </summary>
-    public string GetSecondName()
-    {
-      return TableName();
-    }
+        /// The referenced table.
+        /// </summary>
+        public string GetSecondName()
+        {
+            return TableName();
+        }
 
-    /// <summary>
-    /// The referenced columns, in the order of the key columns (Names).
-    /// </summary>
-    public List<string> ReferencedColumns()
-    {
-      return Columns();
-    }
+        /// <summary>
+        /// The referenced columns, in the order of the key columns (Names).
+        /// </summary>
+        public List<string> ReferencedColumns()
+        {
+            return Columns();
+        }
 
-    public string TableName()
+        public string TableName()
         {
             return tableName;
         }

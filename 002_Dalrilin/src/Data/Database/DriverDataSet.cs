@@ -77,10 +77,6 @@ namespace Dalrilin.Data.Database
             {
             }
 
-            public DriverGroupRow NewDriverGroupRow() => (DriverGroupRow)NewRow();
-
-            public void AddDriverGroupRow(DriverGroupRow row) => Rows.Add(row);
-
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) => new DriverGroupRow(builder);
         }
 

@@ -94,10 +94,6 @@ namespace Dalrilin.Data.Database
             {
             }
 
-            public EquipmentGroupRow NewEquipmentGroupRow() => (EquipmentGroupRow)NewRow();
-
-            public void AddEquipmentGroupRow(EquipmentGroupRow row) => Rows.Add(row);
-
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) => new EquipmentGroupRow(builder);
         }
 

@@ -83,10 +83,6 @@ namespace Dalrilin.Data.Database
             {
             }
 
-            public GeofenceGroupRow NewGeofenceGroupRow() => (GeofenceGroupRow)NewRow();
-
-            public void AddGeofenceGroupRow(GeofenceGroupRow row) => Rows.Add(row);
-
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) => new GeofenceGroupRow(builder);
         }
 

@@ -71,10 +71,6 @@ namespace Dalrilin.Data.Database
             {
             }
 
-            public TrailerGroupRow NewTrailerGroupRow() => (TrailerGroupRow)NewRow();
-
-            public void AddTrailerGroupRow(TrailerGroupRow row) => Rows.Add(row);
-
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) => new TrailerGroupRow(builder);
         }
 

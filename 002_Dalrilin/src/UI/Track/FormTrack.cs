@@ -516,14 +516,6 @@ namespace Dalrilin.UI.Track
             }
         }
 
-        private void tSMenuItemCopyCoordinates_Click(object sender, EventArgs e)
-        {
-            if (dataGridViewPoints.CurrentRow?.DataBoundItem is TrackPoint point)
-            {
-                Clipboard.SetText(point.Latitude + " " + point.Longitude);
-            }
-        }
-
         #endregion
 
         #region Дизайнер
@@ -543,8 +535,6 @@ namespace Dalrilin.UI.Track
         private NodeTextBox nodeTextBoxToTime;
         private NodeTextBox nodeTextBoxDuration;
         private DataGridView dataGridViewPoints;
-        private ContextMenuStrip contextMenuStripPoints;
-        private ToolStripMenuItem tSMenuItemCopyCoordinates;
         private MapControlManager mapControlManager;
         private TableLayoutPanel tableLayoutPanelPlay;
         private SplitButton buttonFirst;
@@ -575,8 +565,6 @@ namespace Dalrilin.UI.Track
             this.nodeTextBoxToTime = new Aga.Controls.Tree.NodeControls.NodeTextBox();
             this.nodeTextBoxDuration = new Aga.Controls.Tree.NodeControls.NodeTextBox();
             this.dataGridViewPoints = new System.Windows.Forms.DataGridView();
-            this.contextMenuStripPoints = new System.Windows.Forms.ContextMenuStrip(this.components);
-            this.tSMenuItemCopyCoordinates = new System.Windows.Forms.ToolStripMenuItem();
             this.mapControlManager = new Dalrilin.GIS.Controls.MapControlManager();
             this.tableLayoutPanelPlay = new System.Windows.Forms.TableLayoutPanel();
             this.buttonFirst = new Dalrilin.UI.Controls.SplitButton();
@@ -650,19 +638,12 @@ namespace Dalrilin.UI.Track
             // 
             this.dataGridViewPoints.AllowUserToAddRows = false;
             this.dataGridViewPoints.AllowUserToDeleteRows = false;
-            this.dataGridViewPoints.ContextMenuStrip = this.contextMenuStripPoints;
             this.dataGridViewPoints.Dock = System.Windows.Forms.DockStyle.Fill;
             this.dataGridViewPoints.Name = "dataGridViewPoints";
             this.dataGridViewPoints.ReadOnly = true;
             this.dataGridViewPoints.RowHeadersVisible = false;
             this.dataGridViewPoints.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
             this.dataGridViewPoints.CellDoubleClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dataGridViewPoints_CellDoubleClick);
-            // 
-            // contextMenuStripPoints
-            // 
-            this.contextMenuStripPoints.Items.Add(this.tSMenuItemCopyCoordinates);
-            this.tSMenuItemCopyCoordinates.Text = "Копировать координаты";
-            this.tSMenuItemCopyCoordinates.Click += new System.EventHandler(this.tSMenuItemCopyCoordinates_Click);
             // 
             // mapControlManager
             // 
