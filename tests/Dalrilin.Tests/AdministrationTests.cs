@@ -9,6 +9,7 @@ using Dalrilin.Data.Database;
 using Dalrilin.Data.Repository;
 using Dalrilin.Data.Service;
 using Dalrilin.Domain.Model;
+using Dalrilin.Domain.Repository;
 using Dalrilin.EventBus;
 using Dalrilin.Sensors;
 using Dalrilin.Sensors.UI;
@@ -38,6 +39,21 @@ namespace Dalrilin.Tests
                 form.GroupName = typed;
                 Assert.Equal(okEnabled, ((Button)form.AcceptButton).Enabled);
                 Assert.Equal(name, form.GroupName);
+            }
+        }
+
+        /// <summary>Each tab of the vehicle dialog keeps its controls (the icon list, the colour button) inside the page.</summary>
+        [Fact]
+        public void EquipmentDialog_TabPagesHoldTheirControls()
+        {
+            var icons = MapToolsTests.Fake<IIconRepository>(("GetEquipmentIcons", new Dictionary<string, string>()));
+            var ui = MapToolsTests.Fake<IUiAggregateService>(("DriverUnitOfWork", MapToolsTests.Fake<IDriverUnitOfWork>()),
+                ("EquipmentMarkerAggregateService", MapToolsTests.Fake<IEquipmentMarkerAggregateService>(("IconRepository", icons))));
+            using (var form = new FormEquipmentProperties(ui, new List<EquipmentGroup>(), null, null))
+            {
+                form.Show();
+                foreach (TabPage page in Field<TabControl>(form, "tabControl").TabPages)
+                    Assert.All(page.Controls.Cast<Control>(), c => Assert.True(page.ClientRectangle.Contains(c.Bounds), $"{c.Name} {c.Bounds} in {page.ClientRectangle}"));
             }
         }
 

@@ -787,6 +787,7 @@ namespace Dalrilin.UI.Administration
             this.tabPageIcon.Controls.Add(this.panelIconColor);
             this.tabPageIcon.Name = "tabPageIcon";
             this.tabPageIcon.Padding = new Padding(3);
+            this.tabPageIcon.Size = new Size(452, 312);
             this.tabPageIcon.Text = "Значок";
             this.tabPageIcon.UseVisualStyleBackColor = true;
             // 
