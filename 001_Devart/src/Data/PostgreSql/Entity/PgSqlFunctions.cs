@@ -223,7 +223,7 @@ namespace Devart.Data.PostgreSql.Entity
 		/// "hello" to 3 gives "hel".
 		/// </summary>
 		[EdmFunction("Devart.Data.PostgreSql", "lpad")]
-		public static int? Lpad(string arg, int? len)
+		public static string Lpad(string arg, int? len)
 		{
 			throw new NotSupportedException("This function can only be invoked from LINQ to Entities.");
 		}
