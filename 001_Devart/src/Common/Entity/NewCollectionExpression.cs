@@ -6,11 +6,11 @@ namespace Devart.Common.Entity
 	/// <summary>
 	/// Collection made of the element rows given.
 	/// </summary>
-	internal class NewCollectionExpression : DbExpression
+	internal class NewCollectionExpression : DbNewInstanceExpressionEx
 	{
 		private IList<ExpressionBinding> elements;
 		
-		public NewCollectionExpression(IList<ExpressionBinding> elements) : base(DbExpressionKind.NewInstance)
+		public NewCollectionExpression(IList<ExpressionBinding> elements) : base(new List<ExpressionBinding>(elements))
 		{
 			this.elements = elements;
 		}

@@ -830,6 +830,7 @@ namespace Devart.Common.Entity
       select.FromClause.AppendFragment(result);
       select.FromClause.AppendFragment(") AS ");
       select.FromClause.AppendFragment(symbol);
+      Extents(select).From.Add(symbol);
       return select;
     }
 
