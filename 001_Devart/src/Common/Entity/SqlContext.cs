@@ -1052,6 +1052,8 @@ namespace Devart.Common.Entity
         // A nested join flattened into this FROM: its extents are reached through a join symbol.
         List<NameEntry> nestedExtents = Extents(result).From.GetRange(nestedStart, Extents(result).From.Count - nestedStart);
         EntityMemberGroup joinSymbol = new EntityMemberGroup(input.VariableName, input.Expression, nestedExtents);
+        Extents(result).From.RemoveRange(nestedStart, nestedExtents.Count);
+        Extents(result).From.Add(joinSymbol);
         fromSymbol = joinSymbol;
       }
       else
