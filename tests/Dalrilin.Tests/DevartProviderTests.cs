@@ -26,7 +26,7 @@ namespace Dalrilin.Tests
     <AssociationSet Name='AuthorBooks' Association='Library.AuthorBooks'><End Role='Author' EntitySet='Authors' /><End Role='Book' EntitySet='Books' /></AssociationSet>
   </EntityContainer>
   <EntityType Name='Author'><Key><PropertyRef Name='Id' /></Key><Property Name='Id' Type='Int32' Nullable='false' a:StoreGeneratedPattern='Identity' /><Property Name='Name' Type='String' Nullable='false' MaxLength='100' /></EntityType>
-  <EntityType Name='Book'><Key><PropertyRef Name='Id' /></Key><Property Name='Id' Type='Int64' Nullable='false' /><Property Name='Title' Type='String' /><Property Name='AuthorId' Type='Int32' Nullable='false' /></EntityType>
+  <EntityType Name='Book'><Key><PropertyRef Name='Id' /></Key><Property Name='Id' Type='Int64' Nullable='false' /><Property Name='Title' Type='String' /><Property Name='AuthorId' Type='Int32' Nullable='false' /><NavigationProperty Name='Author' Relationship='Library.AuthorBooks' FromRole='Book' ToRole='Author' /></EntityType>
   <Association Name='AuthorBooks'><End Role='Author' Type='Library.Author' Multiplicity='1' /><End Role='Book' Type='Library.Book' Multiplicity='*' />
     <ReferentialConstraint><Principal Role='Author'><PropertyRef Name='Id' /></Principal><Dependent Role='Book'><PropertyRef Name='AuthorId' /></Dependent></ReferentialConstraint></Association>
 </Schema>";
@@ -136,5 +136,32 @@ namespace Dalrilin.Tests
                 Assert.Equal(Math.Max(first, second), max.Single());
             }
         }
+
+        [Fact]
+        public void NavigationAnyAndLpad_ReadTheRows()
+        {
+            var schema = "lib_" + _user.Login.ToLowerInvariant();
+            TestDatabase.Admin("GRANT CREATE ON DATABASE dalrilin TO :\"p1\"", _user.AccountId + "_" + _user.Login);
+            try
+            {
+                var context = LibraryContext(schema);
+                context.CreateDatabase();
+                TestDatabase.Admin("INSERT INTO :\"p1\".authors (name) VALUES ('Пушкин'), ('Гоголь'); INSERT INTO :\"p1\".books VALUES (1, 'hello', 1), (2, 'door', 2)", schema);
+                var books = context.CreateObjectSet<Book>();
+
+                Assert.Equal(new[] { "Гоголь:door" }, books.Where(b => b.Author.Name == "Гоголь").Select(b => b.Author.Name + ":" + b.Title).ToList());
+                Assert.True(books.Any(b => b.Id > 1));
+                Assert.False(books.Any(b => b.Id > 2));
+                Assert.Equal(new[] { "hel", "doo" }, books.OrderBy(b => b.Id).Select(b => PgSqlFunctions.Lpad(b.Title, 3)).ToList());
+            }
+            finally
+            {
+                TestDatabase.Admin("DROP SCHEMA IF EXISTS :\"p1\" CASCADE; REVOKE CREATE ON DATABASE dalrilin FROM :\"p2\"", schema, _user.AccountId + "_" + _user.Login);
+            }
+        }
     }
+
+    public class Author { public int Id { get; set; } public string Name { get; set; } }
+
+    public class Book { public long Id { get; set; } public string Title { get; set; } public int AuthorId { get; set; } public Author Author { get; set; } }
 }
