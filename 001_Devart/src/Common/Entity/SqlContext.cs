@@ -830,6 +830,7 @@ namespace Devart.Common.Entity
       select.FromClause.AppendFragment(result);
       select.FromClause.AppendFragment(") AS ");
       select.FromClause.AppendFragment(symbol);
+      Extents(select).From.Add(symbol);
       return select;
     }
 
@@ -1051,6 +1052,8 @@ namespace Devart.Common.Entity
         // A nested join flattened into this FROM: its extents are reached through a join symbol.
         List<NameEntry> nestedExtents = Extents(result).From.GetRange(nestedStart, Extents(result).From.Count - nestedStart);
         EntityMemberGroup joinSymbol = new EntityMemberGroup(input.VariableName, input.Expression, nestedExtents);
+        Extents(result).From.RemoveRange(nestedStart, nestedExtents.Count);
+        Extents(result).From.Add(joinSymbol);
         fromSymbol = joinSymbol;
       }
       else
