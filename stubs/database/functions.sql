@@ -412,9 +412,10 @@ LANGUAGE sql STABLE SECURITY DEFINER SET search_path = public AS $$
   SELECT p.record_time, p.speed::float4 FROM positions p
    WHERE p.equipment_id = own_equipment(p_equipment_id) AND p.record_time BETWEEN p_from AND p_till ORDER BY p.record_time $$;
 
+-- the points the track drops: from p_from up to, not including, p_till
 CREATE FUNCTION delete_track_points(p_equipment_id int, p_from timestamptz, p_till timestamptz) RETURNS void
 LANGUAGE sql SECURITY DEFINER SET search_path = public AS $$
-  DELETE FROM positions WHERE equipment_id = own_equipment(p_equipment_id) AND record_time BETWEEN p_from AND p_till $$;
+  DELETE FROM positions WHERE equipment_id = own_equipment(p_equipment_id) AND record_time >= p_from AND record_time < p_till $$;
 CREATE FUNCTION delete_adc_values(p_equipment_id int, p_index int, p_from timestamptz, p_till timestamptz) RETURNS void
 LANGUAGE sql SECURITY DEFINER SET search_path = public AS $$
   DELETE FROM adc_values WHERE equipment_id = own_equipment(p_equipment_id) AND address = p_index AND record_time BETWEEN p_from AND p_till $$;

@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
+using System.Net;
+using Autofac;
 using Castle.DynamicProxy;
+using Dalrilin.Data.Network;
 using Dalrilin.Domain.Model;
 using Dalrilin.Domain.Repository;
 using Dalrilin.Domain.Service;
@@ -66,6 +69,34 @@ namespace Dalrilin.Tests
 
             layer.CurrentTime = t0.AddMinutes(2.5);
             Assert.Equal((1, 500.0), (layer.CurrentLocationIndex, layer.CurrentRace));
+        }
+
+        // Ctrl+Alt+Shift+Del between points 2 and 5: the track drops points 2, 3 and 4, and so does the table.
+        [Fact]
+        public void DeletingASpanOfPointsLeavesTheTableAsTheTrack()
+        {
+            var user = new TestUser();
+            var t0 = new DateTime(2024, 3, 1, 10, 0, 0, DateTimeKind.Local);
+            var id = long.Parse(TestDatabase.Admin("INSERT INTO equipment (account_id, equipment_name) VALUES (:'p1', 'v') RETURNING equipment_id", user.AccountId));
+            TestDatabase.Admin("INSERT INTO positions (equipment_id, record_time, lon, lat, speed) SELECT :'p1', t, 37.6, 55.7, 40 FROM unnest(:'p2'::timestamptz[]) t",
+                id, Enumerable.Range(0, 8).Select(m => t0.AddMinutes(m)).ToArray());
+            var context = DalrilinApplicationContext.Instance;
+            (context.ServerHost, context.Login, context.Password) = ("127.0.0.1", user.Login, user.Password);
+            var connection = context.Container.Resolve<Connection>();
+            connection.Connect(new IPEndPoint(IPAddress.Loopback, 7011), user.Login, user.Password);
+            var layer = new ProbeTrackLayer(new Equipment { Id = id, Label = "V1" });
+            try
+            {
+                layer.LoadInterval(t0, t0.AddHours(1));
+                layer.DeletePoints(2, 5);
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
+
+            Assert.Equal(new[] { 0, 1, 5, 6, 7 }, layer.Points.Select(p => (int)(p.Time - t0).TotalMinutes));
+            Assert.Equal("5", TestDatabase.Admin("SELECT count(*) FROM positions WHERE equipment_id = :'p1'", id));
         }
 
         [Fact]
