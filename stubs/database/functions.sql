@@ -562,13 +562,15 @@ CREATE FUNCTION report_get_race(p_car_id int, p_from_date timestamptz, p_to_date
 LANGUAGE sql STABLE SECURITY DEFINER SET search_path = public AS $$
   SELECT max(mileage) - min(mileage) FROM positions WHERE equipment_id = own_equipment(p_car_id) AND record_time BETWEEN p_from_date AND p_to_date $$;
 
+-- p_race: metres from the previous fix
 CREATE FUNCTION report_about_overspeeding(p_car_id int, p_from_date timestamptz, p_to_date timestamptz, p_speed_limit int)
 RETURNS TABLE(p_index_of_interval_speeding int, p_dt_tm timestamptz, p_point bytea, p_course smallint, p_speed smallint, p_race float8)
 LANGUAGE sql STABLE SECURITY DEFINER SET search_path = public AS $$
-  WITH p AS (SELECT *, speed > p_speed_limit AS over, lag(speed > p_speed_limit) OVER (ORDER BY record_time) AS pv
+  WITH p AS (SELECT *, speed > p_speed_limit AS over, lag(speed > p_speed_limit) OVER (ORDER BY record_time) AS pv,
+               coalesce(mileage - lag(mileage) OVER (ORDER BY record_time), 0) * 1000 AS d
                FROM positions WHERE equipment_id = own_equipment(p_car_id) AND record_time BETWEEN p_from_date AND p_to_date),
   g AS (SELECT *, count(*) FILTER (WHERE over AND pv IS DISTINCT FROM true) OVER (ORDER BY record_time) AS idx FROM p)
-  SELECT idx::int, record_time, ewkb(point), course, speed, coalesce(mileage, 0) FROM g WHERE over ORDER BY record_time $$;
+  SELECT idx::int, record_time, ewkb(point), course, speed, d FROM g WHERE over ORDER BY record_time $$;
 
 -- p_race: metres since the first of p_times (sent sorted)
 CREATE FUNCTION report_get_races(p_object_id int, p_times timestamptz[]) RETURNS TABLE(p_time timestamptz, p_race float8)

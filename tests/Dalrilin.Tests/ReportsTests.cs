@@ -102,6 +102,7 @@ namespace Dalrilin.Tests
             Assert.Equal(day.AddHours(10).AddMinutes(19), stretch.LastTime);
             Assert.Equal(110, stretch.MaxSpeed);
             Assert.Equal(90, stretch.SpeedLimit);
+            Assert.Equal(9000, stretch.Mileage, 6);
         }
 
         // The report wizard: the report chosen in the list gets its pages on Next, and Finish hands over
