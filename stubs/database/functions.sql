@@ -504,20 +504,30 @@ RETURNS TABLE(p_begin_time timestamptz, p_end_time timestamptz, p_point bytea) L
     ewkb((SELECT p.point FROM positions p WHERE p.location_id = m.begin_loc))
   FROM motion_islands(own_equipment(p_object_id), p_begin_time, p_end_time) m WHERE NOT m.moving ORDER BY m.begin_time $$;
 
--- p_mileage: metres
+-- the shifts of the days p_from..p_till (dates, or times within them): from each day's midnight plus the start time to the end time,
+-- an end at or before the start on the next day; without shift times the period itself
+CREATE FUNCTION shift_spans(p_from timestamptz, p_till timestamptz, p_start interval, p_end interval)
+RETURNS TABLE(shift_start timestamptz, shift_end timestamptz) LANGUAGE sql STABLE AS $$
+  SELECT d + p_start, d + p_end + CASE WHEN p_end > p_start THEN interval '0' ELSE interval '1 day' END
+    FROM generate_series(date_trunc('day', p_from), date_trunc('day', p_till), '1 day') d WHERE num_nulls(p_start, p_end) = 0
+  UNION ALL SELECT p_from, p_till WHERE num_nulls(p_start, p_end) > 0 $$;
+
+-- moving runs within each shift; p_mileage: metres
 CREATE FUNCTION get_movement_states(p_unit_id int, p_from timestamptz, p_till timestamptz, p_shift_start_time interval, p_shift_end_time interval)
 RETURNS TABLE(p_shift_date date, p_start_time timestamptz, p_stop_time timestamptz, p_mileage float8, p_max_speed float8,
   p_initial_position bytea, p_final_position bytea)
 LANGUAGE sql STABLE SECURITY DEFINER SET search_path = public AS $$
   SELECT (m.begin_time - coalesce(p_shift_start_time, '0'))::date, m.begin_time, m.end_time, (b.mileage - a.mileage) * 1000, m.max_speed::float8,
     ewkb(a.point), ewkb(b.point)
-  FROM motion_islands(own_equipment(p_unit_id), p_from, p_till) m
+  FROM shift_spans(p_from, p_till, p_shift_start_time, p_shift_end_time) s
+  CROSS JOIN LATERAL motion_islands(own_equipment(p_unit_id), s.shift_start, s.shift_end) m
   JOIN positions a ON a.location_id = m.begin_loc JOIN positions b ON b.location_id = m.end_loc
   WHERE m.moving ORDER BY m.begin_time $$;
 
 CREATE FUNCTION get_ignition_states(p_unit_id int, p_from timestamptz, p_till timestamptz, p_shift_start_time interval, p_shift_end_time interval)
 RETURNS TABLE(p_start_time timestamptz, p_stop_time timestamptz) LANGUAGE sql STABLE SECURITY DEFINER SET search_path = public AS $$
-  SELECT start_time, stop_time FROM ignition_intervals(own_equipment(p_unit_id), p_from, p_till) ORDER BY start_time $$;
+  SELECT i.start_time, i.stop_time FROM (SELECT min(shift_start) AS f, max(shift_end) AS t FROM shift_spans(p_from, p_till, p_shift_start_time, p_shift_end_time)) s,
+    ignition_intervals(own_equipment(p_unit_id), s.f, s.t) i ORDER BY i.start_time $$;
 
 -- bindings overlapping the period; bindings of the same driver/trailer less than p_timeout apart are merged
 CREATE FUNCTION merged_bindings(p_kind text, p_equipment_id bigint, p_from timestamptz, p_till timestamptz, p_timeout interval)

@@ -12,6 +12,7 @@ using Dalrilin.Reports.Counters;
 using Dalrilin.Reports.Geofences;
 using Dalrilin.Reports.Parkings;
 using Dalrilin.Reports.Speeding;
+using Dalrilin.Reports.Summary;
 using Dalrilin.Reports.TrailersAssignments;
 using Dalrilin.Reports.UI;
 using Dalrilin.Reports.UI.Pages;
@@ -103,6 +104,33 @@ namespace Dalrilin.Tests
             Assert.Equal(110, stretch.MaxSpeed);
             Assert.Equal(90, stretch.SpeedLimit);
             Assert.Equal(9000, stretch.Mileage, 6);
+        }
+
+        // Summary on a night shift 22:00–06:00 of one day: the drive at 01:00–01:12 after the day's midnight is the shift's,
+        // the drive at noon, outside the shift, is not.
+        [Fact]
+        public void Summary_TakesTheShiftPastTheLastDaysMidnight()
+        {
+            var user = new TestUser();
+            var day = DateTime.Today.AddDays(-2);
+            var id = long.Parse(TestDatabase.Admin(
+                "INSERT INTO equipment (account_id, equipment_name, equipment_label) VALUES (:'p1', 'ГАЗ', 'К987МН') RETURNING equipment_id", user.AccountId));
+            var fixes = new[] { (11.8, 0), (12, 40), (12.1, 40), (12.2, 0), (23, 0), (25, 40), (25.1, 40), (25.2, 0), (27, 0) };
+            TestDatabase.Admin("INSERT INTO positions (equipment_id, record_time, lon, lat, speed) SELECT :'p1', t, 37.6, 55.7, v FROM unnest(:'p2'::timestamptz[], :'p3'::int[]) x(t, v)",
+                id, fixes.Select(f => day.AddHours(f.Item1)).ToArray(), fixes.Select(f => f.Item2).ToArray());
+
+            var services = new HandlerServices(user, new Equipment { Id = id, Name = "ГАЗ", Label = "К987МН" });
+            var data = (SummaryReportData)new ReportDispatcher(services).Dispatch(new SummaryReportParameters
+            {
+                UnitIds = new[] { id },
+                Interval = new ReportInterval { From = day, Till = day },
+                Shift = new Shift { Start = TimeSpan.FromHours(22), End = TimeSpan.FromHours(6) }
+            });
+
+            var shift = Assert.Single(Assert.Single(data.Equipments).DailyDatas);
+            Assert.Equal(day, shift.Date);
+            Assert.Equal(TimeSpan.FromMinutes(12), shift.MoveTime);
+            Assert.Equal(TimeSpan.FromMinutes(12), shift.EngineHours);
         }
 
         // The report wizard: the report chosen in the list gets its pages on Next, and Finish hands over
@@ -210,7 +238,7 @@ namespace Dalrilin.Tests
             public IGeofenceRepository GeofenceRepository { get; }
             public IDriverRepository DriverRepository => new Drivers();
             public ITrailerRepository TrailerRepository => null;
-            public IFuelEventsRepository FuelEventsRepository => null;
+            public IFuelEventsRepository FuelEventsRepository => new Data.Repository.FuelEventsRepository(new SqlConnectionFactory(this));
             public ISensorDbContextFactory DbContextFactory { get; }
             public IGeocoder Geocoder => this;
             public IUserSettingsRepository UserSettingsRepository => null;
