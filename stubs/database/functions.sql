@@ -600,18 +600,27 @@ LANGUAGE sql STABLE SECURITY DEFINER SET search_path = public AS $$
   FROM q GROUP BY 1 ORDER BY 1 $$;
 
 -- history: standing and moving periods (1 Parking, 2 Moving; 0 NoData for gaps longer than the grouping interval);
--- standing periods shorter than min_duration_of_parking count as moving
+-- standing periods shorter than min_duration_of_parking count as moving; p_daily_run, p_race: km since the day's, the period's start
 CREATE FUNCTION report_on_the_history_of_displacement(p_car_id int, p_from_time timestamptz, p_to_time timestamptz,
   p_interval_data_grouping interval, p_min_duration_of_parking interval)
 RETURNS TABLE(p_period_type smallint, p_begin_time timestamptz, p_duration interval, p_point bytea, p_course smallint, p_speed smallint,
   p_daily_run float8, p_race float8)
 LANGUAGE sql STABLE SECURITY DEFINER SET search_path = public AS $$
-  SELECT (CASE WHEN NOT m.moving AND m.end_time - m.begin_time >= coalesce(p_min_duration_of_parking, '0') THEN 1 ELSE 2 END)::smallint,
-    m.begin_time, m.end_time - m.begin_time, ewkb(a.point), a.course, m.max_speed,
-    b.mileage - mileage_at(a.equipment_id, date_trunc('day', m.begin_time)), b.mileage - a.mileage
-  FROM motion_islands(own_equipment(p_car_id), p_from_time, p_to_time) m
-  JOIN positions a ON a.location_id = m.begin_loc JOIN positions b ON b.location_id = m.end_loc
-  ORDER BY m.begin_time $$;
+  WITH p AS (SELECT location_id, record_time, speed, speed >= 3 AS mv, lag(speed >= 3) OVER w AS pv, first_value(mileage) OVER w AS m0,
+               record_time - lag(record_time) OVER w > p_interval_data_grouping AS gap
+               FROM positions WHERE equipment_id = own_equipment(p_car_id) AND record_time BETWEEN p_from_time AND p_to_time WINDOW w AS (ORDER BY record_time)),
+  g AS (SELECT *, count(*) FILTER (WHERE pv IS DISTINCT FROM mv OR gap) OVER (ORDER BY record_time) AS grp FROM p),
+  i AS (SELECT grp, bool_and(mv) AS mv, bool_or(gap) AS gap, max(speed) AS ms, min(m0) AS m0,
+          (array_agg(location_id ORDER BY record_time))[1] AS bl, (array_agg(location_id ORDER BY record_time DESC))[1] AS el FROM g GROUP BY grp),
+  j AS (SELECT *, lead(gap) OVER o AS gap_after, lead(bl) OVER o AS nl FROM i WINDOW o AS (ORDER BY grp)),
+  -- a run ends at the first fix of the next run, or at its own last fix before a gap, which is a NoData row up to the fix after it
+  r AS (SELECT CASE WHEN mv THEN 2 ELSE 1 END AS t, bl, CASE WHEN gap_after THEN el ELSE coalesce(nl, el) END AS el, ms, m0 FROM j
+        UNION ALL SELECT 0, el, nl, NULL, m0 FROM j WHERE gap_after)
+  SELECT (CASE WHEN r.t = 1 AND b.record_time - a.record_time < coalesce(p_min_duration_of_parking, '0') THEN 2 ELSE r.t END)::smallint,
+    a.record_time, b.record_time - a.record_time, ewkb(a.point), a.course, r.ms,
+    b.mileage - mileage_at(a.equipment_id, date_trunc('day', a.record_time)), b.mileage - r.m0
+  FROM r JOIN positions a ON a.location_id = r.bl JOIN positions b ON b.location_id = r.el
+  ORDER BY a.record_time, r.t = 0 $$;
 
 -- trips between departure zones and arrival zones: Departure when leaving a departure zone, Entry/Exit of checkpoints (NULL = none),
 -- Arrival when entering an arrival zone; stops shorter than p_stop_time inside a zone are ignored

@@ -20,6 +20,7 @@ using Dalrilin.UI.Controls;
 using Stimulsoft.Controls.Win.DotNetBar;
 using NetTopologySuite.Geometries;
 using Xunit;
+using PeriodType = Dalrilin.Reports.Deprecated.ReportOnTheHistoryOfDisplacement.ReportData.PeriodType;
 
 namespace Dalrilin.Tests
 {
@@ -131,6 +132,32 @@ namespace Dalrilin.Tests
             Assert.Equal(day, shift.Date);
             Assert.Equal(TimeSpan.FromMinutes(12), shift.MoveTime);
             Assert.Equal(TimeSpan.FromMinutes(12), shift.EngineHours);
+        }
+
+        // History of displacement: a vehicle stands, sends nothing for an hour (longer than the grouping of 15 minutes), stands,
+        // drives 2 km and stands; the rows show the hour as no data, and the vehicle's total is the 2 km.
+        [Fact]
+        public void HistoryOfDisplacement_ShowsAGapAndTheTotalDistance()
+        {
+            var user = new TestUser();
+            var day = DateTime.Today.AddDays(-2);
+            var id = long.Parse(TestDatabase.Admin(
+                "INSERT INTO equipment (account_id, equipment_name, equipment_label) VALUES (:'p1', 'ЛиАЗ', 'Р159СТ') RETURNING equipment_id", user.AccountId));
+            var fixes = new[] { (16.6, 0, 0), (16.8, 0, 0), (17, 0, 0), (18, 0, 0), (18.2, 40, 0), (18.4, 40, 1), (18.6, 0, 2), (18.8, 0, 2) };
+            TestDatabase.Admin("INSERT INTO positions (equipment_id, record_time, lon, lat, speed, mileage) " +
+                               "SELECT :'p1', t, 37.6, 55.7, v, m FROM unnest(:'p2'::timestamptz[], :'p3'::int[], :'p4'::float8[]) x(t, v, m)",
+                id, fixes.Select(f => day.AddHours(f.Item1)).ToArray(), fixes.Select(f => f.Item2).ToArray(), fixes.Select(f => f.Item3).ToArray());
+
+            var services = new HandlerServices(user, new Equipment { Id = id, Name = "ЛиАЗ", Label = "Р159СТ" });
+            var report = new Reports.Deprecated.ReportOnTheHistoryOfDisplacement(services, new List<int> { (int)id }, day.AddHours(15), day.AddHours(20),
+                TimeSpan.FromMinutes(15), TimeSpan.FromMinutes(5), null);
+            report.GetReport(services.ConnectionString);
+
+            var vehicle = Assert.Single(report.Objects);
+            Assert.Equal(new[] { PeriodType.Parking, PeriodType.NoData, PeriodType.Parking, PeriodType.Moving, PeriodType.Parking },
+                vehicle.Data.Select(d => d.Period).ToArray());
+            Assert.Equal((day.AddHours(17), TimeSpan.FromHours(1)), (vehicle.Data[1].BeginTime.Value, vehicle.Data[1].Duration.Value));
+            Assert.Equal(2, vehicle.Race);
         }
 
         // The report wizard: the report chosen in the list gets its pages on Next, and Finish hands over
