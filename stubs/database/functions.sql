@@ -412,9 +412,10 @@ LANGUAGE sql STABLE SECURITY DEFINER SET search_path = public AS $$
   SELECT p.record_time, p.speed::float4 FROM positions p
    WHERE p.equipment_id = own_equipment(p_equipment_id) AND p.record_time BETWEEN p_from AND p_till ORDER BY p.record_time $$;
 
+-- the points the track drops: from p_from up to, not including, p_till
 CREATE FUNCTION delete_track_points(p_equipment_id int, p_from timestamptz, p_till timestamptz) RETURNS void
 LANGUAGE sql SECURITY DEFINER SET search_path = public AS $$
-  DELETE FROM positions WHERE equipment_id = own_equipment(p_equipment_id) AND record_time BETWEEN p_from AND p_till $$;
+  DELETE FROM positions WHERE equipment_id = own_equipment(p_equipment_id) AND record_time >= p_from AND record_time < p_till $$;
 CREATE FUNCTION delete_adc_values(p_equipment_id int, p_index int, p_from timestamptz, p_till timestamptz) RETURNS void
 LANGUAGE sql SECURITY DEFINER SET search_path = public AS $$
   DELETE FROM adc_values WHERE equipment_id = own_equipment(p_equipment_id) AND address = p_index AND record_time BETWEEN p_from AND p_till $$;
@@ -503,20 +504,30 @@ RETURNS TABLE(p_begin_time timestamptz, p_end_time timestamptz, p_point bytea) L
     ewkb((SELECT p.point FROM positions p WHERE p.location_id = m.begin_loc))
   FROM motion_islands(own_equipment(p_object_id), p_begin_time, p_end_time) m WHERE NOT m.moving ORDER BY m.begin_time $$;
 
--- p_mileage: metres
+-- the shifts of the days p_from..p_till (dates, or times within them): from each day's midnight plus the start time to the end time,
+-- an end at or before the start on the next day; without shift times the period itself
+CREATE FUNCTION shift_spans(p_from timestamptz, p_till timestamptz, p_start interval, p_end interval)
+RETURNS TABLE(shift_start timestamptz, shift_end timestamptz) LANGUAGE sql STABLE AS $$
+  SELECT d + p_start, d + p_end + CASE WHEN p_end > p_start THEN interval '0' ELSE interval '1 day' END
+    FROM generate_series(date_trunc('day', p_from), date_trunc('day', p_till), '1 day') d WHERE num_nulls(p_start, p_end) = 0
+  UNION ALL SELECT p_from, p_till WHERE num_nulls(p_start, p_end) > 0 $$;
+
+-- moving runs within each shift; p_mileage: metres
 CREATE FUNCTION get_movement_states(p_unit_id int, p_from timestamptz, p_till timestamptz, p_shift_start_time interval, p_shift_end_time interval)
 RETURNS TABLE(p_shift_date date, p_start_time timestamptz, p_stop_time timestamptz, p_mileage float8, p_max_speed float8,
   p_initial_position bytea, p_final_position bytea)
 LANGUAGE sql STABLE SECURITY DEFINER SET search_path = public AS $$
   SELECT (m.begin_time - coalesce(p_shift_start_time, '0'))::date, m.begin_time, m.end_time, (b.mileage - a.mileage) * 1000, m.max_speed::float8,
     ewkb(a.point), ewkb(b.point)
-  FROM motion_islands(own_equipment(p_unit_id), p_from, p_till) m
+  FROM shift_spans(p_from, p_till, p_shift_start_time, p_shift_end_time) s
+  CROSS JOIN LATERAL motion_islands(own_equipment(p_unit_id), s.shift_start, s.shift_end) m
   JOIN positions a ON a.location_id = m.begin_loc JOIN positions b ON b.location_id = m.end_loc
   WHERE m.moving ORDER BY m.begin_time $$;
 
 CREATE FUNCTION get_ignition_states(p_unit_id int, p_from timestamptz, p_till timestamptz, p_shift_start_time interval, p_shift_end_time interval)
 RETURNS TABLE(p_start_time timestamptz, p_stop_time timestamptz) LANGUAGE sql STABLE SECURITY DEFINER SET search_path = public AS $$
-  SELECT start_time, stop_time FROM ignition_intervals(own_equipment(p_unit_id), p_from, p_till) ORDER BY start_time $$;
+  SELECT i.start_time, i.stop_time FROM (SELECT min(shift_start) AS f, max(shift_end) AS t FROM shift_spans(p_from, p_till, p_shift_start_time, p_shift_end_time)) s,
+    ignition_intervals(own_equipment(p_unit_id), s.f, s.t) i ORDER BY i.start_time $$;
 
 -- bindings overlapping the period; bindings of the same driver/trailer less than p_timeout apart are merged
 CREATE FUNCTION merged_bindings(p_kind text, p_equipment_id bigint, p_from timestamptz, p_till timestamptz, p_timeout interval)
@@ -561,13 +572,15 @@ CREATE FUNCTION report_get_race(p_car_id int, p_from_date timestamptz, p_to_date
 LANGUAGE sql STABLE SECURITY DEFINER SET search_path = public AS $$
   SELECT max(mileage) - min(mileage) FROM positions WHERE equipment_id = own_equipment(p_car_id) AND record_time BETWEEN p_from_date AND p_to_date $$;
 
+-- p_race: metres from the previous fix
 CREATE FUNCTION report_about_overspeeding(p_car_id int, p_from_date timestamptz, p_to_date timestamptz, p_speed_limit int)
 RETURNS TABLE(p_index_of_interval_speeding int, p_dt_tm timestamptz, p_point bytea, p_course smallint, p_speed smallint, p_race float8)
 LANGUAGE sql STABLE SECURITY DEFINER SET search_path = public AS $$
-  WITH p AS (SELECT *, speed > p_speed_limit AS over, lag(speed > p_speed_limit) OVER (ORDER BY record_time) AS pv
+  WITH p AS (SELECT *, speed > p_speed_limit AS over, lag(speed > p_speed_limit) OVER (ORDER BY record_time) AS pv,
+               coalesce(mileage - lag(mileage) OVER (ORDER BY record_time), 0) * 1000 AS d
                FROM positions WHERE equipment_id = own_equipment(p_car_id) AND record_time BETWEEN p_from_date AND p_to_date),
   g AS (SELECT *, count(*) FILTER (WHERE over AND pv IS DISTINCT FROM true) OVER (ORDER BY record_time) AS idx FROM p)
-  SELECT idx::int, record_time, ewkb(point), course, speed, coalesce(mileage, 0) FROM g WHERE over ORDER BY record_time $$;
+  SELECT idx::int, record_time, ewkb(point), course, speed, d FROM g WHERE over ORDER BY record_time $$;
 
 -- p_race: metres since the first of p_times (sent sorted)
 CREATE FUNCTION report_get_races(p_object_id int, p_times timestamptz[]) RETURNS TABLE(p_time timestamptz, p_race float8)
@@ -587,18 +600,27 @@ LANGUAGE sql STABLE SECURITY DEFINER SET search_path = public AS $$
   FROM q GROUP BY 1 ORDER BY 1 $$;
 
 -- history: standing and moving periods (1 Parking, 2 Moving; 0 NoData for gaps longer than the grouping interval);
--- standing periods shorter than min_duration_of_parking count as moving
+-- standing periods shorter than min_duration_of_parking count as moving; p_daily_run, p_race: km since the day's, the period's start
 CREATE FUNCTION report_on_the_history_of_displacement(p_car_id int, p_from_time timestamptz, p_to_time timestamptz,
   p_interval_data_grouping interval, p_min_duration_of_parking interval)
 RETURNS TABLE(p_period_type smallint, p_begin_time timestamptz, p_duration interval, p_point bytea, p_course smallint, p_speed smallint,
   p_daily_run float8, p_race float8)
 LANGUAGE sql STABLE SECURITY DEFINER SET search_path = public AS $$
-  SELECT (CASE WHEN NOT m.moving AND m.end_time - m.begin_time >= coalesce(p_min_duration_of_parking, '0') THEN 1 ELSE 2 END)::smallint,
-    m.begin_time, m.end_time - m.begin_time, ewkb(a.point), a.course, m.max_speed,
-    b.mileage - mileage_at(a.equipment_id, date_trunc('day', m.begin_time)), b.mileage - a.mileage
-  FROM motion_islands(own_equipment(p_car_id), p_from_time, p_to_time) m
-  JOIN positions a ON a.location_id = m.begin_loc JOIN positions b ON b.location_id = m.end_loc
-  ORDER BY m.begin_time $$;
+  WITH p AS (SELECT location_id, record_time, speed, speed >= 3 AS mv, lag(speed >= 3) OVER w AS pv, first_value(mileage) OVER w AS m0,
+               record_time - lag(record_time) OVER w > p_interval_data_grouping AS gap
+               FROM positions WHERE equipment_id = own_equipment(p_car_id) AND record_time BETWEEN p_from_time AND p_to_time WINDOW w AS (ORDER BY record_time)),
+  g AS (SELECT *, count(*) FILTER (WHERE pv IS DISTINCT FROM mv OR gap) OVER (ORDER BY record_time) AS grp FROM p),
+  i AS (SELECT grp, bool_and(mv) AS mv, bool_or(gap) AS gap, max(speed) AS ms, min(m0) AS m0,
+          (array_agg(location_id ORDER BY record_time))[1] AS bl, (array_agg(location_id ORDER BY record_time DESC))[1] AS el FROM g GROUP BY grp),
+  j AS (SELECT *, lead(gap) OVER o AS gap_after, lead(bl) OVER o AS nl FROM i WINDOW o AS (ORDER BY grp)),
+  -- a run ends at the first fix of the next run, or at its own last fix before a gap, which is a NoData row up to the fix after it
+  r AS (SELECT CASE WHEN mv THEN 2 ELSE 1 END AS t, bl, CASE WHEN gap_after THEN el ELSE coalesce(nl, el) END AS el, ms, m0 FROM j
+        UNION ALL SELECT 0, el, nl, NULL, m0 FROM j WHERE gap_after)
+  SELECT (CASE WHEN r.t = 1 AND b.record_time - a.record_time < coalesce(p_min_duration_of_parking, '0') THEN 2 ELSE r.t END)::smallint,
+    a.record_time, b.record_time - a.record_time, ewkb(a.point), a.course, r.ms,
+    b.mileage - mileage_at(a.equipment_id, date_trunc('day', a.record_time)), b.mileage - r.m0
+  FROM r JOIN positions a ON a.location_id = r.bl JOIN positions b ON b.location_id = r.el
+  ORDER BY a.record_time, r.t = 0 $$;
 
 -- trips between departure zones and arrival zones: Departure when leaving a departure zone, Entry/Exit of checkpoints (NULL = none),
 -- Arrival when entering an arrival zone; stops shorter than p_stop_time inside a zone are ignored
