@@ -9,6 +9,7 @@ using Dalrilin.Domain.Service;
 using Dalrilin.Extensions;
 using Dalrilin.Reports;
 using Dalrilin.Reports.Counters;
+using Dalrilin.Reports.FuelEvents;
 using Dalrilin.Reports.Geofences;
 using Dalrilin.Reports.Parkings;
 using Dalrilin.Reports.Speeding;
@@ -134,6 +135,21 @@ namespace Dalrilin.Tests
             }
         }
 
+        // Started from a fuel sensor (Информация › the sensor's menu), the fuel report's wizard shows only the period page;
+        // Finish reports that sensor with the options that page does not show left off.
+        [Fact]
+        public void FuelReportWizard_FromASensorFinishesForThatSensor()
+        {
+            using (var form = new FormReportWizard(new WizardServices(new Equipment { Id = 7 }), typeof(FuelEventsReportInfo), new List<long> { 42 }, ItemType.Sensor))
+            {
+                form.Show();
+                All(form).OfType<Button>().Single(b => b.Text == "Выполнить").PerformClick();
+
+                var parameters = Assert.IsType<FuelEventsReportParameters>(form.ReportParameters);
+                Assert.Equal(((long?)42, false, false), (parameters.SensorId, parameters.Detailing, parameters.TankReport));
+            }
+        }
+
         // Geofence visits: a vehicle crosses a square zone from minute 20 to 30; the report lists that entry and exit.
         [Fact]
         public void GeofenceVisits_ListTheEntryAndExitOfAZone()
@@ -234,7 +250,7 @@ namespace Dalrilin.Tests
             public ISensorDbContextFactory DbContextFactory => null;
             public ITelegramTokenProvider TelegramTokenProvider => null;
 
-            public List<ReportInfo> GetReports() => new List<ReportInfo> { new SpeedingReportInfo(), new TrailersAssignmentsReportInfo() };
+            public List<ReportInfo> GetReports() => new List<ReportInfo> { new SpeedingReportInfo(), new TrailersAssignmentsReportInfo(), new FuelEventsReportInfo() };
 
             public event EventHandler Changed { add { } remove { } }
             public void PerformChanged() { }

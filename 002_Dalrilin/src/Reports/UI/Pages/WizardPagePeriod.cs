@@ -122,7 +122,7 @@ namespace Dalrilin.Reports.UI.Pages
     #region class AddSettingsControl
 
     /// <summary>
-    /// Adds a check box under the period; GetSettingsValue reads it by the order of addition.
+    /// Adds a check box under the period; GetSettingsValue reads it by the order of addition, an option not added as off.
     /// </summary>
     public void AddSettingsControl(string text, bool defaultValue)
     {
@@ -142,7 +142,7 @@ namespace Dalrilin.Reports.UI.Pages
 
     public bool GetSettingsValue(int index)
     {
-      return this._settings[index].Checked;
+      return index < this._settings.Count && this._settings[index].Checked;
     }
     #endregion
 
