@@ -3,6 +3,8 @@ using Dalrilin.Data.Database;
 using Dalrilin.Data.Service;
 using Dalrilin.Domain.Service;
 using Dalrilin.Sensors;
+using Dalrilin.UI.Mappers;
+using Dalrilin.UI.Models;
 using Xunit;
 
 namespace Dalrilin.Tests
@@ -68,6 +70,25 @@ namespace Dalrilin.Tests
             }
 
             Assert.Equal("Давление|бар", TestDatabase.Admin($"SELECT name || '|' || metrics FROM sensors WHERE object_id = {_objectId}"));
+        }
+
+        /// <summary>A group added and renamed before the save (as the sensor wizard's groups dialog does) is inserted with its sensor.</summary>
+        [Fact]
+        public void AddedGroupRenamedBeforeTheSave_IsInsertedWithItsSensor()
+        {
+            using (var context = _factory.GetContext())
+            using (var unitOfWork = new SensorUnitOfWork(context))
+            {
+                var group = new GroupEditValues { Name = "Двери" }.ToNewSensorGroup<DigitalSensorGroup>();
+                unitOfWork.SensorGroupRepository.Add(group);
+                new GroupEditValues { Name = "Люки" }.ApplyTo(group);
+                unitOfWork.SensorGroupRepository.Edit(group);
+                unitOfWork.SensorRepository.Add(new DigitalSensor { ObjectId = _objectId, Name = "Люк", Channel = 1, DigitalSensorGroup = group });
+                unitOfWork.Save();
+            }
+
+            Assert.Equal("Люк|Люки", TestDatabase.Admin(
+                "SELECT s.name || '|' || g.name FROM sensors s JOIN sensor_groups g ON g.group_id = s.digital_sensor_group_id WHERE s.object_id = :'p1'", _objectId));
         }
 
         [Fact]

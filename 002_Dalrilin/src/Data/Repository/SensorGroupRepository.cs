@@ -29,7 +29,10 @@ namespace Dalrilin.Data.Repository
 
         public void Edit(SensorGroup sensorGroup)
         {
-            _dbContext.Entry(sensorGroup).State = System.Data.EntityState.Modified;
+            // A group added to this context and not saved yet stays added, as in SensorRepository.Edit.
+            var entry = _dbContext.Entry(sensorGroup);
+            if (entry.State != System.Data.EntityState.Added)
+                entry.State = System.Data.EntityState.Modified;
         }
 
         public void Delete(SensorGroup sensorGroup)
