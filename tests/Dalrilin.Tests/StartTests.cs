@@ -10,6 +10,7 @@ using Autofac;
 using Dalrilin.Data.Repository;
 using Dalrilin.Domain.Model;
 using Dalrilin.Domain.Repository;
+using Dalrilin.Options;
 using Dalrilin.UI.Load;
 using Dalrilin.UI.MainView;
 using Xunit;
@@ -29,7 +30,7 @@ namespace Dalrilin.Tests
         /// Runs what the forms post (their awaits) on the pumping thread: Mono's WindowsFormsSynchronizationContext posts
         /// to a control made on the process's first UI thread, which an earlier test may have ended.
         /// </summary>
-        private sealed class Pump : SynchronizationContext
+        internal sealed class Pump : SynchronizationContext
         {
             private readonly ConcurrentQueue<Action> _posted = new ConcurrentQueue<Action>();
 
@@ -136,18 +137,23 @@ namespace Dalrilin.Tests
             _context.DockPanelState = XElement.Parse(Layout);
             string title = null;
             string[] panels = null;
+            string seconds = null;
 
             var message = Run(() => _context.MainForm = new FormLoad(_context), _ =>
             {
                 var main = _context.MainForm as MainForm;
                 title = main?.Text;
                 panels = main?.DockPanel.Contents.Select(c => c.GetType().Name).OrderBy(n => n).ToArray();
+                // The status bar's degrees, minutes and seconds are rounded before they are split.
+                main?.UpdateMouseLocation(new NetTopologySuite.Geometries.Point(37.6, 56.149999));
+                seconds = main == null ? null : ((ToolStripItem)typeof(MainForm).GetField("tSMenuItemLatLon4", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main)).Text;
                 return main != null;
             });
 
             Assert.Null(message);
             Assert.Equal("Навигатор - " + _user.Login, title);
             Assert.Equal(new[] { "FormLocationMap", "FormMonitoring" }, panels);
+            Assert.Equal("Широта: 56°09'00.0\"с.ш. Долгота: 37°36'00.0\"в.д.", seconds);
             // The monitoring tree and the map read the repository that sign-in fills.
             Assert.Contains(_context.Container.Resolve<IEquipmentRepository>().GetAll(), e => e.Id == id);
         }
@@ -167,6 +173,25 @@ namespace Dalrilin.Tests
             Assert.Equal("Укажите сервер, имя пользователя и пароль.", message);
             // The form takes its values (the empty password too) only once they pass, then connects.
             Assert.Equal(_user.Password, _context.Password);
+        }
+
+        [Fact]
+        public void FormAuthRefusesACustomProxyWithNoAddress()
+        {
+            SignInAs(_user.Password);
+
+            var message = Run(() =>
+            {
+                var form = (FormAuth)(_context.MainForm = new FormAuth(_context));
+                Control Field(string name) => (Control)typeof(FormAuth).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                Field("tbPassword").Text = _user.Password;
+                ((ComboBox)Field("cbProxyMode")).SelectedIndex = (int)ProxySettings.EProxyMode.CustomProxySettings;
+                Field("tbProxyAddress").Text = " ";
+                form.Shown += (s, e) => ((Button)form.AcceptButton).PerformClick();
+                return form;
+            }, t => t != null);
+
+            Assert.Equal("Укажите адрес и порт прокси-сервера.", message);
         }
 
         /// <summary>A moving vehicle's marker icon is turned to its course (the map drew no vehicles when one moved).</summary>

@@ -53,6 +53,11 @@ namespace Dalrilin.UI.Load
                 MessageBox.Show(this, "Укажите сервер, имя пользователя и пароль.", @"Вход", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
+            if (cbProxyMode.SelectedIndex == (int)ProxySettings.EProxyMode.CustomProxySettings && (tbProxyAddress.Text.Trim().Length == 0 || nudProxyPort.Value == 0))
+            {
+                MessageBox.Show(this, "Укажите адрес и порт прокси-сервера.", @"Вход", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
 
             var proxy = _context.ProxySettings;
             proxy.Mode = (ProxySettings.EProxyMode)cbProxyMode.SelectedIndex;
@@ -79,7 +84,12 @@ namespace Dalrilin.UI.Load
             _context.SetHost(host);
             _context.SetPort(_context.ServerPort);
             _context.SetUserName(login);
-            SignIn.OpenMainForm(_context, this);
+            error = SignIn.OpenMainForm(_context, this);
+            if (error != null)
+            {
+                Enabled = true;
+                MessageBox.Show(this, error, @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         private void buttonCancel_Click(object sender, EventArgs e)

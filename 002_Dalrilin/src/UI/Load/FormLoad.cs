@@ -22,12 +22,9 @@ namespace Dalrilin.UI.Load
         protected override async void OnShown(EventArgs e)
         {
             base.OnShown(e);
-            var error = await Task.Run(() => SignIn.Connect(_context));
+            var error = await Task.Run(() => SignIn.Connect(_context)) ?? SignIn.OpenMainForm(_context, this);
             if (error == null)
-            {
-                SignIn.OpenMainForm(_context, this);
                 return;
-            }
 
             MessageBox.Show(this, error, @"Ошибка подключения", MessageBoxButtons.OK, MessageBoxIcon.Error);
             Close();

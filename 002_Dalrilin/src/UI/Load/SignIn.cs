@@ -70,14 +70,24 @@ namespace Dalrilin.UI.Load
         }
 
         /// <summary>
-        /// Shows the main window and closes the sign-in form without ending the application.
+        /// Shows the main window and closes the sign-in form without ending the application. Returns null on success,
+        /// else the text to show the user.
         /// </summary>
-        public static void OpenMainForm(DalrilinApplicationContext context, Form signInForm)
+        public static string OpenMainForm(DalrilinApplicationContext context, Form signInForm)
         {
-            var mainForm = context.Container.Resolve<MainForm>();
-            context.MainForm = mainForm;
-            mainForm.Show();
-            signInForm.Close();
+            try
+            {
+                var mainForm = context.Container.Resolve<MainForm>();
+                context.MainForm = mainForm;
+                mainForm.Show();
+                signInForm.Close();
+                return null;
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex, "Не удалось открыть главное окно.");
+                return $"Не удалось открыть главное окно: {ex.GetBaseException().Message}";
+            }
         }
     }
 }

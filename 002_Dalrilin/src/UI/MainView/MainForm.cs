@@ -653,20 +653,17 @@ namespace Dalrilin.UI.MainView
         /// <summary>
         /// X is longitude and Y is latitude, in decimal degrees. Minutes and seconds come from the
         /// fractional part: 55.7558 gives 0.7558 × 60 = 45.348', and 0.348 × 60 = 20.88", so
-        /// 55°45'20.9". The cast to int truncates toward zero, so negative inputs give negative
-        /// fractions: -37.5 gives -37° and -30'.
+        /// 55°45'20.9". Each value is first rounded to the precision shown (0.001', 0.1") in whole
+        /// units of it, so 56.149999° shows 56°09'00.0" and never 60 seconds or minutes; the units
+        /// count the absolute value, the hemisphere letters carry the sign.
         /// </summary>
         public void UpdateMouseLocation(IPoint location)
         {
             Double latitude = location.Y;
-            double delim = latitude - (int)latitude;
-            double delimMin = (delim) * 60;
-            double delimSec = (delimMin - (int)delimMin) * 60;
+            long latMilliMin = (long)Math.Round(Math.Abs(latitude) * 60000), latDeciSec = (long)Math.Round(Math.Abs(latitude) * 36000);
 
             Double longitude = location.X;
-            double nameLonDelim = longitude - (int)longitude;
-            double nameLonDelimMin = (nameLonDelim) * 60;
-            double nameLonDelimSec = (nameLonDelimMin - (int)nameLonDelimMin) * 60;
+            long lonMilliMin = (long)Math.Round(Math.Abs(longitude) * 60000), lonDeciSec = (long)Math.Round(Math.Abs(longitude) * 36000);
 
 
             tSMenuItemLatLon1.Text = String.Format(new NumberFormatInfo() { NumberDecimalSeparator = "." }, "Широта: {0:F5}° Долгота: {1:F5}°", location.Y, location.X);
@@ -683,14 +680,14 @@ namespace Dalrilin.UI.MainView
                     tSMenuItemLatLon3.Text = String.Format(
                         new NumberFormatInfo() { NumberDecimalSeparator = "." },
                         "Широта: {0}°{1:00.000}'с.ш. Долгота: {2}°{3:00.000}'в.д.",
-                        (int)latitude, delimMin,
-                        (int)longitude, nameLonDelimMin);
+                        latMilliMin / 60000, latMilliMin % 60000 / 1000.0,
+                        lonMilliMin / 60000, lonMilliMin % 60000 / 1000.0);
 
                     tSMenuItemLatLon4.Text = String.Format(
                         new NumberFormatInfo() { NumberDecimalSeparator = "." },
                         "Широта: {0}°{1:00}'{2:00.0}\"с.ш. Долгота: {3}°{4:00}'{5:00.0}\"в.д.",
-                        (int)latitude, (int)delimMin, delimSec,
-                        (int)longitude, (int)nameLonDelimMin, nameLonDelimSec);
+                        latDeciSec / 36000, latDeciSec / 600 % 60, latDeciSec % 600 / 10.0,
+                        lonDeciSec / 36000, lonDeciSec / 600 % 60, lonDeciSec % 600 / 10.0);
                 }
                 else // N & W
                 {
@@ -699,14 +696,14 @@ namespace Dalrilin.UI.MainView
                     tSMenuItemLatLon3.Text = String.Format(
                         new NumberFormatInfo() { NumberDecimalSeparator = "." },
                         "Широта: {0}°{1:00.000}'с.ш. Долгота: {2}°{3:00.000}'з.д.",
-                        (int)latitude, delimMin,
-                        Math.Abs((int)longitude), Math.Abs(nameLonDelimMin));
+                        latMilliMin / 60000, latMilliMin % 60000 / 1000.0,
+                        lonMilliMin / 60000, lonMilliMin % 60000 / 1000.0);
 
                     tSMenuItemLatLon4.Text = String.Format(
                         new NumberFormatInfo() { NumberDecimalSeparator = "." },
                         "Широта: {0}°{1:00}'{2:00.0}\"с.ш. Долгота: {3}°{4:00}'{5:00.0}\"з.д.",
-                        (int)latitude, (int)delimMin, delimSec,
-                        Math.Abs((int)longitude), Math.Abs((int)nameLonDelimMin), Math.Abs(nameLonDelimSec));
+                        latDeciSec / 36000, latDeciSec / 600 % 60, latDeciSec % 600 / 10.0,
+                        lonDeciSec / 36000, lonDeciSec / 600 % 60, lonDeciSec % 600 / 10.0);
                 }
             }
             else
@@ -718,14 +715,14 @@ namespace Dalrilin.UI.MainView
                     tSMenuItemLatLon3.Text = String.Format(
                         new NumberFormatInfo() { NumberDecimalSeparator = "." },
                         "Широта: {0}°{1:00.000}'ю.ш. Долгота: {2}°{3:00.000}'в.д.",
-                        Math.Abs((int)latitude), Math.Abs(delimMin),
-                        (int)longitude, nameLonDelimMin);
+                        latMilliMin / 60000, latMilliMin % 60000 / 1000.0,
+                        lonMilliMin / 60000, lonMilliMin % 60000 / 1000.0);
 
                     tSMenuItemLatLon4.Text = String.Format(
                         new NumberFormatInfo() { NumberDecimalSeparator = "." },
                         "Широта: {0}°{1:00}'{2:00.0}\"ю.ш. Долгота: {3}°{4:00}'{5:00.0}\"в.д.",
-                        Math.Abs((int)latitude), Math.Abs((int)delimMin), Math.Abs(delimSec),
-                        (int)longitude, (int)nameLonDelimMin, nameLonDelimSec);
+                        latDeciSec / 36000, latDeciSec / 600 % 60, latDeciSec % 600 / 10.0,
+                        lonDeciSec / 36000, lonDeciSec / 600 % 60, lonDeciSec % 600 / 10.0);
                 }
                 else // S & W
                 {
@@ -734,14 +731,14 @@ namespace Dalrilin.UI.MainView
                     tSMenuItemLatLon3.Text = String.Format(
                         new NumberFormatInfo() { NumberDecimalSeparator = "." },
                         "Широта: {0}°{1:00.000}'ю.ш. Долгота: {2}°{3:00.000}'з.д.",
-                        Math.Abs((int)latitude), Math.Abs(delimMin),
-                        Math.Abs((int)longitude), Math.Abs(nameLonDelimMin));
+                        latMilliMin / 60000, latMilliMin % 60000 / 1000.0,
+                        lonMilliMin / 60000, lonMilliMin % 60000 / 1000.0);
 
                     tSMenuItemLatLon4.Text = String.Format(
                         new NumberFormatInfo() { NumberDecimalSeparator = "." },
                         "Широта: {0}°{1:00}'{2:00.0}\"ю.ш. Долгота: {3}°{4:00}'{5:00.0}\"з.д.",
-                        Math.Abs((int)latitude), Math.Abs((int)delimMin), Math.Abs(delimSec),
-                        Math.Abs((int)longitude), Math.Abs((int)nameLonDelimMin), Math.Abs(nameLonDelimSec));
+                        latDeciSec / 36000, latDeciSec / 600 % 60, latDeciSec % 600 / 10.0,
+                        lonDeciSec / 36000, lonDeciSec / 600 % 60, lonDeciSec % 600 / 10.0);
                 }
             }
 
