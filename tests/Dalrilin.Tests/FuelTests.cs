@@ -1,15 +1,22 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
 using AutoMapper;
 using Dalrilin.Data.Database;
 using Dalrilin.Data.Network;
 using Dalrilin.Data.Repository;
 using Dalrilin.Data.Service;
 using Dalrilin.Domain.Model;
+using Dalrilin.Domain.Repository;
 using Dalrilin.Domain.Service;
 using Dalrilin.EventBus;
+using Dalrilin.Extensions;
 using Dalrilin.MappingProfiles;
+using Dalrilin.UI;
 using Dalrilin.UI.Administration;
 using Dalrilin.UI.Formatters;
 using Dalrilin.UI.Mappers;
@@ -18,6 +25,7 @@ using Dalrilin.UI.Mappers.FuelEvents;
 using Dalrilin.UI.Models;
 using Dalrilin.UI.Models.FuelCards;
 using Dalrilin.UI.Models.FuelEvents;
+using NPOI.XSSF.UserModel;
 using Xunit;
 
 namespace Dalrilin.Tests
@@ -97,6 +105,54 @@ namespace Dalrilin.Tests
             Assert.True(rows["G-1"].IsLocked && rows["G-2"].IsLocked && !rows["FREE"].IsLocked);
             Assert.Equal(("Колонна", "Заблокирована", "Активна"), (rows["G-1"].Group, rows["G-2"].Lock, rows["FREE"].Lock));
             Assert.Equal((0, 2), (groups.GetAll().Single().CardsActive, groups.GetAll().Single().CardsBlocked));
+        }
+
+        /// <summary>
+        /// The card groups list as the program loads it: a right click on a column header (Mono raises only
+        /// ColumnHeaderMouseClick there) opens the column menu, a column hidden in it stays out of the export, and the export holds the spend.
+        /// </summary>
+        [Fact]
+        public void CardGroupsList_HeaderMenuHidesAColumn_AndTheExportHoldsTheSpend()
+        {
+            var db = Connect(new TestUser());
+            var group = new FuelCardGroupsRepository(db).Create(new GroupEditValues { Name = "Колонна" }.ToNewObjectGroup<FuelCardGroup>());
+            new FuelCardCommands(db).Create(new FuelCardEditValues { Number = "S-1", GroupId = group.Id }.ToNewFuelCard());
+            new FuelEventsRepository(db).Create(new FuelEvent { Time = DateTime.Now.AddSeconds(-10), Details = new FuelEventDetails { CardNumber = "S-1", Volume = 42.5 } });
+            var ui = MapToolsTests.Fake<IUiAggregateService>(
+                ("ACL", MapToolsTests.Fake<IACL>(("AccountACL", MapToolsTests.Fake<IAccountACL>()))),
+                ("FuelCardGroupsRepository", new FuelCardGroupsRepository(db)),
+                ("EquipmentMarkerAggregateService", MapToolsTests.Fake<IEquipmentMarkerAggregateService>(("UserSettings", MapToolsTests.Fake<IUserSettingsRepository>(("Get", new UserProperties()))))));
+            var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xlsx");
+
+            using (var form = new FuelCardGroupsForm(ui))
+            {
+                T Field<T>(string name) => (T)typeof(FuelCardGroupsForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                var grid = Field<DataGridView>("dataGridView");
+                var pump = new StartTests.Pump();
+                SynchronizationContext.SetSynchronizationContext(pump);
+                form.Show();
+                for (var until = DateTime.Now.AddSeconds(30); grid.RowCount == 0 && DateTime.Now < until; Thread.Sleep(20))
+                {
+                    Application.DoEvents();
+                    pump.Run();
+                }
+
+                typeof(DataGridView).GetMethod("OnColumnHeaderMouseClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[]
+                    { new DataGridViewCellMouseEventArgs(grid.Columns["spent_month"].Index, -1, 5, 5, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0)) });
+                var menu = Field<ContextMenuStrip>("headerMenu");
+                Assert.True(menu.Visible);
+                menu.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Месяц, л").PerformClick();
+                menu.Close();
+                grid.BuildExcelSheet(file, form.Text);
+            }
+
+            using (var stream = File.OpenRead(file))
+            {
+                var sheet = new XSSFWorkbook(stream).GetSheetAt(0);
+                Assert.Equal(new[] { "Группа", "Активные", "Блокированные", "Неделя, л", "Последняя заправка" }, sheet.GetRow(0).Cells.Select(c => c.StringCellValue));
+                Assert.Equal(42.5, sheet.GetRow(1).GetCell(3).NumericCellValue);
+            }
+            File.Delete(file);
         }
 
         [Fact]

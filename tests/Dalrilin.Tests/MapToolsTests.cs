@@ -175,7 +175,7 @@ namespace Dalrilin.Tests
         /// <summary>
         /// An interface whose named members return the given values and the rest their defaults.
         /// </summary>
-        private static T Fake<T>(params (string Name, object Value)[] members) where T : class
+        internal static T Fake<T>(params (string Name, object Value)[] members) where T : class
         {
             return (T) Generator.CreateInterfaceProxyWithoutTarget(typeof(T), new Answers(members));
         }

@@ -95,7 +95,7 @@ namespace Dalrilin.Extensions
 
         /// <summary>
         /// Mono's DataGridView never raises CellContextMenuStripNeeded and shows no cell menus; there a
-        /// right click raises it and shows the menu its handlers picked.
+        /// right click on a cell or a column header raises it and shows the menu its handlers picked.
         /// </summary>
         public static void ShowCellContextMenusOnMono(this DataGridView grid)
         {
@@ -103,7 +103,7 @@ namespace Dalrilin.Extensions
                 return;
 
             var raise = typeof(DataGridView).GetMethod("OnCellContextMenuStripNeeded", BindingFlags.Instance | BindingFlags.NonPublic);
-            grid.CellMouseClick += (sender, e) =>
+            DataGridViewCellMouseEventHandler show = (sender, e) =>
             {
                 if (e.Button != MouseButtons.Right)
                     return;
@@ -111,6 +111,9 @@ namespace Dalrilin.Extensions
                 raise.Invoke(grid, new object[] { args });
                 args.ContextMenuStrip?.Show(Cursor.Position);
             };
+            grid.CellMouseClick += show;
+            // Mono raises only ColumnHeaderMouseClick for a click on a column header.
+            grid.ColumnHeaderMouseClick += show;
         }
 
         /// <summary>

@@ -993,14 +993,14 @@ namespace Dalrilin.UI.Administration
             // 
             // colWeekSpent
             // 
-            colWeekSpent.DataPropertyName = "SpentWeek";
+            colWeekSpent.DataPropertyName = "WeekSpent";
             colWeekSpent.HeaderText = "Неделя, л";
             colWeekSpent.Name = "colWeekSpent";
             colWeekSpent.ReadOnly = true;
             // 
             // colMonthSpent
             // 
-            colMonthSpent.DataPropertyName = "SpentMonth";
+            colMonthSpent.DataPropertyName = "MonthSpent";
             colMonthSpent.HeaderText = "Месяц, л";
             colMonthSpent.Name = "colMonthSpent";
             colMonthSpent.ReadOnly = true;
