@@ -6,6 +6,7 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Autofac;
+using Dalrilin.Data.Network;
 using Dalrilin.Domain.Model;
 using Dalrilin.Domain.Repository;
 using Dalrilin.Options;
@@ -83,6 +84,11 @@ namespace Dalrilin.Tests
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             Assert.True(thread.Join(TimeSpan.FromSeconds(90)), "the form did not finish");
+            // The program ends when its main window closes; the test process goes on, so the closed window leaves the
+            // context's one connection, which a later test signs in with.
+            var connection = _context.Container.Resolve<Connection>();
+            foreach (var name in new[] { "ConnectedChanged", "SendData", "ReceiveData" })
+                typeof(Connection).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(connection, null);
             if (error != null) throw error;
             return text;
         }
@@ -116,8 +122,7 @@ namespace Dalrilin.Tests
         }
 
         /// <summary>
-        /// The saved layout is restored. One test: the main window stays subscribed to the context's one connection, as it does for the program's run,
-        /// so a sign-in after it had closed would reach the closed window.
+        /// The saved layout is restored.
         /// </summary>
         [Fact]
         public void FormLoadShowsTheServersRefusalThenOpensTheSavedLayoutWithTheAccountsVehicles()
