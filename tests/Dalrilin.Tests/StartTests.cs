@@ -6,9 +6,10 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Autofac;
-using Dalrilin.Data.Network;
 using Dalrilin.Domain.Model;
 using Dalrilin.Domain.Repository;
+using Dalrilin.EventBus;
+using Dalrilin.Installers;
 using Dalrilin.Options;
 using Dalrilin.UI.Load;
 using Dalrilin.UI.MainView;
@@ -43,10 +44,18 @@ namespace Dalrilin.Tests
 
         /// <summary>
         /// Shows the form on an STA thread and pumps messages until done holds for the message shown so far or the form
-        /// closes; closes message boxes, then the form and the context's main form, and returns the message.
+        /// closes; closes message boxes, then the form and the context's main form, and returns the message. Like a
+        /// program run, it has a container of its own, built as the context builds it: its one main window and
+        /// connection are new, and the context's own are left as they were for the other tests.
         /// </summary>
         private string Run(Func<Form> create, Func<string, bool> done)
         {
+            var field = typeof(DalrilinApplicationContext).GetField("<Container>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance);
+            var saved = field.GetValue(_context);
+            var builder = new ContainerBuilder();
+            builder.RegisterType<EventAggregator>().As<IEventAggregator>().SingleInstance();
+            builder.InstallServicesInAssembly();
+            field.SetValue(_context, builder.Build());
             string text = null;
             Exception error = null;
             var thread = new Thread(() =>
@@ -84,11 +93,7 @@ namespace Dalrilin.Tests
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             Assert.True(thread.Join(TimeSpan.FromSeconds(90)), "the form did not finish");
-            // The program ends when its main window closes; the test process goes on, so the closed window leaves the
-            // context's one connection, which a later test signs in with.
-            var connection = _context.Container.Resolve<Connection>();
-            foreach (var name in new[] { "ConnectedChanged", "SendData", "ReceiveData" })
-                typeof(Connection).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(connection, null);
+            field.SetValue(_context, saved);
             if (error != null) throw error;
             return text;
         }
@@ -141,6 +146,7 @@ namespace Dalrilin.Tests
             string title = null;
             string[] panels = null;
             string seconds = null;
+            long[] vehicles = null;
 
             var message = Run(() => _context.MainForm = new FormLoad(_context), _ =>
             {
@@ -150,6 +156,8 @@ namespace Dalrilin.Tests
                 // The status bar's degrees, minutes and seconds are rounded before they are split.
                 main?.UpdateMouseLocation(new NetTopologySuite.Geometries.Point(37.6, 56.149999));
                 seconds = main == null ? null : ((ToolStripItem)typeof(MainForm).GetField("tSMenuItemLatLon4", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main)).Text;
+                // The monitoring tree and the map read the repository that sign-in fills.
+                vehicles = _context.Container.Resolve<IEquipmentRepository>().GetAll().Select(e => e.Id).ToArray();
                 return main != null;
             });
 
@@ -157,8 +165,7 @@ namespace Dalrilin.Tests
             Assert.Equal("Навигатор - " + _user.Login, title);
             Assert.Equal(new[] { "FormLocationMap", "FormMonitoring" }, panels);
             Assert.Equal("Широта: 56°09'00.0\"с.ш. Долгота: 37°36'00.0\"в.д.", seconds);
-            // The monitoring tree and the map read the repository that sign-in fills.
-            Assert.Contains(_context.Container.Resolve<IEquipmentRepository>().GetAll(), e => e.Id == id);
+            Assert.Contains(id, vehicles);
         }
 
         [Fact]
@@ -195,6 +202,27 @@ namespace Dalrilin.Tests
             }, t => t != null);
 
             Assert.Equal("Укажите адрес и порт прокси-сервера.", message);
+        }
+
+        [Fact]
+        public void FormAuthClosesOnceTheMainWindowOpens()
+        {
+            SignInAs(_user.Password);
+            FormAuth form = null;
+            var closed = false;
+
+            var message = Run(() =>
+            {
+                form = new FormAuth(_context);
+                _context.MainForm = form;
+                ((Control)typeof(FormAuth).GetField("tbPassword", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Text = _user.Password;
+                form.Shown += (s, e) => ((Button)form.AcceptButton).PerformClick();
+                return form;
+            }, t => (closed = form.IsDisposed) || t != null || _context.MainForm is MainForm);
+
+            Assert.Null(message);
+            Assert.IsType<MainForm>(_context.MainForm);
+            Assert.True(closed || form.IsDisposed, "the sign-in form stayed open");
         }
     }
 }

@@ -6,6 +6,7 @@ using System.Net;
 using Autofac;
 using Castle.DynamicProxy;
 using Dalrilin.Data.Network;
+using Dalrilin.Data.Service;
 using Dalrilin.Domain.Model;
 using Dalrilin.Domain.Repository;
 using Dalrilin.Domain.Service;
@@ -16,6 +17,7 @@ using Dalrilin.GIS.Layers.Track.Views;
 using Dalrilin.Reports;
 using Dalrilin.Reports.TrackSegment;
 using Dalrilin.Sensors;
+using Dalrilin.UI;
 using Devart.Data.PostgreSql;
 using Xunit;
 
@@ -101,6 +103,10 @@ namespace Dalrilin.Tests
         }
 
         // Ctrl+Alt+Shift+Del between points 2 and 5: the track drops points 2, 3 and 4, and so does the table.
+        /// <summary>
+        /// A delete in the track window (its layer kind, TrackLayerEx): the table and the track lose the same span, the
+        /// current point stays the one at the shown time, and the window's list hears of it.
+        /// </summary>
         [Fact]
         public void DeletingASpanOfPointsLeavesTheTableAsTheTrack()
         {
@@ -113,10 +119,15 @@ namespace Dalrilin.Tests
             (context.ServerHost, context.Login, context.Password) = ("127.0.0.1", user.Login, user.Password);
             var connection = context.Container.Resolve<Connection>();
             connection.Connect(new IPEndPoint(IPAddress.Loopback, 7011), user.Login, user.Password);
-            var layer = new ProbeTrackLayer(new Equipment { Id = id, Label = "V1" });
+            var factory = new SensorDbContextFactory(new DataLayerTests.TestConnectionStrings(user));
+            var layer = new VesselTrackLayer("Трек", new Equipment { Id = id, Label = "V1" }, Color.Green,
+                Fake<IUiAggregateService>(m => m == "get_DbContextFactory" ? factory : null), new List<ViewBase>());
+            var changed = new List<string>();
+            layer.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
             try
             {
                 layer.LoadInterval(t0, t0.AddHours(1));
+                layer.CurrentTime = t0.AddMinutes(5);
                 layer.DeletePoints(2, 5);
             }
             finally
@@ -124,8 +135,32 @@ namespace Dalrilin.Tests
                 connection.Disconnect();
             }
 
-            Assert.Equal(new[] { 0, 1, 5, 6, 7 }, layer.Points.Select(p => (int)(p.Time - t0).TotalMinutes));
+            Assert.Equal(new[] { 0, 1, 5, 6, 7 }, layer.Locations.Select(p => (int)(p.Time - t0).TotalMinutes));
             Assert.Equal("5", TestDatabase.Admin("SELECT count(*) FROM positions WHERE equipment_id = :'p1'", id));
+            Assert.Equal(t0.AddMinutes(5), layer.Locations[layer.CurrentLocationIndex].Time);
+            Assert.Contains(nameof(layer.Locations), changed);
+        }
+
+        /// <summary>The track window's points list rounds to the precision it shows before splitting: no 60 seconds or minutes.</summary>
+        [Fact]
+        public void TrackPointsShowMinutesAndSecondsRounded()
+        {
+            var context = DalrilinApplicationContext.Instance;
+            var type = typeof(Dalrilin.UI.Track.FormTrack).Assembly.GetType("Dalrilin.UI.Track.TrackPoint");
+            var saved = context.PositionDataFormat;
+            try
+            {
+                context.PositionDataFormat = PositionDataFormat.DegreesMinutesSeconds;
+                var point = Activator.CreateInstance(type, 1, DateTime.Today, new NetTopologySuite.Geometries.Point(37.999999, 56.149999), 0.0, (short)0, 0.0, (short)0);
+                (string, string) Shown() => ((string)type.GetProperty("Latitude").GetValue(point), (string)type.GetProperty("Longitude").GetValue(point));
+                Assert.Equal(("56°09'00.0\"с.ш.", "38°00'00.0\"в.д."), Shown());
+                context.PositionDataFormat = PositionDataFormat.DegreesMinutes;
+                Assert.Equal(("56°09.000'с.ш.", "38°00.000'в.д."), Shown());
+            }
+            finally
+            {
+                context.PositionDataFormat = saved;
+            }
         }
 
         [Fact]

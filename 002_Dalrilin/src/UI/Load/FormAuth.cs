@@ -84,10 +84,11 @@ namespace Dalrilin.UI.Load
             _context.SetHost(host);
             _context.SetPort(_context.ServerPort);
             _context.SetUserName(login);
+            // Mono ignores Close() on a disabled form, so the form is enabled before the main window replaces it.
+            Enabled = true;
             error = SignIn.OpenMainForm(_context, this);
             if (error != null)
             {
-                Enabled = true;
                 MessageBox.Show(this, error, @"Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }

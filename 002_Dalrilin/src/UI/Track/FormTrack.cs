@@ -77,6 +77,7 @@ namespace Dalrilin.UI.Track
 
             _trackLayer = new EquipmentTrackLayer("Трек", equipment.Id, Color.FromArgb(0, 200, 0), reportHandlerAggregateService);
             mapControlManager.AddLayer(_trackLayer);
+            _trackLayer.PropertyChanged += _trackLayer_PropertyChanged;
 
             _panTool = new TrackPanTool(uiAggregateService, reportDispatcher, reportHandlerAggregateService, formMain, _trackLayer, geozoneLayer);
             _panTool.InformationPointClicked += _panTool_InformationPointClicked;
@@ -484,6 +485,12 @@ namespace Dalrilin.UI.Track
         private void _panTool_InformationPointClicked(object sender, TrackPanTool.InformationPointClickedEventArgs e)
         {
             Seek(e.Point.Time);
+        }
+
+        private void _trackLayer_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(TrackLayerEx.Locations))
+                FillPoints();
         }
 
         private void buttonShowMarkers_CheckedChanged(object sender, EventArgs e)

@@ -56,14 +56,15 @@ namespace Dalrilin.UI.Track
         private void UpdatePositionData()
         {
             var latitude = _location.Y;
-            // Fractions keep the sign of the coordinate, e.g. -33.5 gives -30 minutes; Math.Abs
-            // below strips it for display.
-            var latitudeMinutes = (latitude - (int)latitude) * 60.0;
-            var latitudeSeconds = (latitudeMinutes - (int)latitudeMinutes) * 60.0;
+            // The absolute value is rounded to the precision shown (0.001', 0.1") in whole units of it
+            // before it is split, so 56.149999° gives 56°09'00.0" and never 60 seconds or minutes;
+            // the suffix carries the sign.
+            var latitudeMilliMinutes = (long)Math.Round(Math.Abs(latitude) * 60000);
+            var latitudeDeciSeconds = (long)Math.Round(Math.Abs(latitude) * 36000);
 
             var longitude = _location.X;
-            var longitudeMinutes = (longitude - (int)longitude) * 60.0;
-            var longitudeSeconds = (longitudeMinutes - (int)longitudeMinutes) * 60.0;
+            var longitudeMilliMinutes = (long)Math.Round(Math.Abs(longitude) * 60000);
+            var longitudeDeciSeconds = (long)Math.Round(Math.Abs(longitude) * 36000);
 
             // Fixes the decimal point to "." whatever the current culture uses.
             var format = new NumberFormatInfo { NumberDecimalSeparator = "." };
@@ -88,18 +89,18 @@ namespace Dalrilin.UI.Track
 
                 case PositionDataFormat.DegreesMinutes:
                     Latitude = string.Format(format, "{0}°{1:00.000}'" + latitudeSuffix,
-                        Math.Abs((int)latitude), Math.Abs(latitudeMinutes));
+                        latitudeMilliMinutes / 60000, latitudeMilliMinutes % 60000 / 1000.0);
                     Longitude = string.Format(format, "{0}°{1:00.000}'" + longitudeSuffix,
-                        Math.Abs((int)longitude), Math.Abs(longitudeMinutes));
+                        longitudeMilliMinutes / 60000, longitudeMilliMinutes % 60000 / 1000.0);
                     break;
 
                 case PositionDataFormat.DegreesMinutesSeconds:
-                    // Minutes are truncated and seconds keep the remainder, e.g. 55.7512° gives
-                    // 55°45'04.3".
+                    // Degrees, minutes and seconds come from the rounded tenths of a second, e.g.
+                    // 55.7512° gives 55°45'04.3".
                     Latitude = string.Format(format, "{0}°{1:00}'{2:00.0}\"" + latitudeSuffix,
-                        Math.Abs((int)latitude), Math.Abs((int)latitudeMinutes), Math.Abs(latitudeSeconds));
+                        latitudeDeciSeconds / 36000, latitudeDeciSeconds / 600 % 60, latitudeDeciSeconds % 600 / 10.0);
                     Longitude = string.Format(format, "{0}°{1:00}'{2:00.0}\"" + longitudeSuffix,
-                        Math.Abs((int)longitude), Math.Abs((int)longitudeMinutes), Math.Abs(longitudeSeconds));
+                        longitudeDeciSeconds / 36000, longitudeDeciSeconds / 600 % 60, longitudeDeciSeconds % 600 / 10.0);
                     break;
             }
         }

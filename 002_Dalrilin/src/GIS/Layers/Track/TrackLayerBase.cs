@@ -118,7 +118,7 @@ namespace Dalrilin.GIS.Layers.Track
       }
     }
 
-    public void DeletePoints(int startIndex, int endIndex)
+    public virtual void DeletePoints(int startIndex, int endIndex)
     {
       // Both indexes must be strictly inside the list, so the first and last track points can
       // never be deleted; out-of-range input returns silently without touching the database.

@@ -144,6 +144,20 @@ namespace Dalrilin.GIS.Layers.Track
         public List<TrackPoint> Locations => _locations;
 
         #endregion Properties 
+
+        /// <summary>
+        /// The points after the deleted span move down, so the current point is found again for the
+        /// current time, and the change of <see cref="Locations"/> is announced to the window's list.
+        /// </summary>
+        public override void DeletePoints(int startIndex, int endIndex)
+        {
+            base.DeletePoints(startIndex, endIndex);
+            var time = _currentTime;
+            _currentTime = default(DateTime);
+            CurrentTime = time;
+            NotifyPropertyChanged(nameof(Locations));
+        }
+
         public abstract IEnumerator<TrackGroupMarker> GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator()
         {
