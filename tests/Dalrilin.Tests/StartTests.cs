@@ -222,7 +222,7 @@ namespace Dalrilin.Tests
 
             Assert.Null(message);
             Assert.IsType<MainForm>(_context.MainForm);
-            Assert.True(closed || form.IsDisposed, "the sign-in form stayed open");
+            Assert.True(closed, "the sign-in form stayed open");
         }
     }
 }

@@ -102,10 +102,10 @@ namespace Dalrilin.Tests
             Assert.Equal((37.62, 55.75), (place.X, place.Y));
         }
 
-        // Ctrl+Alt+Shift+Del between points 2 and 5: the track drops points 2, 3 and 4, and so does the table.
         /// <summary>
-        /// A delete in the track window (its layer kind, TrackLayerEx): the table and the track lose the same span, the
-        /// current point stays the one at the shown time, and the window's list hears of it.
+        /// Ctrl+Alt+Shift+Del between points 2 and 5 in the track window (its layer kind, TrackLayerEx): the track drops
+        /// points 2, 3 and 4, and so does the table; the current point stays the one at the shown time, and the
+        /// window's list hears of it.
         /// </summary>
         [Fact]
         public void DeletingASpanOfPointsLeavesTheTableAsTheTrack()
