@@ -10,6 +10,7 @@ using Dalrilin.Data.Service;
 using Dalrilin.Domain.Model;
 using Dalrilin.Domain.Repository;
 using Dalrilin.Domain.Service;
+using Dalrilin.GIS.Controls;
 using Dalrilin.GIS.Layers.Track;
 using Dalrilin.GIS.Layers.Track.Markers;
 using Dalrilin.GIS.Layers.Track.States;
@@ -103,9 +104,9 @@ namespace Dalrilin.Tests
         }
 
         /// <summary>
-        /// Ctrl+Alt+Shift+Del between points 2 and 5 in the track window (its layer kind, TrackLayerEx): the track drops
-        /// points 2, 3 and 4, and so does the table; the current point stays the one at the shown time, and the
-        /// window's list hears of it.
+        /// Ctrl+Alt+Shift+Del back from the mark on point 5 to point 2 in the track window (its layer kind, TrackLayerEx):
+        /// the track drops points 2, 3 and 4, and so does the table; no paint meets the mark's old index, past the
+        /// shortened track's end; the current point is the last one up to the shown time, and the window's list hears of it.
         /// </summary>
         [Fact]
         public void DeletingASpanOfPointsLeavesTheTableAsTheTrack()
@@ -124,10 +125,17 @@ namespace Dalrilin.Tests
                 Fake<IUiAggregateService>(m => m == "get_DbContextFactory" ? factory : null), new List<ViewBase>());
             var changed = new List<string>();
             layer.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+            var paintedMarks = new List<int?>();
             try
             {
                 layer.LoadInterval(t0, t0.AddHours(1));
-                layer.CurrentTime = t0.AddMinutes(5);
+                layer.ZeroLocationIndex = 5;
+                layer.CurrentTime = t0.AddMinutes(2);
+                layer.SetMap(Fake<IMapControl>(m =>
+                {
+                    if (m == nameof(IMapControl.Refresh)) paintedMarks.Add(layer.ZeroLocationIndex);
+                    return m == "get_Control" ? new System.Windows.Forms.Control() : null;
+                }));
                 layer.DeletePoints(2, 5);
             }
             finally
@@ -137,7 +145,9 @@ namespace Dalrilin.Tests
 
             Assert.Equal(new[] { 0, 1, 5, 6, 7 }, layer.Locations.Select(p => (int)(p.Time - t0).TotalMinutes));
             Assert.Equal("5", TestDatabase.Admin("SELECT count(*) FROM positions WHERE equipment_id = :'p1'", id));
-            Assert.Equal(t0.AddMinutes(5), layer.Locations[layer.CurrentLocationIndex].Time);
+            Assert.NotEmpty(paintedMarks);
+            Assert.All(paintedMarks, mark => Assert.True(mark == null || mark < layer.Locations.Count));
+            Assert.Equal(t0.AddMinutes(1), layer.Locations[layer.CurrentLocationIndex].Time);
             Assert.Contains(nameof(layer.Locations), changed);
         }
 

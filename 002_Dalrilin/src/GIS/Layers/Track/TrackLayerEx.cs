@@ -146,12 +146,14 @@ namespace Dalrilin.GIS.Layers.Track
         #endregion Properties 
 
         /// <summary>
-        /// The points after the deleted span move down, so the current point is found again for the
-        /// current time, and the change of <see cref="Locations"/> is announced to the window's list.
+        /// The points after the deleted span move down, so the start mark's old index is dropped before
+        /// anything paints, the current point is found again for the current time, and the change of
+        /// <see cref="Locations"/> is announced to the window's list.
         /// </summary>
         public override void DeletePoints(int startIndex, int endIndex)
         {
             base.DeletePoints(startIndex, endIndex);
+            _zeroLocationIndex = null;
             var time = _currentTime;
             _currentTime = default(DateTime);
             CurrentTime = time;
