@@ -207,16 +207,8 @@ namespace Dalrilin.Tests
                 Exception error = null;
                 var thread = new Thread(() =>
                 {
-                    using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
+                    using (Closer(shown => text = shown))
                     {
-                        timer.Tick += (s, e) =>
-                        {
-                            var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().FullName == "System.Windows.Forms.MessageBox+MessageBoxForm");
-                            if (box == null) return;
-                            text = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
-                            box.Close();
-                        };
-                        timer.Start();
                         try { action(); }
                         catch (Exception e) { error = e; }
                     }
@@ -226,6 +218,21 @@ namespace Dalrilin.Tests
                 Assert.True(thread.Join(TimeSpan.FromSeconds(60)), "the action did not finish");
                 if (error != null) throw error;
                 return text;
+            }
+
+            /// <summary>A started timer of the calling UI thread that closes each message box shown, handing on its text.</summary>
+            public static System.Windows.Forms.Timer Closer(Action<string> shown)
+            {
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().FullName == "System.Windows.Forms.MessageBox+MessageBoxForm");
+                    if (box == null) return;
+                    shown((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+                    box.Close();
+                };
+                timer.Start();
+                return timer;
             }
         }
     }

@@ -62,16 +62,8 @@ namespace Dalrilin.Tests
             {
                 try
                 {
-                    using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
+                    using (DataLayerTests.MessageBoxes.Closer(shown => text = shown))
                     {
-                        timer.Tick += (s, e) =>
-                        {
-                            var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().FullName == "System.Windows.Forms.MessageBox+MessageBoxForm");
-                            if (box == null) return;
-                            text = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
-                            box.Close();
-                        };
-                        timer.Start();
                         var form = create();
                         // After the form's controls are made: each new control installs Mono's context again.
                         var pump = new Pump();
