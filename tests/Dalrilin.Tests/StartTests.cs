@@ -6,6 +6,7 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Autofac;
+using Dalrilin.Data.Network;
 using Dalrilin.Domain.Model;
 using Dalrilin.Domain.Repository;
 using Dalrilin.EventBus;
@@ -44,9 +45,9 @@ namespace Dalrilin.Tests
 
         /// <summary>
         /// Shows the form on an STA thread and pumps messages until done holds for the message shown so far or the form
-        /// closes; closes message boxes, then the form and the context's main form, and returns the message. Like a
-        /// program run, it has a container of its own, built as the context builds it: its one main window and
-        /// connection are new, and the context's own are left as they were for the other tests.
+        /// and the main window it opened are closed; closes message boxes, then the form and the context's main form,
+        /// and returns the message. Like a program run, it has a container of its own, built as the context builds it:
+        /// its one main window and connection are new, and the context's own are left as they were for the other tests.
         /// </summary>
         private string Run(Func<Form> create, Func<string, bool> done)
         {
@@ -70,7 +71,7 @@ namespace Dalrilin.Tests
                         SynchronizationContext.SetSynchronizationContext(pump);
                         form.Show();
                         var until = DateTime.Now.AddSeconds(60);
-                        while (!done(text) && !form.IsDisposed && DateTime.Now < until)
+                        while (!done(text) && !(form.IsDisposed && (_context.MainForm?.IsDisposed ?? true)) && DateTime.Now < until)
                         {
                             Application.DoEvents();
                             pump.Run();
@@ -158,6 +159,40 @@ namespace Dalrilin.Tests
             Assert.Equal(new[] { "FormLocationMap", "FormMonitoring" }, panels);
             Assert.Equal("Широта: 56°09'00.0\"с.ш. Долгота: 37°36'00.0\"в.д.", seconds);
             Assert.Contains(id, vehicles);
+        }
+
+        /// <summary>
+        /// The main window closed just after data arrived, its blink timer due in a second: neither the timer nor a later
+        /// connection event (a reconnect) posts to the closed window, and the close still stores the layout.
+        /// </summary>
+        [Fact]
+        public void TheClosedMainWindowTakesNoLateBlinkOrConnectionEvent()
+        {
+            SignInAs(_user.Password);
+            _context.DockPanelState = null;
+            Connection connection = null;
+            Exception late = null;
+
+            var message = Run(() => _context.MainForm = new FormLoad(_context), _ =>
+            {
+                if (!(_context.MainForm is MainForm main)) return false;
+                FieldInfo Field(string name) => typeof(MainForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+                if (connection == null)
+                {
+                    // The test host swallows a thread-pool thread's exception, so the blink timer's is caught here.
+                    var blinked = (TimerCallback)Delegate.CreateDelegate(typeof(TimerCallback), main, "Blinked");
+                    Field("_timerBlink").SetValue(main, new System.Threading.Timer(state => { try { blinked(state); } catch (Exception e) { late = e; } }));
+                    connection = _context.Container.Resolve<Connection>();
+                }
+                return ((ToolStripItem)Field("tSStatusLabelConnectionStatus").GetValue(main)).Image == Field("_networkReceiveImage").GetValue(main);
+            });
+            Thread.Sleep(1500);
+            connection.Connected = true;
+            connection.Connected = false;
+
+            Assert.Null(message);
+            Assert.Null(late);
+            Assert.NotNull(_context.DockPanelState);
         }
 
         [Fact]

@@ -151,6 +151,25 @@ namespace Dalrilin.Tests
             Assert.Contains(nameof(layer.Locations), changed);
         }
 
+        /// <summary>
+        /// The vehicle track's info block right-aligns its readouts with a format of its own: the shared default, which
+        /// every format-less text follows under Mono (names on the map, the ruler), stays left-aligned.
+        /// </summary>
+        [Fact]
+        public void TheTrackInfoBlockLeavesTheDefaultTextFormatAsItWas()
+        {
+            var layer = new EquipmentTrackLayer("Трек", 1, Color.Green, Fake<IReportHandlerAggregateService>());
+            layer.SetMap(Fake<IMapControl>(m => m == "get_Control" ? new System.Windows.Forms.Control() : m == "get_Height" ? (object)300 : null));
+
+            using (var bitmap = new Bitmap(400, 300))
+            using (var g = Graphics.FromImage(bitmap))
+            {
+                layer.Render(g);
+            }
+
+            Assert.Equal(StringAlignment.Near, StringFormat.GenericDefault.Alignment);
+        }
+
         /// <summary>The track window's points list rounds to the precision it shows before splitting: no 60 seconds or minutes.</summary>
         [Fact]
         public void TrackPointsShowMinutesAndSecondsRounded()

@@ -1223,11 +1223,16 @@ namespace Dalrilin.UI.MainView
         }
 
         /// <summary>
-        /// Saves the sound setting and disconnects, then stores the current dock layout as the
-        /// XElement that FormMain_Load restores from.
+        /// Leaves the connection's events and the blink timer, so nothing posts to the closed window, saves
+        /// the sound setting and disconnects, then stores the current dock layout as the XElement that
+        /// FormMain_Load restores from.
         /// </summary>
         private void MainForm_FormClosed(object sender, FormClosedEventArgs e)
         {
+            _connection.ReceiveData -= Connection_ReceiveData;
+            _connection.SendData -= Connection_SendData;
+            _connection.ConnectedChanged -= Connection_ConnectedChanged;
+            _timerBlink.Dispose();
             DalrilinApplicationContext.Instance.PlaySoundForEvents = _formMessages.PlaySoundForEvents;
             _connection.Disconnect();
 

@@ -543,7 +543,7 @@ namespace Dalrilin.GIS.Layers.Track
 				
 				using (Brush bgrBrush = new SolidBrush(Color.FromArgb(200, Color.SteelBlue)))
 				{
-					var stringFormat = StringFormat.GenericDefault;
+					var stringFormat = new StringFormat(StringFormat.GenericDefault);
 					stringFormat.Alignment = StringAlignment.Far;
 
  					if (ZeroLocationIndex.HasValue)

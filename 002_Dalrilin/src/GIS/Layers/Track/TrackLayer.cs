@@ -201,7 +201,7 @@ namespace Dalrilin.GIS.Layers.Track
                 var clip = g.Clip;
                 g.Clip = new Region();
 
-                var format = StringFormat.GenericDefault;
+                var format = new StringFormat(StringFormat.GenericDefault);
                 format.Alignment = StringAlignment.Far;
                 string text;
 

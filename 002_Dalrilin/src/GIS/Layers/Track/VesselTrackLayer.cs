@@ -218,7 +218,7 @@ namespace Dalrilin.GIS.Layers.Track
 
                 using (var brush = new SolidBrush(Color.FromArgb(200, Color.SteelBlue)))
                 {
-                    var format = StringFormat.GenericDefault;
+                    var format = new StringFormat(StringFormat.GenericDefault);
                     format.Alignment = StringAlignment.Far;
                     string text;
 
