@@ -208,7 +208,7 @@ namespace Dalrilin.Tests
         private static IEnumerable<Control> All(Control control) =>
             control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
-        private static T Field<T>(object owner, string name, Type type = null) =>
+        internal static T Field<T>(object owner, string name, Type type = null) =>
             (T)(type ?? owner.GetType()).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Net;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using AutoMapper;
@@ -228,7 +227,7 @@ namespace Dalrilin.Tests
                 {
                     var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().FullName == "System.Windows.Forms.MessageBox+MessageBoxForm");
                     if (box == null) return;
-                    shown((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+                    shown(AdministrationTests.Field<string>(box, "msgbox_text"));
                     box.Close();
                 };
                 timer.Start();

@@ -126,7 +126,7 @@ namespace Dalrilin.Tests
 
             using (var form = new FuelCardGroupsForm(ui))
             {
-                T Field<T>(string name) => (T)typeof(FuelCardGroupsForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                T Field<T>(string name) => AdministrationTests.Field<T>(form, name);
                 var grid = Field<DataGridView>("dataGridView");
                 var pump = new StartTests.Pump();
                 SynchronizationContext.SetSynchronizationContext(pump);

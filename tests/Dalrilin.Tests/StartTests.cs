@@ -148,7 +148,7 @@ namespace Dalrilin.Tests
                 panels = main?.DockPanel.Contents.Select(c => c.GetType().Name).OrderBy(n => n).ToArray();
                 // The status bar's degrees, minutes and seconds are rounded before they are split.
                 main?.UpdateMouseLocation(new NetTopologySuite.Geometries.Point(37.6, 56.149999));
-                seconds = main == null ? null : ((ToolStripItem)typeof(MainForm).GetField("tSMenuItemLatLon4", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main)).Text;
+                seconds = main == null ? null : AdministrationTests.Field<ToolStripItem>(main, "tSMenuItemLatLon4").Text;
                 // The monitoring tree and the map read the repository that sign-in fills.
                 vehicles = _context.Container.Resolve<IEquipmentRepository>().GetAll().Select(e => e.Id).ToArray();
                 return main != null;
@@ -176,15 +176,14 @@ namespace Dalrilin.Tests
             var message = Run(() => _context.MainForm = new FormLoad(_context), _ =>
             {
                 if (!(_context.MainForm is MainForm main)) return false;
-                FieldInfo Field(string name) => typeof(MainForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
                 if (connection == null)
                 {
                     // The test host swallows a thread-pool thread's exception, so the blink timer's is caught here.
                     var blinked = (TimerCallback)Delegate.CreateDelegate(typeof(TimerCallback), main, "Blinked");
-                    Field("_timerBlink").SetValue(main, new System.Threading.Timer(state => { try { blinked(state); } catch (Exception e) { late = e; } }));
+                    typeof(MainForm).GetField("_timerBlink", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(main, new System.Threading.Timer(state => { try { blinked(state); } catch (Exception e) { late = e; } }));
                     connection = _context.Container.Resolve<Connection>();
                 }
-                return ((ToolStripItem)Field("tSStatusLabelConnectionStatus").GetValue(main)).Image == Field("_networkReceiveImage").GetValue(main);
+                return AdministrationTests.Field<ToolStripItem>(main, "tSStatusLabelConnectionStatus").Image == AdministrationTests.Field<object>(main, "_networkReceiveImage");
             });
             Thread.Sleep(1500);
             connection.Connected = true;
@@ -220,7 +219,7 @@ namespace Dalrilin.Tests
             var message = Run(() =>
             {
                 var form = (FormAuth)(_context.MainForm = new FormAuth(_context));
-                Control Field(string name) => (Control)typeof(FormAuth).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                Control Field(string name) => AdministrationTests.Field<Control>(form, name);
                 Field("tbPassword").Text = _user.Password;
                 ((ComboBox)Field("cbProxyMode")).SelectedIndex = (int)ProxySettings.EProxyMode.CustomProxySettings;
                 Field("tbProxyAddress").Text = " ";
@@ -242,7 +241,7 @@ namespace Dalrilin.Tests
             {
                 form = new FormAuth(_context);
                 _context.MainForm = form;
-                ((Control)typeof(FormAuth).GetField("tbPassword", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Text = _user.Password;
+                AdministrationTests.Field<Control>(form, "tbPassword").Text = _user.Password;
                 form.Shown += (s, e) => ((Button)form.AcceptButton).PerformClick();
                 return form;
             }, t => (closed = form.IsDisposed) || t != null || _context.MainForm is MainForm);
