@@ -545,8 +545,8 @@ namespace Devart.Common.Entity {
     }
 
     /// <summary>
-    /// START WITH and INCREMENT BY are written only above 1, so a start value or increment of 1 or
-    /// lower is left to the server default. Invariant culture keeps the digits free of group
+    /// START WITH is written only above 1 and INCREMENT BY only above 1 or below 0, so a start value
+    /// of 1 or lower, or an increment of 0 or 1, is left to the server default. Invariant culture keeps the digits free of group
     /// separators.
     /// </summary>
     private void WriteSequenceBody(SequenceInfo sequence) {
@@ -556,7 +556,7 @@ namespace Devart.Common.Entity {
         GetSqlWriter().Append(" START WITH ");
         GetSqlWriter().Append(sequence.StartValue().ToString(CultureInfo.InvariantCulture));
       }
-      if (sequence.Increment() > 1) {
+      if (sequence.Increment() > 1 || sequence.Increment() < 0) {
         GetSqlWriter().Append(" INCREMENT BY ");
         GetSqlWriter().Append(sequence.Increment().ToString(CultureInfo.InvariantCulture));
       }
