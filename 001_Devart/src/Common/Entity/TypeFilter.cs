@@ -106,14 +106,14 @@ namespace Devart.Common.Entity
             builder.AppendFormat("{0} = '{1}'", keyColumn, EscapeLiteral(normalizedKey));
           }
 
-          if (valueColumn != null)
+          if (valueColumn != null && valuesByKey[key].Count > 0)
             builder.Append(" AND ");
         }
 
-        if (valueColumn != null)
+        if (valueColumn != null && valuesByKey[key].Count > 0)
         {
           List<string> values = valuesByKey[key];
-          // A key whose values list is empty produces "v IN ()".
+          // A key whose values list is empty gets no value condition.
           if (values.Count == 1)
           {
             string normalizedValue = this.NormalizeCase(values[0]);
