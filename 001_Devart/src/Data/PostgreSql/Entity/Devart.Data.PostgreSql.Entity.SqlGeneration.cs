@@ -277,7 +277,7 @@ namespace Devart.Data.PostgreSql.Entity
 		private static IExpressionVisitorHandler CreateDatePartMethod(SqlContext visitor, FunctionExpressionInfo e)
 		{
 			SqlFragmentBuilder result = DbFunctionTranslator.CreateBuilder(visitor);
-			result.AppendFragment("EXTRACT(");
+			result.AppendFragment(e.FunctionName().ToUpperInvariant() == "MILLISECOND" ? "(CAST(EXTRACT(" : "EXTRACT(");
 			string functionName = e.FunctionName().ToUpperInvariant();
 			switch (functionName)
 			{
@@ -308,6 +308,9 @@ namespace Devart.Data.PostgreSql.Entity
 				throw new ArgumentException(functionName + " function should have exactly one argument");
 			}
 			result.AppendFragment("))");
+			// MILLISECONDS includes the whole seconds, so only the part below one second is kept.
+			if (functionName == "MILLISECOND")
+				result.AppendFragment(" AS NUMERIC) % 1000)");
 			return result;
 		}
 
@@ -488,10 +491,9 @@ namespace Devart.Data.PostgreSql.Entity
 		}
 
 		/// <summary>
-		/// Builds the EndsWith test: STRPOS(a, b) &gt; 0 AND STRPOS(a, b) = LENGTH(a) - LENGTH(b) +
-		/// 1. For "abcdef" ending with "ef", the check is 5 = 6 - 2 + 1. STRPOS finds only the
-		/// first occurrence, so "abab" ending with "ab" gives STRPOS = 1 against 4 - 2 + 1 = 3 and
-		/// evaluates to 0.
+		/// Builds the EndsWith test: STRPOS(a, b) &gt; 0 AND SUBSTRING(a, LENGTH(a) - LENGTH(b) + 1)
+		/// = b. For "abcdef" ending with "ef", the tail from position 6 - 2 + 1 = 5 is "ef". For
+		/// "abab" ending with "ab", the tail from position 3 is "ab", so it evaluates to 1.
 		/// </summary>
 		private static void CreateIsValid(SqlFragmentBuilder result, SqlContext visitor, FunctionExpressionInfo e)
 		{
@@ -502,13 +504,9 @@ namespace Devart.Data.PostgreSql.Entity
 			result.AppendFragment(")");
 
 			result.AppendFragment(ProviderRegistry.ConnectionProvider().GreaterThanOperator());
-			result.AppendFragment("0 AND STRPOS(");
+			result.AppendFragment("0 AND SUBSTRING(");
 			DbFunctionTranslator.AppendExpression(e.Arguments()[0], visitor, result);
 			result.AppendFragment(ProviderRegistry.ConnectionProvider().ListSeparator());
-			DbFunctionTranslator.AppendExpression(e.Arguments()[1], visitor, result);
-			result.AppendFragment(")");
-
-			result.AppendFragment(ProviderRegistry.ConnectionProvider().EqualOperator());
 			result.AppendFragment("LENGTH(");
 			DbFunctionTranslator.AppendExpression(e.Arguments()[0], visitor, result);
 			result.AppendFragment(")");
@@ -520,6 +518,10 @@ namespace Devart.Data.PostgreSql.Entity
 
 			result.AppendFragment(ProviderRegistry.ConnectionProvider().AddOperator());
 			result.AppendFragment("1");
+			result.AppendFragment(")");
+
+			result.AppendFragment(ProviderRegistry.ConnectionProvider().EqualOperator());
+			DbFunctionTranslator.AppendExpression(e.Arguments()[1], visitor, result);
 		}
 
 		private static IExpressionVisitorHandler CreateTruncateMethod(SqlContext visitor, FunctionExpressionInfo e)
