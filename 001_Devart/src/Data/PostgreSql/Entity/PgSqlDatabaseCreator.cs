@@ -305,9 +305,9 @@ namespace Devart.Data.PostgreSql.Entity
                 }
                 catch
                 {
-                    // A failed open is reported as false instead of an exception, so callers skip
+                    // A failed open is passed on to the caller as an exception, so callers skip
                     // the follow-up steps.
-                    return false;
+                    throw;
                 }
                 PgSqlCommand command = connection.CreateCommand();
                 command.CommandText = sql;
