@@ -300,6 +300,7 @@ namespace Dalrilin
                     // The proxy is kept as an object apart from the XML and is written back into
                     // Connection only by SaveSettings.
                     ProxySettings = ProxySettings.Parse(Settings.Root.Element("Connection").Element("Proxy"));
+                    ServerPort = Int32.Parse(Settings.Root.Element("Connection").Element("Server").Element("Port").Value);
                 }
                 catch(Exception ex)
                 {
