@@ -111,6 +111,7 @@ namespace Dalrilin.Data.Network {
 
         public void Disconnect() {
             Session = null;
+            _reconnectTimer.Change(Timeout.Infinite, Timeout.Infinite);
             _updateTimer.Change(Timeout.Infinite, Timeout.Infinite);
             _bwReceiver.CancelAsync();
             try {
@@ -173,6 +174,11 @@ namespace Dalrilin.Data.Network {
                 var session = authentication.EndInvoke(asyncResult);
                 Session = session;
                 Connected = true;
+                if (_bwReceiver.IsBusy) {
+                    _bwReceiver = new BackgroundWorker {WorkerSupportsCancellation = true};
+                    _bwReceiver.DoWork += Receive;
+                    _bwReceiver.RunWorkerCompleted += _bwReceiver_RunWorkerCompleted;
+                }
                 _bwReceiver.RunWorkerAsync();
                 _updateTimer.Change(0, UpdateInterval);
             }
@@ -265,6 +271,9 @@ namespace Dalrilin.Data.Network {
         }
 
         private void _bwReceiver_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
+            if (sender != _bwReceiver) {
+                return;
+            }
             Connected = false;
             if (e.Error != null && Session != null) {
                 _logger.Error(e.Error, "Ошибка при приёме данных.");
