@@ -87,15 +87,15 @@ namespace Dalrilin.Data.Repository
 
 		public IDictionary<string, string> GetEquipmentIcons()
 		{
-			// Double-checked lock. The dictionary is assigned before it is filled, so a thread
-			// that skips the lock may see a partly filled map.
+			// Double-checked lock. The dictionary is assigned only after it is filled, so a thread
+			// that skips the lock never sees a partly filled map.
 			if (_icons == null)
 			{
 				lock (_sync)
 				{
 					if (_icons == null)
 					{
-						_icons = new Dictionary<string, string>();
+						var icons = new Dictionary<string, string>();
 
 						var assembly = Assembly.GetExecutingAssembly();
 						var names = assembly
@@ -113,9 +113,11 @@ namespace Dalrilin.Data.Repository
 								// make Add throw.
 								var id = name.Groups["name"].Value;
 								var xml = reader.ReadToEnd();
-								_icons.Add(id, xml);
+								icons.Add(id, xml);
 							}
 						}
+
+						_icons = icons;
 					}
 				}
 			}
@@ -131,7 +133,7 @@ namespace Dalrilin.Data.Repository
 				{
 					if (_states == null)
 					{
-						_states = new Dictionary<string, string>();
+						var states = new Dictionary<string, string>();
 
 						var assembly = Assembly.GetExecutingAssembly();
 						var names = assembly
@@ -146,9 +148,11 @@ namespace Dalrilin.Data.Repository
 							{
 								var id = name.Groups["name"].Value;
 								var xml = reader.ReadToEnd();
-								_states.Add(id, xml);
+								states.Add(id, xml);
 							}
 						}
+
+						_states = states;
 					}
 				}
 			}
