@@ -34,11 +34,30 @@ namespace Dalrilin.EventBus
                 subscribers = _subscribers[messageType].Cast<Subscription<TPayload>>().ToList();
             }
 
+            var dead = new List<Subscription<TPayload>>();
             foreach (Subscription<TPayload> subscription in subscribers)
             {
                 // Delivery is keyed by the exact static TPayload type, so a subscriber to a base
                 // type gets no derived payloads.
-                subscription.CreateAction()?.Invoke(payload);
+                var action = subscription.CreateAction();
+                if (action == null)
+                {
+                    dead.Add(subscription);
+                    continue;
+                }
+
+                action.Invoke(payload);
+            }
+
+            if (dead.Count > 0)
+            {
+                lock (_sync)
+                {
+                    foreach (var subscription in dead)
+                    {
+                        _subscribers[messageType].Remove(subscription);
+                    }
+                }
             }
         }
 
@@ -102,10 +121,15 @@ namespace Dalrilin.EventBus
 
         public Action<TPayload> CreateAction()
         {
-            // Once the target has been collected, Target is null and binding an instance method
-            // fails instead of being skipped.
+            // Once the target has been collected, Target is null and no action is returned.
+            var target = this._targetObject?.Target;
+            if (this._targetObject != null && target == null)
+            {
+                return null;
+            }
+
             return this._targetObject != null
-                ? (Action<TPayload>)Delegate.CreateDelegate(typeof(Action<TPayload>), this._targetObject.Target, _method)
+                ? (Action<TPayload>)Delegate.CreateDelegate(typeof(Action<TPayload>), target, _method)
                 : (Action<TPayload>)Delegate.CreateDelegate(typeof(Action<TPayload>), this._method);
         }
     }
