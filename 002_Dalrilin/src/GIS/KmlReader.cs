@@ -67,7 +67,7 @@ namespace Dalrilin.GIS
                             // A line holding a single coordinate tuple gets a trailing space,
                             // because joining lines without separators would otherwise glue
                             // neighbouring tuples together.
-                            if (Regex.IsMatch(l, @"^(?<coordinate>\d+\.\d+,\d+\.\d+(,\d+)?)$", RegexOptions.Compiled))
+                            if (Regex.IsMatch(l, @"^(?<coordinate>-?\d+\.\d+,-?\d+\.\d+(,-?\d+)?)$", RegexOptions.Compiled))
                             {
                                 return l + " ";
                             }
@@ -100,7 +100,7 @@ namespace Dalrilin.GIS
             foreach(var placemark in container.OfType<Placemark>())
             {
                 var parentGroup = default(GeofenceGroup);
-                var name = placemark.Name.Trim();
+                var name = placemark.Name?.Trim() ?? string.Empty;
                 var description = placemark.Description?.Text.Trim();
                 var type = default(GeofenceType);
                 var wide = default(int?);
@@ -113,7 +113,7 @@ namespace Dalrilin.GIS
                 {
                     var group = new GeofenceGroup
                                 {
-                                        Name = foler.Name.Trim()
+                                        Name = foler.Name?.Trim() ?? string.Empty
                                 };
                     if(parentGroup != null)
                     {
@@ -202,8 +202,8 @@ namespace Dalrilin.GIS
                             type = GeofenceType.Line;
                             // A line's width and colour come from its first inline style; the
                             // colour replaces any shared-style colour, even with null.
-                            wide = (int?)((placemark.Styles?.FirstOrDefault() as Style)?.Line.Width) ?? defaultWide;
-                            color = (placemark.Styles?.FirstOrDefault() as Style)?.Line.Color?.Argb;
+                            wide = (int?)((placemark.Styles?.FirstOrDefault() as Style)?.Line?.Width) ?? defaultWide;
+                            color = (placemark.Styles?.FirstOrDefault() as Style)?.Line?.Color?.Argb;
                             break;
                         case IPoint _:
                             type = GeofenceType.Circle;
@@ -255,7 +255,7 @@ namespace Dalrilin.GIS
                             type = GeofenceType.Polygon;
                             // A shared-style colour wins; the first inline style is only a
                             // fallback.
-                            color = color ?? (placemark.Styles?.FirstOrDefault() as Style)?.Polygon.Color?.Argb;
+                            color = color ?? (placemark.Styles?.FirstOrDefault() as Style)?.Polygon?.Color?.Argb;
                             break;
                         default: throw new ArgumentOutOfRangeException(nameof(geofenceGeometry));
                     }
