@@ -330,7 +330,8 @@ namespace Dalrilin.GIS.Layers.Track
 			LoadNavigationReceiverStates(connection, from, till, _gpsStatesMinDuration, _showGPSPoints);
 
 			// Speed comes first, so it always heads the indicator list ahead of the sensor charts.
-			// Indicators are only appended here, so each reload adds another set to the list.
+			// The list is cleared first, so each reload replaces the previous set of indicators.
+			Indicators.Clear();
 			Indicators.Add(GetSpeedIndicator(from, till));
 
 			using (var unitOfWork = new SensorUnitOfWork(_reportHandlerAggregateService.DbContextFactory.GetContext(true)))
