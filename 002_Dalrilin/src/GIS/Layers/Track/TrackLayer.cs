@@ -93,8 +93,8 @@ namespace Dalrilin.GIS.Layers.Track
 
         public List<StatesInformation> MotionStates
         {
-            // Computed once and cached, so states loaded later are not picked up. First() throws
-            // on a state group that is empty.
+            // Computed once per LoadInterval and cached. First() throws on a state group that is
+            // empty.
             get { return _parkings ?? (_parkings = _states.Where(s => s.States.First() is MotionState).ToList()); }
         }
 
@@ -133,7 +133,10 @@ namespace Dalrilin.GIS.Layers.Track
             // This layer keeps only motion states of at least 5 minutes and passes false where the
             // vessel layer passes true.
             LoadMotionStates(connection, from, till, TimeSpan.FromMinutes(5), false);
+            _parkings = null;
+            _currentTime = from == DateTime.MaxValue ? DateTime.MinValue : DateTime.MaxValue;
             CurrentTime = from;
+            UpdateTailPoints();
         }
 
         public override void LoadIntersectingLayerData(Envelope region)
