@@ -131,16 +131,15 @@ namespace Dalrilin.GIS.Layers.Track.Views.Ship
                 Indicators.Add(totalVolumeIndicator);
 
                 // Without a first total volume there is no starting point for the calculated
-                // remainder, and the crew report is skipped as well, because the method returns
-                // here.
-                if (totalVolumeValues.Count == 0)
-                    return;
+                // remainder, so it is skipped.
+                if (totalVolumeValues.Count > 0)
+                {
                 var calculatedValues = new List<ValueBase> { totalVolumeValues.First() };
                 var calculatedValue = calculatedValues.First().Value;
                 var consumptions = fuelConsumptionSensors.SelectMany(s => s.GetDbValues(connection, from, till).SelectWithPrev((cur, prev, isFirst) => new ValueBase
                 {
                     Time = cur.Time,
-                    Value = isFirst ? cur.Value : cur.Value - prev.Value
+                    Value = isFirst ? 0.0 : cur.Value - prev.Value
                 })).ToList();
                 // Burn for one boiler run is its hours times the sensor's Output, dated at the end
                 // of the run.
@@ -207,6 +206,7 @@ namespace Dalrilin.GIS.Layers.Track.Views.Ship
                     calculatedIndicator.Counter = -events.Sum(v => v.Value) / 1000.0;
                     calculatedIndicator.CounterMetrics = metrics;
                     Indicators.Add(calculatedIndicator);
+                }
                 }
             }
 
