@@ -29,6 +29,11 @@ namespace Dalrilin.GIS.Shapes
         /// VertexMoving.
         /// </summary>
         private int _indexOfTheActiveVertex;
+        /// <summary>
+        /// Position of the dragged vertex before the drag, or null when the vertex was just
+        /// inserted.
+        /// </summary>
+        private IPoint _vertexBeforeMove;
 
         public Polygon(IMapControl map, Cursor cursorDefault, Point firstVertex) : base(map, cursorDefault)
         {
@@ -108,6 +113,7 @@ namespace Dalrilin.GIS.Shapes
                             }
                             if (e.Button != MouseButtons.Left) break;
                             _indexOfTheActiveVertex = i;
+                            _vertexBeforeMove = _vertexes[i];
                             // Snap the grabbed vertex to the cursor at once so the drag starts
                             // from the pointer position.
                             _vertexes[_indexOfTheActiveVertex] = _map.ScreenToGeo(e.Location);
@@ -166,6 +172,7 @@ namespace Dalrilin.GIS.Shapes
                                 // vertex at once.
                                 _vertexes.Insert(i + 1, _map.ScreenToGeo(point));
                                 _indexOfTheActiveVertex = i + 1;
+                                _vertexBeforeMove = null;
                                 VisualState = ShapeVisualStates.VertexMoving;
                                 break;
                             }
@@ -309,9 +316,14 @@ namespace Dalrilin.GIS.Shapes
                 //  Completed vertex move
                 case ShapeVisualStates.VertexMoving:
                 {
-                    //  Remove vertex if polygon is invalid
+                    //  Restore a moved vertex or remove an inserted one if polygon is invalid
                     if (!GetGeometry().IsValid)
-                        _vertexes.RemoveAt(_indexOfTheActiveVertex);
+                    {
+                        if (_vertexBeforeMove != null)
+                            _vertexes[_indexOfTheActiveVertex] = _vertexBeforeMove;
+                        else
+                            _vertexes.RemoveAt(_indexOfTheActiveVertex);
+                    }
                     VisualState = ShapeVisualStates.Passive;
                     break;
                 }
