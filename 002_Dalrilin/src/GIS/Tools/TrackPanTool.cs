@@ -320,6 +320,9 @@ namespace Dalrilin.GIS.Tools
 
                 var hull = convexHull.GetConvexHull();
 
+                if (!(hull is NetTopologySuite.Geometries.Polygon))
+                    return;
+
                 hull.SRID = 4326;
 
                 var zone = new Geofence()
