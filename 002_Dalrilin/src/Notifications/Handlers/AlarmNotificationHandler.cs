@@ -55,6 +55,8 @@ namespace Dalrilin.Notifications.Handlers
                 if (notification.Target.Messages.All(m => m.Equipment.Id != digitalEvent.EquipmentId))
                 {
                     var equipment = AggregateService.EquipmentRepository.GetById(digitalEvent.EquipmentId);
+                    if (equipment == null)
+                        return;
 
                     var message = new Message
                     {
@@ -99,6 +101,7 @@ namespace Dalrilin.Notifications.Handlers
             }
             catch (System.Exception)
             {
+                return;
             }
 
             _loaded = true;
