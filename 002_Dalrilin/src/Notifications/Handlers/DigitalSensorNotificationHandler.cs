@@ -102,6 +102,7 @@ namespace Dalrilin.Notifications.Handlers
             }
             catch (System.Exception)
             {
+                return;
             }
 
             _loaded = true;
