@@ -113,6 +113,12 @@ namespace Dalrilin.Notifications.UI
 
 		private void notificationWizard_FinishButtonClick(object sender, System.ComponentModel.CancelEventArgs e)
 		{
+			if (Notification == null && _pageControlTrigger.EnableTriggerChange)
+			{
+				e.Cancel = true;
+				return;
+			}
+
 			if (Notification == null)
 			{
 				// New notifications start switched off.
