@@ -64,6 +64,8 @@ namespace Dalrilin.Notifications.UI
 					}
 					catch (Exception)
 					{
+						// After a failed add, the notification is taken out of the service again.
+						_notificationService.DelNotification(n);
 						string message = "Произошла ошибка при попытке создания уведомления " + n.Name + ".";
 						MessageBox.Show(this, message, "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error);
 					}
