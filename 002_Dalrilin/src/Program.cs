@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using CommandLine;
 using NLog;
@@ -34,7 +35,7 @@ namespace Dalrilin
             {
                 using (var parser = new Parser(config => config.HelpWriter = Console.Out))
                 {
-                    parser.ParseArguments<CommandLineOptions>(args)
+                    parser.ParseArguments<CommandLineOptions>(args.Skip(1))
                         .WithParsed(opts => options = opts)
                         .WithNotParsed(errs =>
                         {
