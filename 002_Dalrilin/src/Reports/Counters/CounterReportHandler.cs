@@ -185,12 +185,12 @@ namespace Dalrilin.Reports.Counters
                         const int allowableTimeInterval = 132;
                         const double minCounter = 5;
 
-                        // Turns cumulative readings into increments; the first value keeps its raw
-                        // reading as its increment.
+                        // Turns cumulative readings into increments; the first value has no previous
+                        // reading, so its increment is zero.
                         var values = sensor.GetDbValues(connection, from, till).SelectWithPrev((cur, prev, isFirst) => new ValueBase
                         {
                             Time = cur.Time,
-                            Value = isFirst ? cur.Value : cur.Value - prev.Value
+                            Value = isFirst ? 0 : cur.Value - prev.Value
                         }).ToList();
 
                         // Fewer than two values give no runs and no geocoding.
