@@ -57,9 +57,10 @@ namespace Dalrilin.Reports.Cynovan.ParkingDuringBusinessHours
             connection.Open();
             using (var command = connection.CreateCommand())
             {
-                // Uses the whole-hour base offset of the local zone, so a half-hour offset or
-                // daylight saving time is not carried into the session.
-                command.CommandText = $@"SET TIME ZONE {TimeZoneInfo.Local.BaseUtcOffset.Hours}";
+                // Uses the local zone's offset at the start of the report period, including
+                // minutes and daylight saving time.
+                var localOffset = TimeZoneInfo.Local.GetUtcOffset(from);
+                command.CommandText = $@"SET TIME ZONE INTERVAL '{(localOffset < TimeSpan.Zero ? "-" : "+")}{localOffset:hh\:mm}' HOUR TO MINUTE";
                 command.ExecuteNonQuery();
             }
 
