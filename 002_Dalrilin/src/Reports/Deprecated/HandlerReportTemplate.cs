@@ -100,9 +100,9 @@ namespace Dalrilin.Reports.Deprecated
                 var lastData = data.LastOrDefault();
                 result.Records.Add(new RefrigeratorTruckRecord { RecordType = ERecordType.Final, Time = toTime, RemainingFuelInTheTruck = lastData?.SmoothedValue });
 
-                // Every non-consumption interval becomes a Fueling record, including Theft
-                // intervals, with the level at the interval start and its volume.
-                foreach (var interval in intervals.Where(f => f.IntervalType != Dalrilin.Sensors.Values.IntervalMonotonicity.EIntervalType.Consumption))
+                // Every filling interval becomes a Fueling record, with the level at the
+                // interval start and its volume.
+                foreach (var interval in intervals.Where(f => f.IntervalType == Dalrilin.Sensors.Values.IntervalMonotonicity.EIntervalType.Filling))
                     result.Records.Add(new RefrigeratorTruckRecord { RecordType = ERecordType.Fueling, Time = interval.BeginTime, RemainingFuelInTheTruck = interval.InitialValue, VolumeOfFilling = interval.Value});
 
                 // Events activated before the start of the period are dropped, since the states
