@@ -164,9 +164,10 @@ namespace Dalrilin.Reports.Deprecated
                 connection.Open();
                 using (var command = connection.CreateCommand())
                 {
-                    // Sets the session time zone to the local base offset in whole hours. Daylight
-                    // saving and fractional-hour offsets are not applied, e.g. +5:30 is sent as 5.
-                    command.CommandText = string.Format("SET TIME ZONE {0}", TimeZoneInfo.Local.BaseUtcOffset.Hours);
+                    // Sets the session time zone to the local offset at the start of the period in
+                    // hours and minutes, including daylight saving, e.g. +5:30 is sent as '+05:30'.
+                    var offset = TimeZoneInfo.Local.GetUtcOffset(_from);
+                    command.CommandText = string.Format("SET TIME ZONE INTERVAL '{0}{1}' HOUR TO MINUTE", offset < TimeSpan.Zero ? "-" : "+", offset.Duration().ToString(@"hh\:mm"));
                     command.ExecuteNonQuery();
                 }
                 // Only the first id in the list is reported, and it is treated as a sensor id.
