@@ -244,8 +244,8 @@ namespace Dalrilin.Reports.Geofences
                     if (fuelSensor != null)
                         fuelSensor.GetVolumeData(connection, from, till, out analogValues, out intervals);
                     // Flow-meter readings are cumulative, so each value is turned into the
-                    // difference from the previous one. The first reading keeps its raw value.
-                    var meValues = meFlowMeter?.GetDbValues(connection, from, till).SelectWithPrev((cur, prev, isFirst) => new ValueBase { Time = cur.Time, Value = isFirst ? cur.Value : (cur.Value - prev.Value) }).ToList();
+                    // difference from the previous one. The first reading counts as zero.
+                    var meValues = meFlowMeter?.GetDbValues(connection, from, till).SelectWithPrev((cur, prev, isFirst) => new ValueBase { Time = cur.Time, Value = isFirst ? 0 : (cur.Value - prev.Value) }).ToList();
 
                     // Visits are walked in arrival order so the level scan can resume near the
                     // last position instead of restarting at zero.
@@ -273,6 +273,7 @@ namespace Dalrilin.Reports.Geofences
                                 {
                                     levelIn = analogValue.SmoothedValue;
                                     levelOut = analogValue.SmoothedValue;
+                                    start = i;
                                 }
                                 else if (analogValue.Time <= visit.DepartureNotNull)
                                 {
@@ -280,9 +281,8 @@ namespace Dalrilin.Reports.Geofences
                                 }
                                 else
                                 {
-                                    // Steps back one reading so the next visit can still pick up
-                                    // the last reading before its own arrival.
-                                    start = i > 0 ? i - 1 : 0;
+                                    // The scan resumes at the last reading at or before this
+                                    // arrival, so the next visit can still pick up its own.
                                     break;
                                 }
                             }
