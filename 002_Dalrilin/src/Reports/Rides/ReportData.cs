@@ -143,7 +143,7 @@ namespace Dalrilin.Reports.Rides
         /// value leaves the whole total as idle use.
         /// </summary>
         public double? ConsumedInIdle => Consumed.HasValue
-            ? Math.Max((Consumed - ConsumedInMotion) ?? 0, 0)
+            ? Math.Max(Consumed.Value - (ConsumedInMotion ?? 0), 0)
             : (double?) null;
 
         public double? NormalConsumption { get; set; }
