@@ -63,10 +63,11 @@ namespace Dalrilin.Reports.Rides
                 connection.Open();
                 using (var c = connection.CreateCommand())
                 {
-                    // Sets the session time zone from the whole-hour base offset of the local
-                    // zone, so timestamps agree with the DateTime values used here. Daylight
-                    // saving and fractional-hour offsets are not applied; +05:30 becomes 5.
-                    c.CommandText = string.Format("SET TIME ZONE {0}", TimeZoneInfo.Local.BaseUtcOffset.Hours);
+                    // Sets the session time zone from the local offset in effect at the start of
+                    // the period, in hours and minutes, so timestamps agree with the DateTime
+                    // values used here. A period spanning a daylight-saving change uses that offset.
+                    var offset = TimeZoneInfo.Local.GetUtcOffset(fromTime);
+                    c.CommandText = string.Format("SET TIME ZONE INTERVAL '{0}{1:hh\\:mm}' HOUR TO MINUTE", offset < TimeSpan.Zero ? "-" : "+", offset);
                     c.ExecuteNonQuery();
                 }
 
@@ -272,10 +273,10 @@ namespace Dalrilin.Reports.Rides
                         fuel_sensor.GetVolumeData(connection, fromTime, tillTime, out values, out intervals);
 
                     // The flow meter gives a running total, so each reading becomes its difference
-                    // from the previous one; the first reading is kept as it is. Readings 100,
-                    // 103, 107 become 100, 3, 4.
+                    // from the previous one; the first reading counts as zero. Readings 100,
+                    // 103, 107 become 0, 3, 4.
                     List<ValueBase> fuel_add = fuel_flow_meter != null ?
-                        fuel_flow_meter.GetDbValues(connection, fromTime, tillTime).SelectWithPrev((cur, prev, isFirst) => new ValueBase() { Time = cur.Time, Value = isFirst ? cur.Value : cur.Value - prev.Value }).ToList() :
+                        fuel_flow_meter.GetDbValues(connection, fromTime, tillTime).SelectWithPrev((cur, prev, isFirst) => new ValueBase() { Time = cur.Time, Value = isFirst ? 0 : cur.Value - prev.Value }).ToList() :
                         null;
 
                     // Rides are walked in departure order so the fuel-value scan can go on from
@@ -430,7 +431,7 @@ namespace Dalrilin.Reports.Rides
                         Ride ride = new Ride()
                         {
                             StartingPointId = startVisit.ZoneId,
-                            Departure = startVisit.Departure.Value,
+                            Departure = startVisit.DepartureNotNull,
                             TerminalPointId = terminalVisit.ZoneId,
                             Arrival = terminalVisit.Arrival
                         };
