@@ -165,11 +165,13 @@ namespace Dalrilin.Reports.Speeding
                     if (parameters.InsideZone && geofences.Any(z => z.Geometry.Intersects(track)))
                     {
                         // One interval is created for each zone the track crosses, and it is named
-                        // after that zone. Non-line results such as points or multi-lines are
-                        // skipped by the cast below.
+                        // after that zone. Multi-line results are split into their lines; other
+                        // non-line results such as points are skipped by the cast below.
                         var queries = geofences
                             .Select(z => new {zone = z, track = z.Geometry.Intersection(track)})
-                            .Where(v => !v.track.IsEmpty);
+                            .Where(v => !v.track.IsEmpty)
+                            .SelectMany(v => (v.track is IMultiLineString multi ? multi.Geometries : new[] { v.track })
+                                .Select(g => new {zone = v.zone, track = g}));
 
                         foreach (var element in queries)
                         {
