@@ -177,12 +177,12 @@ namespace Dalrilin.Reports.Trips
 
 					Sensors.FuelConsumptionSensor flowVolumeSensor = sensors.GetMeFlowMeter();
 					// Flow-meter readings are cumulative, so each one is turned into the
-					// difference from the one before. The first reading is kept whole. Example:
-					// 100, 103, 107 becomes 100, 3, 4.
+					// difference from the one before. The first reading counts as zero. Example:
+					// 100, 103, 107 becomes 0, 3, 4.
 					flowVolumesBase = flowVolumeSensor?.GetDbValues(connection, from, till)
 						.SelectWithPrev((cur, prev, isFirst) => new ValueBase
 						{
-							Time = cur.Time, Value = isFirst ? cur.Value : cur.Value - prev.Value
+							Time = cur.Time, Value = isFirst ? 0 : cur.Value - prev.Value
 						}).ToList();
 				}
 			}
