@@ -100,6 +100,10 @@ namespace Dalrilin.Reports.UI
             // This is a new instance. Parameters reach it only from the page controls, not from
             // the instance used in the Next handler.
             ReportInfo report = (ReportInfo)Activator.CreateInstance(_pageControlReport.ReportType);
+            if (_parametersPageControls == null)
+            {
+                _parametersPageControls = report.GetParametersPageControls(_aggregateService, _itemIds, _itemType);
+            }
             report.SetParameters(_parametersPageControls);
 
             ReportParameters = report.GetParameters();
