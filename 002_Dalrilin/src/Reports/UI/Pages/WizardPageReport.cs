@@ -91,7 +91,7 @@ namespace Dalrilin.Reports.UI.Pages
                 tableLayoutPanelReport.RowStyles.Add(new RowStyle(SizeType.AutoSize));
             }
             tableLayoutPanelReport.AutoSize = true;
-            NextButtonEnabled = Stimulsoft.Controls.Win.DotNetBar.eWizardButtonState.True;
+            NextButtonEnabled = Stimulsoft.Controls.Win.DotNetBar.eWizardButtonState.False;
             FinishButtonEnabled = Stimulsoft.Controls.Win.DotNetBar.eWizardButtonState.True;
             HelpButtonEnabled = Stimulsoft.Controls.Win.DotNetBar.eWizardButtonState.True;
             HelpButtonVisible = Stimulsoft.Controls.Win.DotNetBar.eWizardButtonState.True;
@@ -106,7 +106,7 @@ namespace Dalrilin.Reports.UI.Pages
 
         private void UpdateNextButtonState()
         {
-            NextButtonEnabled = ReportType != null ? Stimulsoft.Controls.Win.DotNetBar.eWizardButtonState.Auto : Stimulsoft.Controls.Win.DotNetBar.eWizardButtonState.True;
+            NextButtonEnabled = ReportType != null ? Stimulsoft.Controls.Win.DotNetBar.eWizardButtonState.Auto : Stimulsoft.Controls.Win.DotNetBar.eWizardButtonState.False;
         }
     }
 }
