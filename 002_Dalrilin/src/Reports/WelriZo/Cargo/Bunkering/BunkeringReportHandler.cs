@@ -110,6 +110,11 @@ namespace Dalrilin.Reports.WelriZo.Cargo.Bunkering
                     // ordered by start time.
                     foreach(var interval in intervals.Where(ii => ii.IntervalType != IntervalMonotonicity.EIntervalType.NonMonotone).OrderBy(ii => ii.BeginTime))
                     {
+                        Tuple<DateTime, double> crewDiff = interval.IntervalType == IntervalMonotonicity.EIntervalType.Filling ? diffs.Where(b => b.Item1.Date == interval.ToTime.Date).OrderByDescending(b => b.Item2).FirstOrDefault() : null;
+                        if (crewDiff != null)
+                        {
+                            diffs.Remove(crewDiff);
+                        }
                         var op = new BunkeringReportData.Operation
                         {
                             PumpingStarted = interval.BeginTime,
@@ -117,7 +122,7 @@ namespace Dalrilin.Reports.WelriZo.Cargo.Bunkering
                             InitialVolume = interval.InitialValue,
                             FinalVolume = interval.FinalValue,
                             VolumeQuantity = interval.Value,
-                            VolumeQuantityAsPerCrewReport = interval.IntervalType == IntervalMonotonicity.EIntervalType.Filling ? diffs.Where(b => b.Item1.Date == interval.ToTime.Date).OrderByDescending(b => b.Item2).FirstOrDefault()?.Item2 : null
+                            VolumeQuantityAsPerCrewReport = crewDiff?.Item2
                         };
                         
                         result.Operations.Add(op);
