@@ -105,11 +105,12 @@ namespace Dalrilin.Reports.WelriZo.River.GroupConsumption
 
                     List<AnalogValue> data1 = null;
                     List<IntervalMonotonicity> detectionData = null;
-                    // Min and Max throw on an empty sequence, so a ship with no daily rows fails
-                    // here even when it has no sensor. The span runs from the first day's start to
+                    // Min and Max throw on an empty sequence, so a ship with no daily rows skips
+                    // the volume query. The span runs from the first day's start to
                     // the end of the last day.
-                    sensor?.GetVolumeData(connection, data.DailyDatas.Min(shift => shift.Date),
-                        data.DailyDatas.Max(shift => shift.Date.AddDays(1)), out data1, out detectionData, null);
+                    if (data.DailyDatas.Any())
+                        sensor?.GetVolumeData(connection, data.DailyDatas.Min(shift => shift.Date),
+                            data.DailyDatas.Max(shift => shift.Date.AddDays(1)), out data1, out detectionData, null);
 
                     if (sensor != null)
                     {
