@@ -109,11 +109,11 @@ namespace Dalrilin.Reports.WelriZo.River.OperationTime
                     List<AnalogValue> liquidLevelValues = null;
                     List<IntervalMonotonicity> intervalMonotonicities = null;
 
-                    if (fuelLevelSensor != null)
+                    if (fuelLevelSensor != null && data.DailyDatas.Any())
                     {
-                        // Needs at least one daily row: Min and Max throw on an empty DailyDatas,
-                        // so a ship with a fuel sensor but no rows for the period fails the whole
-                        // report. The range runs from the first day to the end of the last day.
+                        // Skipped when there are no daily rows, since Min and Max throw on an
+                        // empty DailyDatas.
+                        // The range runs from the first day to the end of the last day.
                         fuelLevelSensor.GetVolumeData(connection, data.DailyDatas.Min(shift => shift.Date), data.DailyDatas.Max(shift => shift.Date.AddDays(1)), out liquidLevelValues, out intervalMonotonicities);
                     }
 
