@@ -59,9 +59,10 @@ namespace Dalrilin.Reports.WelriZo.River.PortTenderDailyReport
                 connection.Open();
                 using (var cmd = connection.CreateCommand())
                 {
-                    // Sets the session time zone to the local standard offset in whole hours; a
-                    // half-hour offset such as +5:30 becomes 5, and daylight saving is ignored.
-                    cmd.CommandText = $"SET TIME ZONE {Local.BaseUtcOffset.Hours}";
+                    // Sets the session time zone to the local offset in effect at the start of the
+                    // interval, including minutes and daylight saving.
+                    var offset = Local.GetUtcOffset(parameters.Interval.GetFromTime());
+                    cmd.CommandText = $"SET TIME ZONE INTERVAL '{(offset < TimeSpan.Zero ? "-" : "+")}{offset:hh\\:mm}' HOUR TO MINUTE";
                     cmd.ExecuteNonQuery();
                 }
                 PgSqlCommand lCommand = new PgSqlCommand("report_port_tender_single_engine_daily", connection);
