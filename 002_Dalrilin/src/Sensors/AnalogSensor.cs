@@ -287,7 +287,7 @@ namespace Dalrilin.Sensors
         /// </summary>
         public virtual List<ValueBase> GetValues(PgSqlConnection connection, DateTime from, DateTime till)
         {
-            const NumberStyles style = NumberStyles.AllowDecimalPoint;
+            const NumberStyles style = NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign;
             var culture = CultureInfo.InvariantCulture;
             var values = new List<ValueBase>();
 
@@ -440,6 +440,8 @@ namespace Dalrilin.Sensors
                         // exhausted each step repeats the previous value.
                         if (m == filtered.Count - 1)
                         {
+                            if (window.Count > 0)
+                                last = new AnalogValue { Time = time, Value = window.Average(v => v.Value), LocationId = window.First().LocationId, TimeDeterminingTheLocation = window.First().TimeDeterminingTheLocation };
                             result.Add(new AnalogValue
                             {
                                 Time = time,
