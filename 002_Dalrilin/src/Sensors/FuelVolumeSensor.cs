@@ -347,6 +347,8 @@ namespace Dalrilin.Sensors
                 {
                     while (reader.Read())
                     {
+                        // A lost connection to the level sensor gives no value, as in the live Volume getter.
+                        if (DataSource == EFuelVolumeSensorDataSource.DigitalInterface && (UInt16)(Int16)reader["p_fuel_level"] == UInt16.MaxValue) continue;
                         // The fuel level column is read as a signed 16-bit value and reinterpreted
                         // as unsigned, so -1 becomes 65535, the no-connection marker.
                         var value = new AnalogValue
