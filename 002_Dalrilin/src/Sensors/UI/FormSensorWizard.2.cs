@@ -87,6 +87,7 @@ namespace Dalrilin.Sensors.UI {
             // checkbox is turned on.
             if (checkBoxAnalogSensorDependsOf.Checked) {
                 sensor.DependsOf = comboBoxAnalogSensorDependsOf.SelectedItem as IDigitalSensor;
+                integerInputAnalogSensor_ValueObjectChanged(null, EventArgs.Empty);
             }
         }
 
@@ -270,6 +271,7 @@ namespace Dalrilin.Sensors.UI {
                 return;
             if (checkBoxFuelVolumeSensorDependsOf.Checked) {
                 sensor.DependsOf = (IDigitalSensor)comboBoxFuelVolumeSensorDependsOf.SelectedItem;
+                integerInputFuelVolumeSensor_ValueObjectChanged(null, EventArgs.Empty);
             }
         }
 
