@@ -47,7 +47,7 @@ namespace Dalrilin.Sensors.Values
 		public DateTime FromTime => Differentials.OrderBy(d => d.AnalogValue1.Time).First().AnalogValue1.Time;
 
 		/// <summary> Время начала значимых изменений уровня топлива в интервале </summary>
-		public DateTime BeginTime => Differentials.FirstOrDefault(d => Math.Abs(d.Diff) >= ThresholdRate)?.AnalogValue2.Time ?? FromTime;
+		public DateTime BeginTime => Differentials.OrderBy(d => d.AnalogValue1.Time).FirstOrDefault(d => Math.Abs(d.Diff) >= ThresholdRate)?.AnalogValue2.Time ?? FromTime;
 
 		/// <summary> Время окончания интервала </summary>
 		public DateTime ToTime => Differentials.OrderBy(d => d.AnalogValue1.Time).Last().AnalogValue2.Time;
@@ -86,7 +86,7 @@ namespace Dalrilin.Sensors.Values
 		}
 
 		/// <summary> Скорость изменения значения </summary>
-		public double Diff => Differentials.Average(d => d.Value) / Differentials[0].Duration.TotalHours;
+		public double Diff => Value / Differentials.Sum(d => d.Duration.TotalHours);
 
 		/// <summary> Суммарное значения всех дифференциалов интервала </summary>
 		public double Value => Differentials.Sum(d => d.Value);
@@ -95,10 +95,10 @@ namespace Dalrilin.Sensors.Values
 		public int Sign => Math.Sign(Value);
 
 		/// <summary> Идентификатор местонахождение </summary>
-		public long? LocationId => Differentials.FirstOrDefault(d => Math.Abs(d.Diff) >= ThresholdRate)?.AnalogValue2.LocationId;
+		public long? LocationId => Differentials.OrderBy(d => d.AnalogValue1.Time).FirstOrDefault(d => Math.Abs(d.Diff) >= ThresholdRate)?.AnalogValue2.LocationId;
 
 		/// <summary> Время определяющее местоположение </summary>
-		public DateTime? TimeDeterminingTheLocation => Differentials.FirstOrDefault(d => Math.Abs(d.Diff) >= ThresholdRate)?.AnalogValue2.TimeDeterminingTheLocation;
+		public DateTime? TimeDeterminingTheLocation => Differentials.OrderBy(d => d.AnalogValue1.Time).FirstOrDefault(d => Math.Abs(d.Diff) >= ThresholdRate)?.AnalogValue2.TimeDeterminingTheLocation;
 
 		#endregion
 
