@@ -340,7 +340,10 @@ namespace Dalrilin.UI.Administration
 			{
 			// The Delete key reuses the menu handler, including its confirmation.
 			case Keys.Delete:
-				tSMenuItemDelete.PerformClick();
+				if (_uiService.ACL.AccountACL.DriversEdit)
+				{
+					tSMenuItemDelete.PerformClick();
+				}
 				break;
 			case Keys.Space:
 				// Space toggles groups only, because drivers have no children.
@@ -633,7 +636,7 @@ namespace Dalrilin.UI.Administration
 							where (object)n.GroupNode != null
 							select n)
 						{
-							if (CheckParentChildRelationship(dropped.Node, node))
+							if (dropped.Node == node || CheckParentChildRelationship(dropped.Node, node))
 							{
 								continue;
 							}
