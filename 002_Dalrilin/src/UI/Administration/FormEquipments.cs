@@ -763,9 +763,10 @@ namespace Dalrilin.UI.Administration
                                      })
                                      .Where(n => n.GroupNode != null))
                         {
-                            // This skips the move when the target lies inside the moving group,
-                            // which would otherwise make the group its own ancestor.
-                            if (CheckParentChildRelationship(movingNode.Node, dropPositionTargetNode)) continue;
+                            // This skips the move when the target is the moving group or lies inside
+                            // it, which would otherwise make the group its own ancestor.
+                            if (movingNode.Node == dropPositionTargetNode ||
+                                CheckParentChildRelationship(movingNode.Node, dropPositionTargetNode)) continue;
 
                             movingNode.GroupNode.Parent = (GroupNode)dropPositionTargetNode.Tag;
                             // The target is expanded so the dropped nodes are visible.
