@@ -165,6 +165,11 @@ namespace Dalrilin.UI.Administration
 				_rows = e.Result as List<FuelCard>;
 				UpdateView();
 			}
+			else
+			{
+				// Вывести на экран информацию об ошибке.
+				this.ShowError(Text, e.Error);
+			}
 
 			_loaded = true;
 		}
