@@ -170,6 +170,12 @@ namespace Dalrilin.UI.Administration
                 // The current search text is applied again, so a reload keeps the user's filter.
                 UpdateView(tSTextBoxFilter.TextBox?.Text?.Comparable());
             }
+            else
+            {
+                toolStrip.Enabled = _rows != null;
+                dataGridView.Enabled = _rows != null;
+                this.ShowError(Text, e.Error);
+            }
             _loaded = true;
         }
 
@@ -510,6 +516,8 @@ namespace Dalrilin.UI.Administration
             {
                 return;
             }
+            _loaded = false;
+            toolStrip.Enabled = false;
             try
             {
                 var readerResult = FuelTransactionsReader(fileName);
