@@ -122,7 +122,7 @@ namespace Dalrilin.UI.Administration {
             switch (_launchMode) {
                 case LaunchMode.Add:
                     Text = "Регистрация заправки";
-                    EquipmentId = _equipment.Id;
+                    EquipmentId = _equipment?.Id;
                     tbEquipment.Text = _equipment?.ToString();
                     tbEquipment.Enabled = false;
                     break;
