@@ -126,17 +126,22 @@ namespace Dalrilin.UI.Administration
             LoadViewSettings();
             UpdateView();
 
-            _trailerRepository.Changed += (s, ev) =>
+            _trailerRepository.Changed += TrailerRepository_Changed;
+        }
+
+        /// <summary>
+        /// Обработка изменения репозитория прицепов
+        /// </summary>
+        private void TrailerRepository_Changed(object s, EventArgs ev)
+        {
+            // While a filter is active, clearing it raises TextChanged, which already rebuilds
+            // the view. Returning here avoids building the tree twice.
+            if (tSButtonRemoveFilter.Enabled)
             {
-                // While a filter is active, clearing it raises TextChanged, which already rebuilds
-                // the view. Returning here avoids building the tree twice.
-                if (tSButtonRemoveFilter.Enabled)
-                {
-                    tSButtonRemoveFilter.PerformClick();
-                    return;
-                }
-                UpdateView();
-            };
+                tSButtonRemoveFilter.PerformClick();
+                return;
+            }
+            UpdateView();
         }
 
         /// <summary>
@@ -144,6 +149,7 @@ namespace Dalrilin.UI.Administration
         /// </summary>
         private void FormTrailers_FormClosing(object sender, FormClosingEventArgs e)
         {
+            _trailerRepository.Changed -= TrailerRepository_Changed;
             PersistViewSettings(treeViewTrailers.CaptureSettings(_treeColumnKeys));
         }
 
@@ -389,7 +395,10 @@ namespace Dalrilin.UI.Administration
                     {
                         // Goes through the menu item's click handler, so the same type and parent
                         // checks and confirmation apply.
-                        tSMenuItemDelete.PerformClick();
+                        if (_uiService.ACL.AccountACL.TrailersEdit)
+                        {
+                            tSMenuItemDelete.PerformClick();
+                        }
                         break;
                     }
             }
@@ -745,7 +754,7 @@ namespace Dalrilin.UI.Administration
                         // each its own ancestor.
                         foreach (var pair in ((TreeNodeAdv[])nodes).Select(n => new { Node = n, GroupNode = n.Tag as GroupNode }).Where(n => n.GroupNode != null))
                         {
-                            if (!CheckParentChildRelationship(pair.Node, node))
+                            if (pair.Node != node && !CheckParentChildRelationship(pair.Node, node))
                             {
                                 pair.GroupNode.Parent = groupNode;
                                 treeViewTrailers.DropPosition.Node.IsExpanded = true;
