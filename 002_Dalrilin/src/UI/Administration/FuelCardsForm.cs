@@ -185,8 +185,9 @@ namespace Dalrilin.UI.Administration
                 // toolbar is enabled.
                 createCardButton.Enabled = _permissions.FuelCardsEdit;
             }
-            catch
+            catch (Exception ex)
             {
+                this.ShowError(Text, ex);
             }
         }
 
