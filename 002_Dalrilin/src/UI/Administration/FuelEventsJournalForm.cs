@@ -120,8 +120,12 @@ namespace Dalrilin.UI.Administration
 
             periodButton.Text = $"{_from:g} - {_till:g}";
 
-            await LoadView();
-            UpdateView();
+            try
+            {
+                await LoadView();
+                UpdateView();
+            }
+            catch { /* the load has already reported its error */ }
         }
 
         private void FuelEventsJournalForm_FormClosing(object sender, FormClosingEventArgs e)
@@ -207,7 +211,12 @@ namespace Dalrilin.UI.Administration
                 toolStrip.Enabled     = true;
                 dataGridView.Enabled  = true;
             }
-            catch { /* ignore */ }
+            catch (Exception ex)
+            {
+                if (!IsDisposed)
+                    this.ShowError(Text, ex);
+                throw;
+            }
         }
 
         /// <summary>
@@ -279,9 +288,13 @@ namespace Dalrilin.UI.Administration
 
                 periodButton.Text = $"{_from:g} - {_till:g}";
 
-                await LoadView();
-                // The current filter is applied again to the freshly loaded rows.
-                UpdateView(filterTextBox.TextBox?.Text?.Comparable());
+                try
+                {
+                    await LoadView();
+                    // The current filter is applied again to the freshly loaded rows.
+                    UpdateView(filterTextBox.TextBox?.Text?.Comparable());
+                }
+                catch { /* the load has already reported its error */ }
             }
         }
 
