@@ -14,6 +14,11 @@ namespace Dalrilin.UI.Controls
         private Border3DStyle _borderStyle = Border3DStyle.Flat;
         private ToolStripStatusLabelBorderSides _borderSides = ToolStripStatusLabelBorderSides.All;
 
+        public PanelEx()
+        {
+            ResizeRedraw = true;
+        }
+
         [DefaultValue(Border3DStyle.Flat)]
         public Border3DStyle BorderStyle
         {
