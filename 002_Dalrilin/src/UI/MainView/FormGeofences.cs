@@ -976,9 +976,9 @@ namespace Dalrilin.UI.MainView
                             GroupNode = n.Tag as GroupNode
                         }).Where(n => n.GroupNode != null))
                         {
-                            // Skips a group when the drop target lies inside it, since moving a
-                            // group under its own descendant would make a cycle.
-                            if (!CheckParentChildRelationship(groupNode.Node, draggedTo))
+                            // Skips a group when the drop target is the group itself or lies inside
+                            // it, since moving a group under itself or its descendant would make a cycle.
+                            if (groupNode.Node != draggedTo && !CheckParentChildRelationship(groupNode.Node, draggedTo))
                             {
                                 groupNode.GroupNode.Parent = targetNode;
                                 treeViewGeofences.DropPosition.Node.IsExpanded = true;
