@@ -219,7 +219,7 @@ namespace Dalrilin.UI
 
         private void UpdateParentLinkText()
         {
-            if (!parentGroupLink.Visible)
+            if (_groups == null || _groups.Count == 0)
             {
                 return;
             }
