@@ -450,8 +450,9 @@ namespace Dalrilin.UI.Track
             int speed = int.Parse(domainUpDownPlaySpeed.SelectedItem.ToString().Remove(domainUpDownPlaySpeed.SelectedItem.ToString().Length - 1));
             // The earliest candidate across vehicles wins, so no vehicle skips past its own next
             // point. Layers with no current location (index -1) are left out of the comparison.
+            // With no current location on any layer, the slider time moves forward by speed seconds.
             var dateTime = mapControlManager.Layers.OfType<TrackLayer>().Where(l => l.CurrentLocationIndex != -1)
-                .Select(l => GetTime(l, speed)).Min();
+                .Select(l => GetTime(l, speed)).DefaultIfEmpty(_from.AddSeconds(trackBarTime.Value + speed)).Min();
 
             // Seconds since _from, the same unit as the slider. Reaching the maximum pins the
             // slider there, and the call to buttonPlay_Click flips the button back to the paused
