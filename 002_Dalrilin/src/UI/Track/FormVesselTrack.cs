@@ -697,7 +697,7 @@ namespace Dalrilin.UI.Track
 
                 var legendItem = new LegendItem()
                 {
-                    Color = indicator.Color.Value,
+                    Color = indicator.Color.GetValueOrDefault(),
                     Tag = indicator
                 };
                 legendItem.Cells.Add(new LegendCell(LegendCellType.SeriesSymbol, ""));
