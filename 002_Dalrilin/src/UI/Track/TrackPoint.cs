@@ -34,9 +34,9 @@ namespace Dalrilin.UI.Track
             Race = string.Format(CultureInfo.InvariantCulture, "{0:F1} км", race / 1000.0);
             Satellite = satellite;
 
-            // The point subscribes to the application context, so the context keeps every point
-            // reachable while subscribed.
-            DalrilinApplicationContext.Instance.PositionDataFormatChanged += DalrilinApplicationContext_PositionDataFormatChanged;
+            // The point subscribes to the application context through a weak reference, so the
+            // context does not keep discarded points reachable.
+            new FormatSubscription(this);
         }
 
         public event EventHandler LatitudeChanged;
@@ -108,6 +108,25 @@ namespace Dalrilin.UI.Track
         private void DalrilinApplicationContext_PositionDataFormatChanged(object sender, EventArgs e)
         {
             UpdatePositionData();
+        }
+
+        private sealed class FormatSubscription
+        {
+            private readonly WeakReference<TrackPoint> _point;
+
+            public FormatSubscription(TrackPoint point)
+            {
+                _point = new WeakReference<TrackPoint>(point);
+                DalrilinApplicationContext.Instance.PositionDataFormatChanged += OnFormatChanged;
+            }
+
+            private void OnFormatChanged(object sender, EventArgs e)
+            {
+                if (_point.TryGetTarget(out var point))
+                    point.DalrilinApplicationContext_PositionDataFormatChanged(sender, e);
+                else
+                    DalrilinApplicationContext.Instance.PositionDataFormatChanged -= OnFormatChanged;
+            }
         }
 
         private void OnLatitudeChanged(EventArgs e)
