@@ -243,6 +243,7 @@ namespace Dalrilin.GIS.OSM.Controls
 				_editMode = true;
 
 				_backupData = _currentData;
+				_backupData.MapTypeSettings = _currentData.MapTypeSettings?.ToList();
 			}
 		}
 
