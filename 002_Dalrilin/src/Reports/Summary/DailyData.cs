@@ -59,9 +59,9 @@ namespace Dalrilin.Reports.Summary
                 {
                     return null;
                 }
-                // A missing in-motion figure gives null, which is read as 0. A negative difference
-                // is clamped to 0.
-                var value = (Consumed - ConsumedInMotion).GetValueOrDefault();
+                // A missing in-motion figure counts as 0, so the whole total is idle use. A
+                // negative difference is clamped to 0.
+                var value = Consumed.Value - (ConsumedInMotion ?? 0);
                 return value > 0 ? value : 0;
             }
         }

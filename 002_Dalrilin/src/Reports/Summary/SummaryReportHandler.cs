@@ -281,12 +281,12 @@ namespace Dalrilin.Reports.Summary
 					}
 
 					// Flow meter readings are cumulative, so each value is turned into the
-					// increase since the previous reading; the first reading is kept as is.
+					// increase since the previous reading; the first reading counts as zero.
 					List<ValueBase> fuelMileage = fuelFlowMeter?.GetDbValues(connection, fromTime, toTime)
 						.SelectWithPrev((cur, prev, isFirst) => new ValueBase
 						{
 							Time = cur.Time,
-							Value = isFirst ? cur.Value : cur.Value - prev.Value
+							Value = isFirst ? 0 : cur.Value - prev.Value
 						}).ToList();
 
 					int analogStartIndex = 0, analogStopIndex = 0;
