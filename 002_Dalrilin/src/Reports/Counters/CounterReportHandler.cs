@@ -80,9 +80,9 @@ namespace Dalrilin.Reports.Counters
 
                 using (var command = connection.CreateCommand())
                 {
-                    // Sets the session time zone to the local base UTC offset in whole hours, so
-                    // daylight saving and half-hour offsets are not reflected.
-                    command.CommandText = $"SET TIME ZONE {TimeZoneInfo.Local.BaseUtcOffset.Hours}";
+                    // Sets the session time zone to the local offset at the period start, minutes and
+                    // daylight saving included.
+                    command.CommandText = $"SET TIME ZONE INTERVAL '{TimeZoneInfo.Local.GetUtcOffset(from)}'";
                     command.ExecuteNonQuery();
                 }
 

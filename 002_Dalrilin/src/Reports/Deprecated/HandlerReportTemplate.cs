@@ -54,11 +54,10 @@ namespace Dalrilin.Reports.Deprecated
 
                         using (var command = connection.CreateCommand())
                         {
-                            // The session time zone is set from the local whole-hour base offset,
-                            // so fractional offsets such as +05:30 lose their minutes and daylight
-                            // saving is ignored; timestamps returned on this connection follow
-                            // that zone.
-                            command.CommandText = $"SET TIME ZONE {TimeZoneInfo.Local.BaseUtcOffset.Hours}";
+                            // The session time zone is set from the local offset at the start of
+                            // the period, minutes and daylight saving included; timestamps
+                            // returned on this connection follow that zone.
+                            command.CommandText = $"SET TIME ZONE INTERVAL '{TimeZoneInfo.Local.GetUtcOffset(ReportParameters.BeginTime)}'";
                             command.ExecuteNonQuery();
                         }
 

@@ -46,7 +46,7 @@ namespace Dalrilin.Reports.Deprecated
                             conn.Open();
                             using (var command = conn.CreateCommand())
                             {
-                                command.CommandText = $"SET TIME ZONE {TimeZoneInfo.Local.BaseUtcOffset.Hours}";
+                                command.CommandText = $"SET TIME ZONE INTERVAL '{TimeZoneInfo.Local.GetUtcOffset(_from)}'";
                                 command.ExecuteNonQuery();
                             }
                             GetReportByDriver(conn, driver);

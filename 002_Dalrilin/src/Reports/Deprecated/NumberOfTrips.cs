@@ -309,9 +309,9 @@ namespace Dalrilin.Reports.Deprecated
 
           using (var offsetCommand = connection.CreateCommand())
           {
-            // Sends only the whole hours of the base offset, with no daylight saving: +03:00 gives
-            // SET TIME ZONE 3.
-            offsetCommand.CommandText = string.Format("SET TIME ZONE {0}", TimeZoneInfo.Local.BaseUtcOffset.Hours);
+            // Sends the local offset at the start of the period, minutes and daylight saving
+            // included: +05:30 gives SET TIME ZONE INTERVAL '05:30:00'.
+            offsetCommand.CommandText = string.Format("SET TIME ZONE INTERVAL '{0}'", TimeZoneInfo.Local.GetUtcOffset(this.ReportParameters.From));
             offsetCommand.ExecuteNonQuery();
           }
 

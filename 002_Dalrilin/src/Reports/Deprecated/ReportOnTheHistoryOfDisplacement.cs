@@ -71,10 +71,9 @@ namespace Dalrilin.Reports.Deprecated
                             conn.Open();
                             using (var command = conn.CreateCommand())
                             {
-                                // The session time zone is set to the whole-hour base offset of
-                                // the local zone. Minutes in the offset and daylight saving are
-                                // ignored, so timestamps can be off in zones that use them.
-                                command.CommandText = $"SET TIME ZONE {TimeZoneInfo.Local.BaseUtcOffset.Hours}";
+                                // The session time zone is set to the local offset at the start
+                                // of the period, minutes and daylight saving included.
+                                command.CommandText = $"SET TIME ZONE INTERVAL '{TimeZoneInfo.Local.GetUtcOffset(_from)}'";
                                 command.ExecuteNonQuery();
                             }
                             Exec(conn, vehicle);

@@ -60,9 +60,9 @@ namespace Dalrilin.Reports.DigitalSensors
             connection.Open();
             using (var command = connection.CreateCommand())
             {
-                // Uses the whole-hour base offset of the local zone, so a half-hour offset or
-                // daylight saving time is not carried into the session.
-                command.CommandText = $@"SET TIME ZONE {TimeZoneInfo.Local.BaseUtcOffset.Hours}";
+                // Sets the session time zone to the local offset at the period start, minutes and
+                // daylight saving included.
+                command.CommandText = $@"SET TIME ZONE INTERVAL '{TimeZoneInfo.Local.GetUtcOffset(from)}'";
                 command.ExecuteNonQuery();
             }
 

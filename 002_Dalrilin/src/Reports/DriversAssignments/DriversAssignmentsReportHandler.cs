@@ -104,9 +104,9 @@ namespace Dalrilin.Reports.DriversAssignments
                 cn.Open();
                 using (var cmd = cn.CreateCommand())
                 {
-                    // Sets the session time zone to the local base offset in whole hours. Daylight
-                    // saving and fractional offsets are not included, e.g. +5:30 becomes 5.
-                    cmd.CommandText = $"SET TIME ZONE {TimeZoneInfo.Local.BaseUtcOffset.Hours}";
+                    // Sets the session time zone to the local offset at the period start, minutes and
+                    // daylight saving included.
+                    cmd.CommandText = $"SET TIME ZONE INTERVAL '{TimeZoneInfo.Local.GetUtcOffset(from)}'";
                     cmd.ExecuteNonQuery();
                 }
 

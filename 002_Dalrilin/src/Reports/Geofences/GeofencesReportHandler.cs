@@ -81,10 +81,9 @@ namespace Dalrilin.Reports.Geofences
 
                 using (var command = connection.CreateCommand())
                 {
-                    // Sets the session time zone to the local base offset in whole hours so
-                    // timestamps come back in local time. Daylight saving and fractional offsets
-                    // are not reflected, so a +5:30 zone is sent as 5.
-                    command.CommandText = $"SET TIME ZONE {TimeZoneInfo.Local.BaseUtcOffset.Hours}";
+                    // Sets the session time zone to the local offset at the start of the period,
+                    // minutes and daylight saving included, so timestamps come back in local time.
+                    command.CommandText = $"SET TIME ZONE INTERVAL '{TimeZoneInfo.Local.GetUtcOffset(from)}'";
                     command.ExecuteNonQuery();
                 }
 

@@ -70,9 +70,10 @@ namespace Dalrilin.Reports.Parkings
                 // Устанавливаем часовой пояс для сессии
                 using (var cmdTz = connection.CreateCommand())
                 {
-                    // Sets the session to the machine's standard offset in whole hours, e.g. 3 for
-                    // UTC+3, before any timestamps are passed.
-                    cmdTz.CommandText = $"SET TIME ZONE {System.TimeZoneInfo.Local.BaseUtcOffset.Hours}";
+                    // Sets the session to the machine's offset at the start of the period, e.g.
+                    // 05:30:00 for UTC+5:30 (daylight saving included), before any timestamps are
+                    // passed.
+                    cmdTz.CommandText = $"SET TIME ZONE INTERVAL '{System.TimeZoneInfo.Local.GetUtcOffset(parameters.Interval.GetFromTime())}'";
                     cmdTz.ExecuteNonQuery();
                 }
 

@@ -71,11 +71,10 @@ namespace Dalrilin.Reports.ReeferTemperature
                 connection.Open();
                 using (var cmd = connection.CreateCommand())
                 {
-                    // The session time zone is set to the whole-hour local base offset before any
-                    // query, so timestamps the sensors read on this connection line up with local
-                    // report times. Minutes of the offset and daylight saving are not carried
-                    // over.
-                    cmd.CommandText = $"SET TIME ZONE {TimeZoneInfo.Local.BaseUtcOffset.Hours}";
+                    // The session time zone is set to the local offset at the start of the period,
+                    // minutes and daylight saving included, before any query, so timestamps the
+                    // sensors read on this connection line up with local report times.
+                    cmd.CommandText = $"SET TIME ZONE INTERVAL '{TimeZoneInfo.Local.GetUtcOffset(fromTime)}'";
                     cmd.ExecuteNonQuery();
                 }
 

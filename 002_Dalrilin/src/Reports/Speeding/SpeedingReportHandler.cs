@@ -84,10 +84,9 @@ namespace Dalrilin.Reports.Speeding
 
                 using (var cmd = connection.CreateCommand())
                 {
-                    // Only the whole-hour part of the local standard offset is sent, so neither
-                    // half-hour offsets nor daylight saving are reflected in the session time
-                    // zone.
-                    cmd.CommandText = $@"SET TIME ZONE {TimeZoneInfo.Local.BaseUtcOffset.Hours}";
+                    // The local offset at the start of the period is sent, minutes and daylight
+                    // saving included.
+                    cmd.CommandText = $@"SET TIME ZONE INTERVAL '{TimeZoneInfo.Local.GetUtcOffset(parameters.Interval.GetFromTime())}'";
                     cmd.ExecuteNonQuery();
                 }
                 var speedViolations = new List<SpeedViolation>();

@@ -81,10 +81,10 @@ namespace Dalrilin.Reports.Summary
 				// Устанавливаем временную зону соединения с базой данных
 				using (PgSqlCommand cmd = connection.CreateCommand())
 				{
-					// The connection uses the local base offset in whole hours, so timestamps from
-					// the stored procedures line up with local shift boundaries. Daylight saving
-					// and fractional offsets are not reflected.
-					cmd.CommandText = $"SET TIME ZONE {TimeZoneInfo.Local.BaseUtcOffset.Hours}";
+					// The connection uses the local offset at the start of the period, minutes and
+					// daylight saving included, so timestamps from the stored procedures line up
+					// with local shift boundaries.
+					cmd.CommandText = $"SET TIME ZONE INTERVAL '{TimeZoneInfo.Local.GetUtcOffset(fromDate)}'";
 					cmd.ExecuteNonQuery();
 				}
 

@@ -118,10 +118,10 @@ namespace Dalrilin.Reports.TrailersAssignments
                     connection.Open();
                     using (PgSqlCommand command = connection.CreateCommand())
                     {
-                        // The session uses the whole-hour part of the local base offset, so
-                        // timestamptz values come back in local time. Minutes and daylight saving
-                        // are not included.
-                        command.CommandText = $@"SET TIME ZONE {TimeZoneInfo.Local.BaseUtcOffset.Hours}";
+                        // The session uses the local offset at the start of the period, minutes
+                        // and daylight saving included, so timestamptz values come back in local
+                        // time.
+                        command.CommandText = $@"SET TIME ZONE INTERVAL '{TimeZoneInfo.Local.GetUtcOffset(from)}'";
                         command.ExecuteNonQuery();
                     }
 

@@ -69,10 +69,10 @@ namespace Dalrilin.Reports.Trips
 				connection.Open();
 				using (PgSqlCommand command = connection.CreateCommand())
 				{
-					// Sets the session time zone to the local base UTC offset in whole hours, so
-					// the timestamps passed below and read back share that offset. Daylight saving
-					// and fractional-hour offsets are not covered by this value.
-					command.CommandText = string.Format("SET TIME ZONE {0}", TimeZoneInfo.Local.BaseUtcOffset.Hours);
+					// Sets the session time zone to the local offset at the start of the period,
+					// minutes and daylight saving included, so the timestamps passed below and read
+					// back share that offset.
+					command.CommandText = string.Format("SET TIME ZONE INTERVAL '{0}'", TimeZoneInfo.Local.GetUtcOffset(from));
 					command.ExecuteNonQuery();
 				}
 

@@ -105,10 +105,10 @@ namespace Dalrilin.GIS.Layers.Track
 
         using (var command = connection.CreateCommand())
         {
-          // The session time zone is set to the whole-hour base offset of the local zone, so
-          // timestamp values are read back in that offset and can be tagged as local time in
-          // LoadInterval.
-          command.CommandText = $"SET TIME ZONE {TimeZoneInfo.Local.BaseUtcOffset.Hours}";
+          // The session time zone is set to the local offset at the start of the interval,
+          // daylight saving and minutes included, so timestamp values are read back in that
+          // offset and can be tagged as local time in LoadInterval.
+          command.CommandText = $"SET TIME ZONE INTERVAL '{TimeZoneInfo.Local.GetUtcOffset(from)}'";
           command.ExecuteNonQuery();
         }
 
@@ -133,7 +133,7 @@ namespace Dalrilin.GIS.Layers.Track
 
         using (var tzCommand = connection.CreateCommand())
         {
-          tzCommand.CommandText = $"SET TIME ZONE {TimeZoneInfo.Local.BaseUtcOffset.Hours}";
+          tzCommand.CommandText = $"SET TIME ZONE INTERVAL '{TimeZoneInfo.Local.GetUtcOffset(from)}'";
           tzCommand.ExecuteNonQuery();
         }
         
@@ -172,7 +172,7 @@ namespace Dalrilin.GIS.Layers.Track
 
         using (var tzCommand = connection.CreateCommand())
         {
-          tzCommand.CommandText = $"SET TIME ZONE {TimeZoneInfo.Local.BaseUtcOffset.Hours}";
+          tzCommand.CommandText = $"SET TIME ZONE INTERVAL '{TimeZoneInfo.Local.GetUtcOffset(from)}'";
           tzCommand.ExecuteNonQuery();
         }
 

@@ -326,10 +326,10 @@ namespace Dalrilin.Reports.WelriZo.Boat.BoatDaily
 
                 using (var cmd = connection.CreateCommand())
                 {
-                    // Sets the session zone to the local base offset in whole hours, so the
-                    // timestamptz bounds and daily grouping follow local time. Daylight saving and
-                    // minutes of the offset are ignored; a +5:30 zone becomes 5.
-                    cmd.CommandText = $"SET TIME ZONE {TimeZoneInfo.Local.BaseUtcOffset.Hours}";
+                    // Sets the session zone to the local offset at the start of the period, minutes
+                    // and daylight saving included, so the timestamptz bounds and daily grouping
+                    // follow local time.
+                    cmd.CommandText = $"SET TIME ZONE INTERVAL '{TimeZoneInfo.Local.GetUtcOffset(parameters.Interval.GetFromTime())}'";
                     cmd.ExecuteNonQuery();
                 }
                 using (var cmd = new PgSqlCommand("report_boat_daily", connection))

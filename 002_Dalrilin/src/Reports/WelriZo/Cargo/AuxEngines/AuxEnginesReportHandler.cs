@@ -58,10 +58,10 @@ namespace Dalrilin.Reports.WelriZo.Cargo.AuxEngines
                 connection.Open();
                 using (var command = connection.CreateCommand())
                 {
-                    // The session time zone is set to the local base offset in whole hours so
-                    // timestamps from the procedure match local report times; fractional offsets
-                    // and daylight saving are not reflected.
-                    command.CommandText = $"SET TIME ZONE {TimeZoneInfo.Local.BaseUtcOffset.Hours}";
+                    // The session time zone is set to the local offset at the start of the period,
+                    // minutes and daylight saving included, so timestamps from the procedure match
+                    // local report times.
+                    command.CommandText = $"SET TIME ZONE INTERVAL '{TimeZoneInfo.Local.GetUtcOffset(parameters.Interval.GetFromTime())}'";
                     command.ExecuteNonQuery();
                 }
 

@@ -71,9 +71,9 @@ namespace Dalrilin.Reports.WelriZo.Cargo.GroupOfShips
 
                 using (var cmd = connection.CreateCommand())
                 {
-                    // The session zone uses the whole hours of the local base offset. Daylight
-                    // saving is not applied, and a +5:30 zone becomes 5.
-                    cmd.CommandText = $"SET TIME ZONE {TimeZoneInfo.Local.BaseUtcOffset.Hours}";
+                    // Sets the session time zone to the local offset at the period start, minutes and
+                    // daylight saving included.
+                    cmd.CommandText = $"SET TIME ZONE INTERVAL '{TimeZoneInfo.Local.GetUtcOffset(parameters.Interval.GetFromTime())}'";
                     cmd.ExecuteNonQuery();
                 }
 

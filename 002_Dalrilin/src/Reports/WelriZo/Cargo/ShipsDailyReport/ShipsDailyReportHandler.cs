@@ -57,10 +57,10 @@ namespace Dalrilin.Reports.WelriZo.Cargo.ShipsDailyReport
                 connection.Open();
                 using (var command = connection.CreateCommand())
                 {
-                    // Sets the session to the local whole-hour base offset so day boundaries match
-                    // local days; daylight saving is ignored.
-                    command.CommandText = string.Format("SET TIME ZONE {0}",
-                        TimeZoneInfo.Local.BaseUtcOffset.Hours);
+                    // Sets the session to the local offset at the start of the period, minutes and
+                    // daylight saving included, so day boundaries match local days.
+                    command.CommandText = string.Format("SET TIME ZONE INTERVAL '{0}'",
+                        TimeZoneInfo.Local.GetUtcOffset(parameters.Interval.GetFromTime()));
                     command.ExecuteNonQuery();
                 }
 

@@ -66,11 +66,11 @@ namespace Dalrilin.Reports.WelriZo.River.GroupConsumption
                 connection.Open();
                 using (var command = connection.CreateCommand())
                 {
-                    // Only the whole-hour base offset is sent, so half-hour zones are truncated
-                    // and daylight saving is ignored; the stored procedure's day boundaries follow
-                    // this session zone.
-                    command.CommandText = string.Format("SET TIME ZONE {0}",
-                        TimeZoneInfo.Local.BaseUtcOffset.Hours);
+                    // The local offset at the start of the period is sent, minutes and daylight
+                    // saving included; the stored procedure's day boundaries follow this session
+                    // zone.
+                    command.CommandText = string.Format("SET TIME ZONE INTERVAL '{0}'",
+                        TimeZoneInfo.Local.GetUtcOffset(parameters.Interval.GetFromTime()));
                     command.ExecuteNonQuery();
                 }
 

@@ -73,9 +73,9 @@ namespace Dalrilin.Reports.WelriZo.River.OperationTime
                 
                 using (var cmd = connection.CreateCommand())
                 {
-                    // Only whole hours of the base offset are sent and daylight saving is ignored;
-                    // an offset such as +5:30 becomes 5.
-                    cmd.CommandText = string.Format("SET TIME ZONE {0}", TimeZoneInfo.Local.BaseUtcOffset.Hours);
+                    // Sets the session time zone to the local offset at the period start, minutes and
+                    // daylight saving included.
+                    cmd.CommandText = string.Format("SET TIME ZONE INTERVAL '{0}'", TimeZoneInfo.Local.GetUtcOffset(parameters.Interval.GetFromTime()));
                     cmd.ExecuteNonQuery();
                 }
 
