@@ -377,6 +377,8 @@ namespace Dalrilin.Sensors
 					// after the loop as a row with its own exact time.
 					if (i == sourceValues.Count - 1)
 					{
+						if (subsetValues.Count > 0)
+							lastValue = new AnalogValue { Time = lastMinuteValue, Value = subsetValues.Average(v => v.Value), SmoothedValue = subsetValues.Average(v => v.SmoothedValue), LocationId = subsetValues.First().LocationId, TimeDeterminingTheLocation = subsetValues.First().TimeDeterminingTheLocation };
 						var filledValue = new AnalogValue
 						{
 							Time = lastMinuteValue,
