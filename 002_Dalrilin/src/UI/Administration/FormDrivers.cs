@@ -140,21 +140,24 @@ namespace Dalrilin.UI.Administration
 			// Save always raises Changed, so every edit rebuilds the tree here. With a filter
 			// active, the remove-filter click clears the search text, and that rebuilds the view
 			// through TextChanged. The rebuild therefore drops the filter instead of keeping it.
-			_driverRepository.Changed += delegate
+			_driverRepository.Changed += DriverRepository_Changed;
+		}
+
+		private void DriverRepository_Changed(object sender, EventArgs e)
+		{
+			if (tSButtonRemoveFilter.Enabled)
 			{
-				if (tSButtonRemoveFilter.Enabled)
-				{
-					tSButtonRemoveFilter.PerformClick();
-				}
-				else
-				{
-					UpdateView();
-				}
-			};
+				tSButtonRemoveFilter.PerformClick();
+			}
+			else
+			{
+				UpdateView();
+			}
 		}
 
 		private void FormDrivers_FormClosing(object sender, FormClosingEventArgs e)
 		{
+			_driverRepository.Changed -= DriverRepository_Changed;
 			PersistViewSettings(treeViewDrivers.CaptureSettings(_treeColumnKeys));
 		}
 

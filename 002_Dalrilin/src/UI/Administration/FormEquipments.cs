@@ -167,17 +167,20 @@ namespace Dalrilin.UI.Administration
             // Every repository change reloads the tree. With a search active, clicking the
             // remove-filter button clears the text box, whose TextChanged handler reloads the
             // view, so a save also drops the current search.
-            _equipmentRepository.Changed += (s, ev) =>
-            {
-                if (tSButtonRemoveFilter.Enabled)
-                    tSButtonRemoveFilter.PerformClick();
-                else
-                    UpdateView();
-            };
+            _equipmentRepository.Changed += EquipmentRepository_Changed;
+        }
+
+        private void EquipmentRepository_Changed(object s, EventArgs ev)
+        {
+            if (tSButtonRemoveFilter.Enabled)
+                tSButtonRemoveFilter.PerformClick();
+            else
+                UpdateView();
         }
 
         private void FormEquipments_FormClosing(object sender, FormClosingEventArgs e)
         {
+            _equipmentRepository.Changed -= EquipmentRepository_Changed;
             // Layout is captured from the live tree on every close. EquipmentUpdated is published
             // only if Save ran at least once.
             var nodeStates = treeViewEquipments.CaptureSettings(_treeColumnKeys);
