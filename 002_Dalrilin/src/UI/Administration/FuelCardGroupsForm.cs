@@ -181,8 +181,10 @@ namespace Dalrilin.UI.Administration
                 // load.
                 createGroupButton.Enabled = _permissions.FuelCardsEdit;
             }
-            catch
-            { }
+            catch (Exception ex)
+            {
+                this.ShowError(Text, ex);
+            }
         }
 
         private void UpdateView(string query = null)

@@ -124,7 +124,7 @@ namespace Dalrilin.UI.Administration
 
         private async Task LoadViewCore()
         {
-            // Both stay disabled until a fetch succeeds; a failed fetch is swallowed and leaves
+            // Both stay disabled until a fetch succeeds; a failed fetch is reported and leaves
             // them disabled.
             toolStrip.Enabled = false;
             dataGridView.Enabled = false;
@@ -139,8 +139,9 @@ namespace Dalrilin.UI.Administration
                 dataGridView.Enabled = true;
                 createPolicyButton.Enabled = _permissions.FuelCardsEdit;
             }
-            catch
+            catch (Exception ex)
             {
+                this.ShowError(Text, ex);
             }
         }
 
