@@ -254,8 +254,7 @@ namespace Dalrilin.GIS.Layers.Track
 		{
 			get
 			{
-				// Computed once and cached on first access. A later reload of _states does not
-				// refresh this list unless the field is reset. Each entry is classified by its
+				// Computed once per LoadInterval and cached on first access. Each entry is classified by its
 				// first state, so an entry with no states throws here.
 				return _parkingStates ?? (_parkingStates = _states.Where(s => s.States.First() is MotionState).ToList());
             }
@@ -309,6 +308,7 @@ namespace Dalrilin.GIS.Layers.Track
 
 			From = from;
 			Till = till;
+			_parkingStates = _connectionStates = _navStates = _powerStates = null;
 
 			// Cumulative distance in km against time. Example: Race values 500 and 1500 metres
 			// give entries of 0.5 km and 2.0 km. Sensors use this to plot their values against

@@ -110,6 +110,7 @@ namespace Dalrilin.GIS.Layers.Track
 
                 Views.ForEach(v =>
                 {
+                    v.Indicators.Clear();
                     v.LoadInterval(sensorUnitOfWork, connection, From, lastTime);
                 });
             }
