@@ -159,6 +159,28 @@ namespace Dalrilin.Tests
                 TestDatabase.Admin("DROP SCHEMA IF EXISTS :\"p1\" CASCADE; REVOKE CREATE ON DATABASE dalrilin FROM :\"p2\"", schema, _user.AccountId + "_" + _user.Login);
             }
         }
+
+        // LINQ writes EndsWith as position(Reverse(...)), so the provider's EndsWith is reached through Entity SQL.
+        [Fact]
+        public void EndsWithAndMillisecond_ReadTheRows()
+        {
+            var schema = "lib_" + _user.Login.ToLowerInvariant();
+            TestDatabase.Admin("GRANT CREATE ON DATABASE dalrilin TO :\"p1\"", _user.AccountId + "_" + _user.Login);
+            try
+            {
+                var context = LibraryContext(schema);
+                context.CreateDatabase();
+                TestDatabase.Admin("INSERT INTO :\"p1\".authors (name) VALUES ('ab'); INSERT INTO :\"p1\".books VALUES (1, 'abab', 1)", schema);
+                var books = context.CreateObjectSet<Book>();
+
+                Assert.Equal(new[] { true }, context.CreateQuery<bool>("SELECT VALUE EndsWith(b.Title, b.Author.Name) FROM LibraryEntities.Books AS b").ToList());
+                Assert.Equal(new[] { 250 }, books.Select(b => EntityFunctions.CreateDateTime(2020, 1, 2, 3, 4, 5.25).Value.Millisecond).ToList());
+            }
+            finally
+            {
+                TestDatabase.Admin("DROP SCHEMA IF EXISTS :\"p1\" CASCADE; REVOKE CREATE ON DATABASE dalrilin FROM :\"p2\"", schema, _user.AccountId + "_" + _user.Login);
+            }
+        }
     }
 
     public class Author { public int Id { get; set; } public string Name { get; set; } }

@@ -67,6 +67,49 @@ namespace Dalrilin.Tests
         }
 
         [Fact]
+        public void Kml_import_takes_an_unnamed_placemark_with_one_western_tuple_a_line()
+        {
+            var file = Path.GetTempFileName();
+            File.WriteAllText(file, string.Join("\n",
+                "<kml xmlns=\"http://www.opengis.net/kml/2.2\"><Document><Placemark>",
+                "<Polygon><outerBoundaryIs><LinearRing><coordinates>",
+                "-70.10,40.10,0", "-70.00,40.10,0", "-70.00,40.20,0", "-70.10,40.10,0",
+                "</coordinates></LinearRing></outerBoundaryIs></Polygon>",
+                "</Placemark></Document></kml>"));
+
+            var target = new GeofenceStore();
+            new KmlReader(Fake<IGeofenceGroupRepository>(("GetAll", new GeofenceGroup[0])), target).Read(file);
+
+            var imported = Assert.Single(target.Added);
+            Assert.Equal("", imported.Name);
+            Assert.Equal(new[] { -70.1, -70.0, -70.0, -70.1 }, imported.Geometry.Coordinates.Select(c => c.X));
+        }
+
+        [Fact]
+        public void Polygon_vertex_dragged_onto_the_opposite_edge_goes_back()
+        {
+            var map = NewMap();
+            var ring = new[] { new ScreenPoint(300, 500), new ScreenPoint(500, 500), new ScreenPoint(400, 300), new ScreenPoint(300, 500) };
+            var geofence = new Geofence { Type = GeofenceType.Polygon, Geometry = new Polygon(new LinearRing(ring.Select(p => map.ScreenToGeo(p).Coordinate).ToArray())) { SRID = 4326 } };
+            var shape = new Dalrilin.GIS.Shapes.Polygon(map, Cursors.Default, geofence);
+            void Drag(int x, int y, int toX, int toY)
+            {
+                shape.MouseDown(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+                shape.MouseMove(new MouseEventArgs(MouseButtons.Left, 0, toX, toY, 0));
+                shape.MouseUp(new MouseEventArgs(MouseButtons.Left, 1, toX, toY, 0));
+            }
+
+            // Selects the triangle, drags its top vertex onto the base, then moves the left vertex up a little.
+            shape.MouseDown(new MouseEventArgs(MouseButtons.Left, 1, 400, 450, 0));
+            shape.MouseUp(new MouseEventArgs(MouseButtons.Left, 1, 400, 450, 0));
+            Drag(400, 300, 400, 500);
+            Drag(300, 500, 350, 450);
+
+            Assert.Equal(new[] { new ScreenPoint(350, 450), new ScreenPoint(500, 500), new ScreenPoint(400, 300), new ScreenPoint(350, 450) },
+                geofence.Geometry.Coordinates.Select(c => map.GeoToScreen(new IPoint(c) { SRID = 4326 })));
+        }
+
+        [Fact]
         public void Geofence_layer_saves_added_moved_and_deleted_shapes()
         {
             var map = NewMap();

@@ -165,6 +165,27 @@ namespace Dalrilin.Tests
             GC.KeepAlive(service);
         }
 
+        [Fact]
+        public void DigitalSensorRuleLoadsTheSensorsAgainAfterAFailedFirstLoad()
+        {
+            var user = new TestUser();
+            var unitId = long.Parse(TestDatabase.Admin("INSERT INTO equipment (account_id, equipment_name) VALUES (:'p1', 'ТС') RETURNING equipment_id", user.AccountId));
+            TestDatabase.Admin("INSERT INTO sensors (sensor_type, object_id, name, channel) VALUES ('Digital', :'p1', 'Дверь', 2)", unitId);
+            _repositories.Mapper = new MapperConfiguration(c => c.AddProfile<NetworkProfile>()).CreateMapper();
+            _repositories.AddUnit(unitId, "Камаз", 0.5, 0.5);
+            var service = NewService();
+            service.AddNotification(Rule("DigitalSensorTarget", new DigitalSensorOptions { NameMask = "дв*" }, "[UNIT] включен [SENSOR]"));
+
+            // The database is out of reach at the first event, then back.
+            _repositories.DbContextFactory = new SensorDbContextFactory(new ConnectionStringProvider { ConnectionString = user.ConnectionString.Replace("Host=127.0.0.1", "Host=127.0.0.1;Port=1") });
+            _eventAggregator.Publish(new DigitalEventProto { EquipmentId = unitId, Number = 2, Value = true, Time = 1700000000 });
+            _repositories.DbContextFactory = new SensorDbContextFactory(new ConnectionStringProvider { ConnectionString = user.ConnectionString });
+            _eventAggregator.Publish(new DigitalEventProto { EquipmentId = unitId, Number = 2, Value = true, Time = 1700000001 });
+
+            Assert.Equal(new[] { "Камаз включен Дверь" }, _messages.Select(m => m.MessageText));
+            GC.KeepAlive(service);
+        }
+
         [Theory]
         [InlineData("Диспетчеры", 42L)]
         [InlineData("42", 42L)]

@@ -187,6 +187,32 @@ namespace Dalrilin.Tests
             }
         }
 
+        // Finish pressed on the list page, before Next: the chosen report's parameters come from its pages' defaults.
+        [Fact]
+        public void ReportWizard_FinishOnTheListPage()
+        {
+            var equipment = new Equipment { Id = 7, Name = "ГАЗ", Label = "Е789КХ" };
+            using (var form = new FormReportWizard(new WizardServices(equipment)))
+            {
+                form.Show();
+                All(form).OfType<RadioButton>().Single(r => r.Text == "Регистрации прицепов").Checked = true;
+                All(form).OfType<Button>().Single(b => b.Text == "Выполнить").PerformClick();
+
+                Assert.Equal(DialogResult.OK, form.DialogResult);
+                Assert.Empty(Assert.IsType<TrailersAssignmentsReportParameters>(form.ReportParameters).UnitIds);
+            }
+        }
+
+        // Rides and summary: a ride or a shift with a total of 12 l but no in-motion figure counts all 12 l as idle fuel.
+        [Fact]
+        public void IdleFuel_IsTheWholeTotalWithoutAnInMotionFigure()
+        {
+            var ride = new Reports.Rides.Ride { Consumed = 12 };
+            var shift = new DailyData(DateTime.Today, TimeSpan.Zero, TimeSpan.FromHours(8)) { Consumed = 12 };
+
+            Assert.Equal(((double?)12, (double?)12), (ride.ConsumedInIdle, shift.ConsumedInIdle));
+        }
+
         // Started from a fuel sensor (Информация › the sensor's menu), the fuel report's wizard shows only the period page;
         // Finish reports that sensor with the options that page does not show left off.
         [Fact]
