@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Dalrilin.Data.Database;
 using Dalrilin.Data.Service;
@@ -5,6 +6,7 @@ using Dalrilin.Domain.Service;
 using Dalrilin.Sensors;
 using Dalrilin.UI.Mappers;
 using Dalrilin.UI.Models;
+using Devart.Data.PostgreSql;
 using Xunit;
 
 namespace Dalrilin.Tests
@@ -20,14 +22,14 @@ namespace Dalrilin.Tests
             public string ConnectionString { get; set; }
         }
 
+        private readonly TestUser _user = new TestUser();
         private readonly SensorDbContextFactory _factory;
         private readonly int _objectId;
 
         public SensorModelTests()
         {
-            var user = new TestUser();
-            _objectId = int.Parse(TestDatabase.Admin("INSERT INTO equipment (account_id, equipment_name) VALUES (:'p1', 'ТС') RETURNING equipment_id", user.AccountId));
-            _factory = new SensorDbContextFactory(new ConnectionStringProvider { ConnectionString = user.ConnectionString });
+            _objectId = int.Parse(TestDatabase.Admin("INSERT INTO equipment (account_id, equipment_name) VALUES (:'p1', 'ТС') RETURNING equipment_id", _user.AccountId));
+            _factory = new SensorDbContextFactory(new ConnectionStringProvider { ConnectionString = _user.ConnectionString });
         }
 
         private int Sql(string sql, params object[] values) => int.Parse(TestDatabase.Admin(sql, values));
@@ -52,6 +54,54 @@ namespace Dalrilin.Tests
                 Assert.Equal("Топливо", fuel.AnalogSensorGroup.Name);
                 Assert.Equal(new[] { 0.0, 500.0 }, fuel.Calibration.OrderBy(p => p.RawValue).Select(p => p.Value));
                 Assert.Equal(2, sensors.OfType<DigitalSensor>().Single().Channel);
+            }
+        }
+
+        /// <summary>A level sensor on the digital interface: the lost-connection marker 65535 gives no value, not the top of the calibration.</summary>
+        [Fact]
+        public void FuelVolumeOnTheDigitalInterface_SkipsTheLostConnectionMarker()
+        {
+            var t0 = new DateTime(2024, 3, 1, 10, 0, 0, DateTimeKind.Local);
+            var sensorId = Sql("INSERT INTO sensors (sensor_type, object_id, name, address, min_value, max_value, precision, data_source, min_fuel_drain_value, min_fuel_drain_rate, min_fuel_up_value, min_fuel_up_rate, minimum_stay_timeout, detect_fuel_filling_only_while_stopped, detect_fuel_theft_in_motion, separate_thefts_timeout) VALUES ('FuelVolume', :'p1', 'ДУТ', 0, 0, 500, 1, 'DigitalInterface', 0, 0, 0, 0, 60, false, false, 600) RETURNING sensor_id", _objectId);
+            TestDatabase.Admin("INSERT INTO calibration_points (sensor_id, raw_value, value) VALUES (:'p1', 4095, 500), (:'p1', 0, 0)", sensorId);
+            TestDatabase.Admin("INSERT INTO lls_values (equipment_id, address, record_time, value) VALUES (:'p1', 0, :'p2', 2000), (:'p1', 0, :'p3', 65535), (:'p1', 0, :'p4', 2000)",
+                _objectId, t0.AddSeconds(30), t0.AddSeconds(90), t0.AddSeconds(150));
+
+            using (var context = _factory.GetContext())
+            using (var unitOfWork = new SensorUnitOfWork(context))
+            using (var connection = new PgSqlConnection(_user.ConnectionString))
+            {
+                connection.Open();
+                var fuel = (FuelVolumeSensor)unitOfWork.SensorRepository.Query(s => s.SensorId == sensorId).Single();
+                var values = fuel.GetAnalogValues(connection, t0, t0.AddMinutes(3));
+
+                Assert.Equal(4, values.Count);
+                Assert.All(values, v => Assert.Equal(244.2, v.Value));
+            }
+        }
+
+        /// <summary>
+        /// Resampling with a 60 s interval: the step holding the last reading averages the readings gathered before it,
+        /// and the closing point repeats that average; a negative stored reading parses.
+        /// </summary>
+        [Fact]
+        public void AnalogSensorResampling_AveragesTheReadingsOfTheLastStep()
+        {
+            var t0 = new DateTime(2024, 3, 1, 10, 0, 0, DateTimeKind.Local);
+            var sensorId = Sql("INSERT INTO sensors (sensor_type, object_id, name, address, sampling_interval, min_value, max_value, precision) VALUES ('Analog', :'p1', 'Давление', 1, 60, -100, 100, 1) RETURNING sensor_id", _objectId);
+            TestDatabase.Admin("INSERT INTO calibration_points (sensor_id, raw_value, value) VALUES (:'p1', -100, -100), (:'p1', 100, 100)", sensorId);
+            TestDatabase.Admin("INSERT INTO adc_values (equipment_id, address, record_time, value) VALUES (:'p1', 1, :'p2', 10), (:'p1', 1, :'p3', 20), (:'p1', 1, :'p4', 30), (:'p1', 1, :'p5', -5)",
+                _objectId, t0.AddSeconds(10), t0.AddSeconds(20), t0.AddSeconds(30), t0.AddMinutes(2));
+
+            using (var context = _factory.GetContext())
+            using (var unitOfWork = new SensorUnitOfWork(context))
+            using (var connection = new PgSqlConnection(_user.ConnectionString))
+            {
+                connection.Open();
+                var sensor = (AnalogSensor)unitOfWork.SensorRepository.Query(s => s.SensorId == sensorId).Single();
+
+                Assert.Equal(new[] { (t0, 15.0), (t0.AddSeconds(60), 15.0) }, sensor.GetAnalogValues(connection, t0, t0.AddSeconds(60)).Select(v => (v.Time, v.Value)));
+                Assert.Equal(-5, sensor.GetValues(connection, t0.AddMinutes(2), t0.AddMinutes(2)).Single().Value);
             }
         }
 

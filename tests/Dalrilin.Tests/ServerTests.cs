@@ -1,6 +1,8 @@
 using System;
+using System.ComponentModel;
 using System.Linq;
 using System.Net;
+using System.Threading;
 using Dalrilin.Data.Network;
 using Dalrilin.Data.Network.DTO;
 using Dalrilin.EventBus;
@@ -47,6 +49,35 @@ namespace Dalrilin.Tests
 
             var refused = Assert.Throws<ServerException>(() => SignIn("wrong"));
             Assert.Equal(StatusCode.Unauthorized, refused.Code);
+        }
+
+        /// <summary>
+        /// Disconnect and at once Connect again while the old receiver's completion waits in the queue of the signing-in
+        /// thread's context: the new connection gets a receiver of its own, and the old one's completion leaves it open.
+        /// </summary>
+        [Fact]
+        public void ConnectRightAfterDisconnectKeepsTheNewConnectionOpen()
+        {
+            var saved = SynchronizationContext.Current;
+            var pump = new StartTests.Pump();
+            SynchronizationContext.SetSynchronizationContext(pump);
+            var connection = SignIn();
+            try
+            {
+                var completed = false;
+                AdministrationTests.Field<BackgroundWorker>(connection, "_bwReceiver").RunWorkerCompleted += (s, e) => completed = true;
+                connection.Disconnect();
+                connection.Connect(Server, _user.Login, _user.Password);
+                for (var until = DateTime.Now.AddSeconds(10); !completed && DateTime.Now < until; Thread.Sleep(20)) pump.Run();
+
+                Assert.True(completed, "the old receiver did not complete");
+                Assert.True(connection.Connected && connection.Session != null);
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(saved);
+                connection.Disconnect();
+            }
         }
 
         // The route joins the waypoints; its length is the sum of the legs.

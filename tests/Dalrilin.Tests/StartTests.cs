@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -192,6 +193,34 @@ namespace Dalrilin.Tests
             Assert.Null(message);
             Assert.Null(late);
             Assert.NotNull(_context.DockPanelState);
+        }
+
+        /// <summary>
+        /// A settings file that loads but has no server port: the start warns and goes on with the defaults, port 7011.
+        /// A context of its own reads the file; the shared one is left as it was.
+        /// </summary>
+        [Fact]
+        public void SettingsWithoutAServerPortFallBackToTheDefaults()
+        {
+            var path = (string)typeof(DalrilinApplicationContext).GetField("_configPath", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            var saved = File.Exists(path) ? File.ReadAllBytes(path) : null;
+            try
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
+                new XElement("configuration", new XElement("Login", _user.Login),
+                    new XElement("Connection", new XElement("Server", new XElement("Host", "127.0.0.1")), new ProxySettings().ToXElement())).Save(path);
+                DalrilinApplicationContext context = null;
+
+                var message = DataLayerTests.MessageBoxes.Capture(() => context = (DalrilinApplicationContext)Activator.CreateInstance(typeof(DalrilinApplicationContext), true));
+
+                Assert.Equal("Произошла ошибка при загрузке настроек приложения.\nЗагрузка программы продолжится с настройками по умолчанию.", message);
+                Assert.Equal(7011, context.ServerPort);
+            }
+            finally
+            {
+                if (saved != null) File.WriteAllBytes(path, saved);
+                else File.Delete(path);
+            }
         }
 
         [Fact]
