@@ -208,8 +208,8 @@ namespace Dalrilin.Tests
         private NotificationService NewService() => new NotificationService(new Settings(_folder), _eventAggregator, _repositories);
 
         /// <summary>
-        /// The targets join the build with the wizard pages they open (their toolstrip renderer comes with the
-        /// program start issue), so they are named here to keep this file compiling before then.
+        /// Builds an enabled rule whose target is the program's target class of the given name, with the given
+        /// options and text.
         /// </summary>
         private static Notification Rule(string target, OptionsBase options, string text = "[UNIT]")
         {
