@@ -105,15 +105,15 @@ namespace Dalrilin.GIS
                 var type = default(GeofenceType);
                 var wide = default(int?);
                 var color = default(int?);
-                var foler = default(Folder);
+                var folder = default(Folder);
                 // Walks from the innermost folder outwards, building a chain where each new group
                 // holds the previous one as its only subgroup; parentGroup ends as the outermost
                 // folder.
-                for (foler = placemark.Parent as Folder; foler != null; foler = foler.Parent as Folder)
+                for (folder = placemark.Parent as Folder; folder != null; folder = folder.Parent as Folder)
                 {
                     var group = new GeofenceGroup
                                 {
-                                        Name = foler.Name?.Trim() ?? string.Empty
+                                        Name = folder.Name?.Trim() ?? string.Empty
                                 };
                     if(parentGroup != null)
                     {
