@@ -215,8 +215,8 @@ namespace Dalrilin.Data.Network {
                 byte[] data = GetBytes(_stream, length);
 
                 short controlledCRC16 = BitConverter.ToInt16(GetBytes(_stream, 2), 0);
-                var caluculatedCRC16 = GetCRC16(data);
-                if (caluculatedCRC16 == controlledCRC16) {
+                var calculatedCRC16 = GetCRC16(data);
+                if (calculatedCRC16 == controlledCRC16) {
                     using (var stream = new System.IO.MemoryStream(data)) {
                         var responseProto = ProtoBuf.Serializer.Deserialize<ResponseProto>(stream);
                         switch (responseProto) {
@@ -245,8 +245,8 @@ namespace Dalrilin.Data.Network {
                     byte[] data = GetBytes(_stream, length);
 
                     short controlledCRC16 = BitConverter.ToInt16(GetBytes(_stream, 2), 0);
-                    var caluculatedCRC16 = GetCRC16(data);
-                    if (caluculatedCRC16 == controlledCRC16) {
+                    var calculatedCRC16 = GetCRC16(data);
+                    if (calculatedCRC16 == controlledCRC16) {
 
                         using (var stream = new System.IO.MemoryStream(data)) {
                             try {
