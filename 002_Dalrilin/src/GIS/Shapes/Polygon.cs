@@ -386,16 +386,16 @@ namespace Dalrilin.GIS.Shapes
                         {
                             path.AddLines(_vertexes.AsParallel().AsOrdered().Select(p => _map.GeoToScreen(p)).ToArray());
                             path.CloseFigure();
-                            var shapBounds = path.GetBounds();
+                            var shapeBounds = path.GetBounds();
                             // Shapes 10 px or smaller on either side are drawn and labeled only
                             // when larger, keeping tiny shapes unlabeled when zoomed out.
-                            if (shapBounds.Height > 10 && shapBounds.Width > 10)
+                            if (shapeBounds.Height > 10 && shapeBounds.Width > 10)
                             {
-                                using (var backBrash = new SolidBrush(color))
+                                using (var backBrush = new SolidBrush(color))
                                 using (var pen = new Pen(ChangeColorBrightness(color, -0.5F)))
                                 {
                                     g.DrawPath(pen, path);
-                                    g.FillPath(backBrash, path);
+                                    g.FillPath(backBrush, path);
                                 }
                                 (_drawLabel, _labelLocation) = CalculateLabelLocation(g);
 
@@ -421,20 +421,20 @@ namespace Dalrilin.GIS.Shapes
                         {
                             path.AddLines(_vertexes.Select(p => _map.GeoToScreen(p)).ToArray());
                             path.CloseFigure();
-                            using (var backBrash = new SolidBrush(color))
+                            using (var backBrush = new SolidBrush(color))
                             using (var pen = new Pen(ChangeColorBrightness(color, -0.5F)))
                             {
                                 g.DrawPath(pen, path);
-                                g.FillPath(backBrash, path);
+                                g.FillPath(backBrush, path);
                             }
                             (_drawLabel, _labelLocation) = CalculateLabelLocation(g);
                             // Selected states draw the selection outline plus vertex markers and
                             // an insert hint.
                             DrawSelection(g, path);
                         }
-                        using (var selectedBrash = new SolidBrush(Color.Red))
-                            using (var markerBrash = new SolidBrush(Color.Yellow))
-                                using (var virtualSelectedBrash = new SolidBrush(Color.Chartreuse))
+                        using (var selectedBrush = new SolidBrush(Color.Red))
+                            using (var markerBrush = new SolidBrush(Color.Yellow))
+                                using (var virtualSelectedBrush = new SolidBrush(Color.Chartreuse))
                                     using (var borderPen = new Pen(Color.Black, 1) {LineJoin = LineJoin.Round})
                         {
                             //  Draw the vertex selected by the marker, other 
@@ -444,12 +444,12 @@ namespace Dalrilin.GIS.Shapes
                                 // 10 px across.
                                 if (Length(vertex, _lastMouseLocation) <= 5)
                                 {
-                                    g.FillEllipse(selectedBrash, vertex.X - 5, vertex.Y - 5, 2 * 5, 2 * 5);
+                                    g.FillEllipse(selectedBrush, vertex.X - 5, vertex.Y - 5, 2 * 5, 2 * 5);
                                     g.DrawArc(borderPen, vertex.X - 5, vertex.Y - 5, 2 * 5, 2 * 5, 0, 360);
                                 }
                                 else
                                 {
-                                    g.FillEllipse(markerBrash, vertex.X - 5, vertex.Y - 5, 2 * 5, 2 * 5);
+                                    g.FillEllipse(markerBrush, vertex.X - 5, vertex.Y - 5, 2 * 5, 2 * 5);
                                     g.DrawArc(borderPen, vertex.X - 5, vertex.Y - 5, 2 * 5, 2 * 5, 0, 360);
                                 }
                             }
@@ -497,7 +497,7 @@ namespace Dalrilin.GIS.Shapes
                                     // MouseDown; only the first matching edge is marked.
                                     if (Length(_lastMouseLocation, point) <= 5 && Length(start, point) > 20 && Length(end, point) > 20)
                                     {
-                                        g.FillEllipse(virtualSelectedBrash, point.X - 5, point.Y - 5, 2 * 5, 2 * 5);
+                                        g.FillEllipse(virtualSelectedBrush, point.X - 5, point.Y - 5, 2 * 5, 2 * 5);
                                         g.DrawArc(borderPen, point.X - 5, point.Y - 5, 2 * 5, 2 * 5, 0, 360);
                                         break;
                                     }
