@@ -55,7 +55,7 @@ namespace Dalrilin.GIS.Layers.Track.Views.Boat
                                             OrderBy(s => s.Name).ToList();                // отсортированы по имени
             // The consumption sensors are kept separate from fuelSensors above, which are analog
             // rate sensors; the two are paired by name.
-            var fuelSensorss = sensorRepository.GetLocal().                      // Из всех датчиков 
+            var fuelConsumptionSensors = sensorRepository.GetLocal().                      // Из всех датчиков 
                                             OfType<FuelConsumptionSensor>().        // выберем конуса расхода топлива 
                                             ToList();
 
@@ -106,7 +106,7 @@ namespace Dalrilin.GIS.Layers.Track.Views.Boat
                 indicator.Values.AddRange(toProcess.Select(v => new ValueBase(v.Time, v.Value)));
                 // A litre total is attached only when a consumption sensor has exactly the same
                 // name as this fuel line.
-                var fuelSensor = fuelSensorss.FirstOrDefault(s => s.Name == sensor.Name);
+                var fuelSensor = fuelConsumptionSensors.FirstOrDefault(s => s.Name == sensor.Name);
                 if (fuelSensor != null)
                 {
                     var consumption = fuelSensor.GetConsumption(connection, from, till);
