@@ -253,15 +253,15 @@ namespace Dalrilin.UI.Administration
                 var sortedTrailers = trailers.OrderBy(g => g.Name);
                 foreach (var trailer in sortedTrailers)
                 {
-                    var tailerNode = new LeafNode(trailer.Id, trailer.Name, trailer.Code, trailer.Description);
+                    var trailerNode = new LeafNode(trailer.Id, trailer.Name, trailer.Code, trailer.Description);
                     var parentId = trailer.ParentId;
                     if (parentId == null)
                     {
-                        trailerModel.Nodes.Add(tailerNode);
+                        trailerModel.Nodes.Add(trailerNode);
                     }
                     else if (groupNodes.ContainsKey(parentId.Value))
                     {
-                        groupNodes[parentId.Value].Nodes.Add(tailerNode);
+                        groupNodes[parentId.Value].Nodes.Add(trailerNode);
                     }
                 }
             }
