@@ -32,7 +32,7 @@ namespace Dalrilin.Notifications.Handlers
                 .Where(equipment => equipment.Data?.Position != null))
             {
                 var isOffline = equipment.Data.IsOffline();
-                var isOfflineTming = equipment.Data.GetOfflineDuration() > target.Options.MaxAllowedTime;
+                var isOfflineTiming = equipment.Data.GetOfflineDuration() > target.Options.MaxAllowedTime;
                 // Only outside zones: a unit offline inside any chosen zone is not reported, and
                 // an open notice for it is cleared.
                 var isOfflineInZone = !geofences.Any()
@@ -40,7 +40,7 @@ namespace Dalrilin.Notifications.Handlers
 
                 // All three must hold; being offline without exceeding MaxAllowedTime raises
                 // nothing.
-                if (isOffline && isOfflineTming && isOfflineInZone)
+                if (isOffline && isOfflineTiming && isOfflineInZone)
                 {
                     // One open notice per unit, so a long outage is reported once.
                     if (notification.Target.Messages.All(message => message.Equipment.Id != equipment.Id))
