@@ -370,8 +370,8 @@ namespace Dalrilin.GIS.Layers.Track
 			{
 				foreach (var l in Locations)
 				{
-					var locationheightValue = new AnalogValue() { Time = l.Time, Value = l.Speed };
-					speedValues.Add(locationheightValue);
+					var speedValue = new AnalogValue() { Time = l.Time, Value = l.Speed };
+					speedValues.Add(speedValue);
 				}
 			}
 
@@ -385,8 +385,8 @@ namespace Dalrilin.GIS.Layers.Track
 					// Race is in metres per point. The running sum is divided by 1000 to give km
 					// on the distance axis.
 					race += l.Race;
-					var locationheightValue = new AnalogValue() { Race = race / 1000.0, Value = l.Speed };
-					speedRaceValues.Add(locationheightValue);
+					var speedValue = new AnalogValue() { Race = race / 1000.0, Value = l.Speed };
+					speedRaceValues.Add(speedValue);
 				}
 			}
 
