@@ -124,9 +124,9 @@ namespace Dalrilin.UI.Administration
 
             // Grouping by ParentId sorts leaves by Label within each group. Equipment without a
             // parent is added at top level after all root groups.
-            foreach (var equipemntGrouping in _equipmentRepository.GetAll().Where(filter).GroupBy(equipment => equipment.ParentId))
+            foreach (var equipmentGrouping in _equipmentRepository.GetAll().Where(filter).GroupBy(equipment => equipment.ParentId))
             {
-                var sortedEquipments = equipemntGrouping.OrderBy(g => g.Label);
+                var sortedEquipments = equipmentGrouping.OrderBy(g => g.Label);
 
                 foreach (var equipment in sortedEquipments)
                 {
