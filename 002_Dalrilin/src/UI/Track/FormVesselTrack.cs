@@ -882,15 +882,15 @@ namespace Dalrilin.UI.Track
 
                     //Увеличить масштаб
                     double _ViewMinimum = position - dMinRatio;
-                    double _ViewMximum = position + dMaxRatio;
+                    double _ViewMaximum = position + dMaxRatio;
 
                     if (_ViewMinimum < axis.Minimum)
                         _ViewMinimum = axis.Minimum;
 
-                    if (_ViewMximum > axis.Maximum)
-                        _ViewMximum = axis.Maximum;
+                    if (_ViewMaximum > axis.Maximum)
+                        _ViewMaximum = axis.Maximum;
 
-                    scaleView.Zoom(_ViewMinimum, _ViewMximum);
+                    scaleView.Zoom(_ViewMinimum, _ViewMaximum);
                 }
                 else
                 {
@@ -912,15 +912,15 @@ namespace Dalrilin.UI.Track
                     else
                     {
                         double _ViewMinimum = position - dMinRatio;
-                        double _ViewMximum = position + dMaxRatio;
+                        double _ViewMaximum = position + dMaxRatio;
 
                         if (_ViewMinimum < axis.Minimum)
                             _ViewMinimum = axis.Minimum;
 
-                        if (_ViewMximum > axis.Maximum)
-                            _ViewMximum = axis.Maximum;
+                        if (_ViewMaximum > axis.Maximum)
+                            _ViewMaximum = axis.Maximum;
 
-                        scaleView.Zoom(_ViewMinimum, _ViewMximum);
+                        scaleView.Zoom(_ViewMinimum, _ViewMaximum);
                     }
                 }
             }
