@@ -259,9 +259,9 @@ namespace Dalrilin.Reports.Rides
 
                 using (SensorDbContext context = AggregateService.DbContextFactory.GetContext(true))
                 {
-                    GenericRepository<SensorBase> sensorsRepositry = new GenericRepository<SensorBase>(context);
+                    GenericRepository<SensorBase> sensorsRepository = new GenericRepository<SensorBase>(context);
 
-                    List<SensorBase> sensors = sensorsRepositry.Query(s => s.ObjectId == equipment.Id).ToList();
+                    List<SensorBase> sensors = sensorsRepository.Query(s => s.ObjectId == equipment.Id).ToList();
 
                     IFuelVolumeSensor fuel_sensor = sensors.GetFuelVolumeSensor();
                     FuelConsumptionSensor fuel_flow_meter = sensors.GetMeFlowMeter();
