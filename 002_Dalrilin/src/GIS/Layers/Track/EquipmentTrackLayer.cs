@@ -400,7 +400,7 @@ namespace Dalrilin.GIS.Layers.Track
 		{
 			// The red stretch and the zero-point image are drawn only when the zero point differs
 			// from the current point.
-			bool drawZerroLocation = ZeroLocationIndex.HasValue && ZeroLocationIndex.Value != CurrentLocationIndex;
+			bool drawZeroLocation = ZeroLocationIndex.HasValue && ZeroLocationIndex.Value != CurrentLocationIndex;
 
             var coloredSegments = Highlight
                 .SelectMany(t =>
@@ -463,7 +463,7 @@ namespace Dalrilin.GIS.Layers.Track
 			}
 
 			//красный трек
-			if (drawZerroLocation)
+			if (drawZeroLocation)
 			{
 				// The index range is passed in ascending order, whichever side of the current
 				// point the zero point lies on.
@@ -485,7 +485,7 @@ namespace Dalrilin.GIS.Layers.Track
 				}
 			}
 
-			if (drawZerroLocation)
+			if (drawZeroLocation)
 			{
 				var state = g.Save();
 				TrackPoint l = _locations[ZeroLocationIndex.Value];
