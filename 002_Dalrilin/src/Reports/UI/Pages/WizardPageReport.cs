@@ -31,9 +31,9 @@ namespace Dalrilin.Reports.UI.Pages
         {
             get
             {
-                RadioButton selectedActioType = tableLayoutPanelReport.Controls.OfType<RadioButton>().FirstOrDefault(rb => rb.Checked);
+                RadioButton selectedReportButton = tableLayoutPanelReport.Controls.OfType<RadioButton>().FirstOrDefault(rb => rb.Checked);
                 // Null when nothing is checked or the tag is not a Type.
-                return (selectedActioType != null) ? selectedActioType.Tag as Type : null;
+                return (selectedReportButton != null) ? selectedReportButton.Tag as Type : null;
             }
             set
             {
