@@ -34,30 +34,19 @@ namespace Dalrilin.EventBus
                 subscribers = _subscribers[messageType].Cast<Subscription<TPayload>>().ToList();
             }
 
-            var dead = new List<Subscription<TPayload>>();
             foreach (Subscription<TPayload> subscription in subscribers)
             {
                 // Delivery is keyed by the exact static TPayload type, so a subscriber to a base
-                // type gets no derived payloads.
+                // type gets no derived payloads. A subscription whose target has been collected
+                // is dropped.
                 var action = subscription.CreateAction();
                 if (action == null)
                 {
-                    dead.Add(subscription);
+                    UnSubscribe(subscription);
                     continue;
                 }
 
                 action.Invoke(payload);
-            }
-
-            if (dead.Count > 0)
-            {
-                lock (_sync)
-                {
-                    foreach (var subscription in dead)
-                    {
-                        _subscribers[messageType].Remove(subscription);
-                    }
-                }
             }
         }
 
