@@ -165,9 +165,8 @@ namespace Dalrilin.Reports.Deprecated
                 using (var command = connection.CreateCommand())
                 {
                     // Sets the session time zone to the local offset at the start of the period in
-                    // hours and minutes, including daylight saving, e.g. +5:30 is sent as '+05:30'.
-                    var offset = TimeZoneInfo.Local.GetUtcOffset(_from);
-                    command.CommandText = string.Format("SET TIME ZONE INTERVAL '{0}{1}' HOUR TO MINUTE", offset < TimeSpan.Zero ? "-" : "+", offset.Duration().ToString(@"hh\:mm"));
+                    // hours and minutes, including daylight saving, e.g. +5:30 is sent as '05:30:00'.
+                    command.CommandText = $"SET TIME ZONE INTERVAL '{TimeZoneInfo.Local.GetUtcOffset(_from)}'";
                     command.ExecuteNonQuery();
                 }
                 // Only the first id in the list is reported, and it is treated as a sensor id.

@@ -66,8 +66,7 @@ namespace Dalrilin.Reports.Rides
                     // Sets the session time zone from the local offset in effect at the start of
                     // the period, in hours and minutes, so timestamps agree with the DateTime
                     // values used here. A period spanning a daylight-saving change uses that offset.
-                    var offset = TimeZoneInfo.Local.GetUtcOffset(fromTime);
-                    c.CommandText = string.Format("SET TIME ZONE INTERVAL '{0}{1:hh\\:mm}' HOUR TO MINUTE", offset < TimeSpan.Zero ? "-" : "+", offset);
+                    c.CommandText = $"SET TIME ZONE INTERVAL '{TimeZoneInfo.Local.GetUtcOffset(fromTime)}'";
                     c.ExecuteNonQuery();
                 }
 

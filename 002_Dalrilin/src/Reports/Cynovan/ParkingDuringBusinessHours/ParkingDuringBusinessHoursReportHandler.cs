@@ -59,8 +59,7 @@ namespace Dalrilin.Reports.Cynovan.ParkingDuringBusinessHours
             {
                 // Uses the local zone's offset at the start of the report period, including
                 // minutes and daylight saving time.
-                var localOffset = TimeZoneInfo.Local.GetUtcOffset(from);
-                command.CommandText = $@"SET TIME ZONE INTERVAL '{(localOffset < TimeSpan.Zero ? "-" : "+")}{localOffset:hh\:mm}' HOUR TO MINUTE";
+                command.CommandText = $"SET TIME ZONE INTERVAL '{TimeZoneInfo.Local.GetUtcOffset(from)}'";
                 command.ExecuteNonQuery();
             }
 

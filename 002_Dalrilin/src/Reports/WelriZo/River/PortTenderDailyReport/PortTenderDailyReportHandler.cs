@@ -61,8 +61,7 @@ namespace Dalrilin.Reports.WelriZo.River.PortTenderDailyReport
                 {
                     // Sets the session time zone to the local offset in effect at the start of the
                     // interval, including minutes and daylight saving.
-                    var offset = Local.GetUtcOffset(parameters.Interval.GetFromTime());
-                    cmd.CommandText = $"SET TIME ZONE INTERVAL '{(offset < TimeSpan.Zero ? "-" : "+")}{offset:hh\\:mm}' HOUR TO MINUTE";
+                    cmd.CommandText = $"SET TIME ZONE INTERVAL '{Local.GetUtcOffset(parameters.Interval.GetFromTime())}'";
                     cmd.ExecuteNonQuery();
                 }
                 PgSqlCommand lCommand = new PgSqlCommand("report_port_tender_single_engine_daily", connection);
