@@ -254,8 +254,8 @@ namespace Dalrilin.GIS.Layers.Track
 		{
 			get
 			{
-				// Computed once per LoadInterval and cached on first access. Each entry is classified by its
-				// first state, so an entry with no states throws here.
+				// Computed once per LoadInterval and cached on first access. Each entry is
+				// classified by its first state, so an entry with no states throws here.
 				return _parkingStates ?? (_parkingStates = _states.Where(s => s.States.First() is MotionState).ToList());
             }
 		}
