@@ -315,10 +315,10 @@ namespace Devart.Common.Entity
       {
         DbParameterBase param = NewParameter();
         param.ParameterName = tree.ParameterName;
-        // Runs before InitializeParameter, which resets Direction to Input.
-        param.Direction = ToParameterDirection(tree.Mode);
 
         InitializeParameter(param, tree);
+        // Set after InitializeParameter, which resets Direction to Input.
+        param.Direction = ToParameterDirection(tree.Mode);
 
         funcParams.Add(param);
       }
