@@ -125,16 +125,16 @@ namespace Devart.Common.Entity
   internal static class ExpressionBuilder
   {
     /// <summary>
-    /// This builds an IsNullExpression from the operand, not a logical negation node.
+    /// DbIsNullExpression is the logical negation node (NOT); IsNullExpression is the IS NULL test.
     /// </summary>
-    public static IsNullExpression CreateNot(DbExpression operand)
-    {
-      return new IsNullExpression(operand);
-    }
-
-    public static DbIsNullExpression CreateIsNull(DbExpression operand)
+    public static DbIsNullExpression CreateNot(DbExpression operand)
     {
       return new DbIsNullExpression(operand);
+    }
+
+    public static IsNullExpression CreateIsNull(DbExpression operand)
+    {
+      return new IsNullExpression(operand);
     }
 
     public static ComparisonExpression CreateEqual(DbExpression left, DbExpression right)
