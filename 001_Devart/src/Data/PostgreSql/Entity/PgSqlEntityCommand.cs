@@ -34,6 +34,7 @@ namespace Devart.Data.PostgreSql.Entity
       : base(command, ctds, cts)
     {
       SetCommandTree(db);
+      serverVersion = db;
       SetCommandBuilder(ett);
       charParameterNames = ss;
     }
