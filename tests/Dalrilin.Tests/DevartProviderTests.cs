@@ -153,6 +153,7 @@ namespace Dalrilin.Tests
                 Assert.True(books.Any(b => b.Id > 1));
                 Assert.False(books.Any(b => b.Id > 2));
                 Assert.Equal(new[] { "hel", "doo" }, books.OrderBy(b => b.Id).Select(b => PgSqlFunctions.Lpad(b.Title, 3)).ToList());
+                Assert.Equal("5d41402abc4b2a76b9719d911017c592", books.Where(b => b.Id == 1).Select(b => PgSqlFunctions.Md5(PgSqlFunctions.Decode(b.Title, "escape"))).Single());
             }
             finally
             {

@@ -1092,7 +1092,7 @@ namespace Devart.Data.PostgreSql.Entity
 		}
 
 		[EdmFunction("Devart.Data.PostgreSql", "md5")]
-		public static int? Md5(byte[] arg)
+		public static string Md5(byte[] arg)
 		{
 			throw new NotSupportedException("This function can only be invoked from LINQ to Entities.");
 		}
@@ -1322,7 +1322,7 @@ namespace Devart.Data.PostgreSql.Entity
 		}
 
 		[EdmFunction("Devart.Data.PostgreSql", "center")]
-		public static double? Center(string arg)
+		public static string Center(string arg)
 		{
 			throw new NotSupportedException("This function can only be invoked from LINQ to Entities.");
 		}
